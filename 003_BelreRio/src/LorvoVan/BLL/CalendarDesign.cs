@@ -691,5 +691,23 @@ namespace LorvoVan.BLL
             // Always returns null; strDate is not read.
             return null;
         }
+
+        // ANCHOR: data layer (issue 3)
+
+        // ANCHOR: host and shared controls (issues 4, 5)
+
+        // ANCHOR: day view (issue 6)
+
+        // ANCHOR: week and month views (issue 7)
+
+        // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
+
+        // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
+
+        // ANCHOR: settings, file browser, messages (issue 11)
+
+        // ANCHOR: printing (issue 12)
+
+        // ANCHOR: large layout, main window, start (issue 13)
     }
 }
