@@ -24,10 +24,8 @@ using System.ComponentModel;
 using System.Windows.Resources;
 using System.Windows.Threading;
 using System.Diagnostics;
-using BelreRio.Utility;
 using System.IO;
 using System.Printing;
-using BelreRio.Interface;
 using System.Management;
 using System.Security.AccessControl;
 
@@ -47,7 +45,7 @@ namespace EvlaRix
         private bool _mainCenterUponSelection = true;
 
         private const int WM_TIMECHANGE = 0x1E;
-        BelreRio.CommonControls.RestoreData restoreDataFiles = BelreRio.CommonControls.RestoreData.GetInstance(BelreRio.CommonControls.RestoreData.fileFilter.RalleVoAppData);
+        BelreRio.CommonControls.RestoreData restoreDataFiles = BelreRio.CommonControls.RestoreData.GetInstance(BelreRio.CommonControls.RestoreData.fileFilter.Calendar);
         BelreRio.DAL.Common.CommonDataFunctions objCommonDataFunc = BelreRio.DAL.Common.CommonDataFunctions.Instance;
 
         int Touch1ID;
@@ -629,7 +627,7 @@ namespace EvlaRix
 
                             // To refresh the view in the instance
                         }
-                        BelreRio.CommonControls.Common.UpdateCurrentNavigationDate("MonthView", this.dateTimeInitialDate);
+                        BelreRio.CommonControls.Common.UpdateCurrentNavigationDate("Month", this.dateTimeInitialDate);
                         SetEventWeatherTime();
                         break;
                     }
@@ -1326,7 +1324,7 @@ namespace EvlaRix
             try
             {
                 Thread myThread;
-                myThread = new Thread(new ThreadStart(mediumLayout.DisplayEvents));
+                myThread = new Thread(new ThreadStart(DisplayEvents));
                 myThread.SetApartmentState(ApartmentState.STA);
                 myThread.Start();
             }

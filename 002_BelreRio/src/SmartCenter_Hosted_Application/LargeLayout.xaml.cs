@@ -597,18 +597,18 @@ namespace SmartCenter_Hosted_Application {
                     rectEventInEditModeToolBar.Fill = (BelreRio.CommonControls.Common.EventInEditMode as BelreRio.Controls.EventObjectUI).Background;
                     tblEventName.Text = (BelreRio.CommonControls.Common.EventInEditMode as BelreRio.Controls.EventObjectUI)._Title;
                     DateTime dtEventStartDate = (BelreRio.CommonControls.Common.EventInEditMode as BelreRio.Controls.EventObjectUI).Event.Date_From;
-                    tblEventTime.Text = Convert.ToDateTime(dtEventStartDate, System.Globalization.CultureInfo.CurrentCulture).ToShortDateString();
-                    if (tblEventDate != null)
+                    tblEventDate.Text = Convert.ToDateTime(dtEventStartDate, System.Globalization.CultureInfo.CurrentCulture).ToShortDateString();
+                    if (tblEventTime != null)
                     {
                         // A long-time pattern without "tt" means a 24-hour culture, so the time is
                         // forced to "HH:mm".
                         if (!System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern.ToString().Contains("tt"))
                         {
-                            tblEventDate.Text = dtEventStartDate.ToString("HH:mm");
+                            tblEventTime.Text = dtEventStartDate.ToString("HH:mm");
                         }
                         else
                         {
-                            tblEventDate.Text = Convert.ToDateTime(dtEventStartDate, System.Globalization.CultureInfo.CurrentCulture).ToShortTimeString();
+                            tblEventTime.Text = Convert.ToDateTime(dtEventStartDate, System.Globalization.CultureInfo.CurrentCulture).ToShortTimeString();
                         }
                     }
                 }
@@ -1207,7 +1207,13 @@ namespace SmartCenter_Hosted_Application {
             }
             // A Google sync is started only if no Google sync is already running. A local-calendar
             // sync starts whatever the value of IsWindowsSyncOn.
-            if (SyncNowThread.Name.ToLowerInvariant() == "GCalSync".ToLowerInvariant() && (!BelreRio.CommonControls.Common.IsGoogleSyncOn))
+            if (SyncNowThread.Name == null)
+            {
+                // No calendar is set to sync with: take the overlay down again.
+                grdMainOuterMost.Visibility = Visibility.Hidden;
+                grdPrintInfoBox.Visibility = Visibility.Hidden;
+            }
+            else if (SyncNowThread.Name.ToLowerInvariant() == "GCalSync".ToLowerInvariant() && (!BelreRio.CommonControls.Common.IsGoogleSyncOn))
             {
                 BelreRio.CommonControls.Common.IsGoogleSyncOn = true;
                 // Sync runs on an STA thread, which the sync services can need for COM or UI work.
@@ -1474,6 +1480,10 @@ namespace SmartCenter_Hosted_Application {
                 {
 
                     EnableDisableButtons(true);
+                    if (strOperation.ToLowerInvariant() != "cancel")
+                    {
+                        BelreRio.CommonControls.Common.CallRefreshEventList();
+                    }
                 }
                 // The edit-mode toolbar closes on any inline operation, with the exit storyboard
                 // run first.
@@ -3184,7 +3194,7 @@ namespace SmartCenter_Hosted_Application {
                     dateEnd = dateStart.AddHours(1);
                     boolForceAddEventOnNavigationPanel = true;
                 }
-                else if (sender.ToString().ToLowerInvariant().CompareTo("wideinteractive".ToLowerInvariant()) == 0)
+                else if (sender != null && sender.ToString().ToLowerInvariant().CompareTo("wideinteractive".ToLowerInvariant()) == 0)
                 {
                     dateTemp = new DateTime(BelreRio.CommonControls.Common.CurrentEditEventDate.Date.Year, BelreRio.CommonControls.Common.CurrentEditEventDate.Date.Month, BelreRio.CommonControls.Common.CurrentEditEventDate.Date.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
                     dateStart = dateTemp;
@@ -3597,7 +3607,7 @@ namespace SmartCenter_Hosted_Application {
                         mTh.Start(BelreRio.CommonControls.Common.CurrentEditEventDate);
                         uc_Month.Visibility = Visibility.Visible;
                     }
-                    BelreRio.CommonControls.Common.UpdateCurrentNavigationDate("MonthView", BelreRio.CommonControls.Common.CurrentEditEventDate);
+                    BelreRio.CommonControls.Common.UpdateCurrentNavigationDate("Month", BelreRio.CommonControls.Common.CurrentEditEventDate);
                     uc_Month.LoadTransition = true;
                     HighLightTopButton("Month");
                 }
@@ -3770,10 +3780,10 @@ namespace SmartCenter_Hosted_Application {
                 }
                 foreach (UIElement ui in grdContainer.Children)
                 {
-                    // The first 10 characters of the type name are compared with "BelreRio". The
+                    // The type name must start with "BelreRio". The
                     // third dot-separated part is the view name, e.g.
                     // "BelreRio.Controls.DayView" gives "DayView".
-                    if (ui.GetType().ToString().Substring(0, 10) == "BelreRio")
+                    if (ui.GetType().ToString().StartsWith("BelreRio"))
                     {
                         string[] s1 = ui.GetType().FullName.Split('.');
                         switch (s1[2].ToString())

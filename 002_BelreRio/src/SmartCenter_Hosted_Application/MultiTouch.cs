@@ -3,29 +3,17 @@ using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using IXVEVO.LFLib.CommonControls.BelreRioControls.ImageViewer;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using IXVEVO.PelnoRex.Library.SCHelpers;
 using BelreRio.CommonControls;
-using BelreRio.Utilities;
-using IXVEVO.LFLib.CommonControls;
-using IXVEVO.PelnoRex.USOServiceClient;
 using System.Runtime.Serialization.Formatters.Binary;
-using BelreRio.Settings;
-using BelreRio.SchedulingSupport;
-using BelreRio.DataLayer;
-using BelreRio.CommonControls.DocumentViewer;
 using MivoNo.UserControls.WPF.Print;
-using MivoNo.UserControls.WPF.Print.Printer;
 using MivoNo.UserControls.WPF.Print.Exception_Handling;
 using MivoNo.UserControls.WPF;
 using System.Printing;
 using System.Windows.Media.Media3D;
-using IXVEVO.LFLib.DigitalFrames.CommonControls;
 using Microsoft.Win32;
-using Microsoft.Windows.DesktopIntegration;
-using IXVEVO.Ginger.LorvoVan.SchedulingSupport;
 
 namespace SmartCenter_Hosted_Application
 {

@@ -1020,5 +1020,75 @@ namespace BelreRio.CommonControls
         // ANCHOR: printing (issue 12)
 
         // ANCHOR: large layout, main window, start (issue 13)
+        #region Main window and large layout
+
+        public delegate void RefreshInteractiveLayout();
+        public delegate void RefreshEventList();
+        public delegate void AddWatcherForCalendarXml();
+
+        private static RefreshInteractiveLayout refreshInteractiveLayoutHandler;
+        private static RefreshEventList refreshEventListHandler;
+        private static AddWatcherForCalendarXml addWatcherForCalendarXmlHandler;
+
+        public static bool boolIsServiceRunning = false;
+        public static bool IsInformationBeLogged = false;
+        public static bool IsMultiTouch = false;
+        /// <summary>
+        /// True when the touches come from the host's TouchEvent instead of the stylus events.
+        /// </summary>
+        public static bool IsHPTSDigitizerInUse = false;
+
+        public static event RefreshInteractiveLayout OnRefreshInteractiveLayout
+        {
+            add
+            {
+                refreshInteractiveLayoutHandler += value;
+            }
+            remove
+            {
+                refreshInteractiveLayoutHandler -= value;
+            }
+        }
+
+        public static event RefreshEventList OnRefreshEventList
+        {
+            add
+            {
+                refreshEventListHandler += value;
+            }
+            remove
+            {
+                refreshEventListHandler -= value;
+            }
+        }
+
+        public static event AddWatcherForCalendarXml OnAddWatcherForCalendarXml
+        {
+            add
+            {
+                addWatcherForCalendarXmlHandler += value;
+            }
+            remove
+            {
+                addWatcherForCalendarXmlHandler -= value;
+            }
+        }
+
+        public static void CallRefreshEventList()
+        {
+            if (refreshEventListHandler != null)
+            {
+                refreshEventListHandler();
+            }
+        }
+
+        public static void CallAddWatcherForCalendarXml()
+        {
+            if (addWatcherForCalendarXmlHandler != null)
+            {
+                addWatcherForCalendarXmlHandler();
+            }
+        }
+        #endregion
     }
 }

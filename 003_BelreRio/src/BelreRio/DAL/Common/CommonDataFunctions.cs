@@ -2256,5 +2256,51 @@ namespace BelreRio.DAL.Common
         // ANCHOR: printing (issue 12)
 
         // ANCHOR: large layout, main window, start (issue 13)
+        #region Calendar sync watcher and temporary files
+
+        /// <summary>
+        /// File name filter of the watcher on Calendars.xml
+        /// </summary>
+        public static string CalendarsFileForWatcher = "Calendars.xml";
+
+        /// <summary>
+        /// Gets the date of the last sync with the calendar.
+        /// </summary>
+        /// <param name="CalendarName">The calendar name(Google / Windows)</param>
+        /// <returns>The last sync date; MinSupportedDateTime when the calendar was never synced.</returns>
+        public DateTime GetCalendarLastSyncDate(string CalendarName)
+        {
+            try
+            {
+                return GetCalendarLastUpdatedDate(CalendarName);
+            }
+            catch (Exception ex)
+            {
+                LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+                return System.Globalization.CultureInfo.CurrentCulture.Calendar.MinSupportedDateTime;
+            }
+        }
+
+        /// <summary>
+        /// Deletes the temporary files the application leaves, the .ics attachments of sent e-mails.
+        /// </summary>
+        public static void DeleteTempFile()
+        {
+            try
+            {
+                if (Directory.Exists(ImagesPath))
+                {
+                    foreach (string strFile in Directory.GetFiles(ImagesPath, "Event*.ics"))
+                    {
+                        File.Delete(strFile);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+            }
+        }
+        #endregion
     }
 }
