@@ -5,7 +5,6 @@ using BelreRio.Objects;
 using BelreRio.DAL.ToDoList;
 using LorvoVan.Common;
 using BelreRio.DAL.Common;
-using BelreRio.DAL.Backup;
 
 namespace BelreRio.Classes
 {

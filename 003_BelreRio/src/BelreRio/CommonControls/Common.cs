@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Google.GData.Calendar;
 
 using BelreRio;
 using BelreRio.Objects;
@@ -614,7 +613,7 @@ namespace BelreRio.CommonControls
         /// <summary>
         /// Does nothing when no error handler is subscribed, so the exception is then dropped.
         /// </summary>
-        public static void HandleError(Exception ex, string except, Object sender, bool showOk, bool showYes, bool showNo)
+        public static void HandleError(Exception ex, string except = "", Object sender = null, bool showOk = true, bool showYes = false, bool showNo = false)
         {
             if (Common.raiseErrorHandler != null)
             {                    

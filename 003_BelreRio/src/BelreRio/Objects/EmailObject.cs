@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using BelreRio.Classes;
-using BelreRio.CommonControls.CustomControl;
 using BelreRio.CommonControls;
 using System.Windows.Resources;
 using BelreRio.DAL.Common;

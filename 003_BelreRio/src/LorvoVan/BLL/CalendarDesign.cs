@@ -10,7 +10,6 @@ using BelreRio.Classes;
 using System.Xml;
 using LorvoVan.Common;
 using EvlaRix.Objects;
-using LorvoVan.BLL.AppManager;
 
 namespace LorvoVan.BLL
 {

@@ -50,7 +50,7 @@ namespace LorvoVan.BLL
                 if (dtLastCalSettingsUpdatedDate == DateTime.MinValue)
                 {
                     ExceptionLogger.AppendToLog("Handing the control over to FetchApplicationEvents()");
-                    objGCalInteraction.FetchApplicationEvents();
+                    objGCalInteraction.FetchApplicationEvents(DateTime.MinValue, DateTime.MinValue);
 
                 }
                 else
@@ -228,7 +228,7 @@ namespace LorvoVan.BLL
                 // Does a full fetch on first sync or when the last sync is older than 15 days;
                 // otherwise only changes since the stored date are fetched.
                 if (dtLastCalSettingsUpdatedDate == DateTime.MinValue || dtLastCalSettingsUpdatedDate < DateTime.Now.AddDays(-15))
-                    objGCalInteraction.FetchGoogleEvents();
+                    objGCalInteraction.FetchGoogleEvents(DateTime.MinValue, DateTime.MinValue);
                 else
                     objGCalInteraction.FetchGoogleEvents(dtLastCalSettingsUpdatedDate, DateTime.MinValue);
 

@@ -6,12 +6,8 @@ using System.IO;
 using LorvoVan.Common;
 using BelreRio.Objects;
 using BelreRio.DAL.Calendar;
-using Google.GData.Calendar;
-using Google.GData.Client;
-using Google.GData.Extensions;
 using BelreRio.DAL.Common;
 using System.Globalization;
-using BelreRio.Common;
 namespace LorvoVan.BLL
 {
     public class WCalServiceClass
@@ -113,7 +109,7 @@ namespace LorvoVan.BLL
                             // Event unknown to the app is taken when active or not in the deleted
                             // list; only a non-active event whose id was deleted is logged and
                             // skipped.
-                            if (objButEvent.EventState == EventState.Active || !(lstDeletedIds.Contains(objButEvent.Id)))
+                            if (objButEvent.EventState == EventObject.EventStates.NewEvent || !(lstDeletedIds.Contains(objButEvent.Id)))
                             {
                                 
                                 lstChangedEvents.Add(objButEvent);

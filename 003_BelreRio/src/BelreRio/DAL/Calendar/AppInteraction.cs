@@ -238,7 +238,7 @@ namespace BelreRio.DAL.Calendar
                     + "' and number(translate(translate(translate(EventDateFrom,'-',''),' ',''),':','')) <='" + Convert.ToInt64(EndDate.ToString("yyyyMMdd") + "2400")
                     + "' and number(translate(translate(translate(EventDateTo,'-',''),' ',''),':','')) >='" + Convert.ToInt64(EndDate.ToString("yyyyMMdd") + "2400") + "')";
 
-                if (AllDayFilter == EventClass.AllDayFilter.AllEvents)
+                if (AllDayFilter == EventClass.AllDayFilter.AllDayEvents)
                 {
                     searchString += " and (IsAllDay = 'True')";
                 }
@@ -681,7 +681,7 @@ namespace BelreRio.DAL.Calendar
                + "' and number(translate(translate(translate(EventDateFrom,'-',''),' ',''),':','')) <='" + Convert.ToInt64(EndDate.ToString("yyyyMMdd") + "2400")
                + "' and number(translate(translate(translate(EventDateTo,'-',''),' ',''),':','')) >='" + Convert.ToInt64(EndDate.ToString("yyyyMMdd") + "2400") + "')";
 
-                if (AllDayFilter == EventClass.AllDayFilter.AllEvents)
+                if (AllDayFilter == EventClass.AllDayFilter.AllDayEvents)
                 {
                     searchString += " and (IsAllDay = 'True')";
                 }
@@ -1685,8 +1685,8 @@ namespace BelreRio.DAL.Calendar
                         + "<EventTimeFrom>" + SecurityElement.Escape(objEvent.Time_From.Replace(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator.ToString(), ":")) + "</EventTimeFrom>"
                         + "<EventCreatedByUser>" + SecurityElement.Escape(objEvent.Auther) + "</EventCreatedByUser>"
                         + "<AssignTo>" + SecurityElement.Escape(objEvent.AssignTo[0].Id) + "</AssignTo>"
-                        + "<Shape>" + ((EventObject.EventShape)objEvent.EventUIShape).ToString() + "</Shape>"
-                        + "<EventUITypes>" + ((EventObject.EventUIType)objEvent.EventUIType).ToString() + "</EventUITypes>"
+                        + "<Shape>" + ((EventObject.EventUIShapes)objEvent.EventUIShape).ToString() + "</Shape>"
+                        + "<EventUITypes>" + ((EventObject.EventUITypes)objEvent.EventUIType).ToString() + "</EventUITypes>"
                         + "<Location>" + SecurityElement.Escape(objEvent.Where) + "</Location>"
                         + "<IsReadOnly>" + objEvent.IsReadOnly.ToString() + "</IsReadOnly>"
                         + "<IsRecurring>" + objEvent.IsRecurring.ToString() + "</IsRecurring>"
@@ -1700,7 +1700,7 @@ namespace BelreRio.DAL.Calendar
                         + "<Opacity>" + SecurityElement.Escape(objEvent.Opacity) + "</Opacity>"
                         + "<TimeZoneName>" + SecurityElement.Escape(objEvent.TimeZoneName) + "</TimeZoneName>"
                         + "<ByMonthDay>" + objEvent.ByMonthDay.ToString() + "</ByMonthDay>"
-                        + "<StartDay>" + ((EventObject.WeekDay)objEvent.ByWeekDay).ToString() + "</StartDay>"
+                        + "<StartDay>" + ((EventObject.WeekDays)objEvent.ByWeekDay).ToString() + "</StartDay>"
                         + "<Repeat>" + ((EventObject.Repetition)objEvent.Repeat).ToString() + "</Repeat>"
                         + "<AlarmId>" + objEvent.AlarmId.ToString() + "</AlarmId>";
 
@@ -2117,16 +2117,16 @@ namespace BelreRio.DAL.Calendar
                             }
                         }
 
-                        if (common.ValidateEventObjectProperty(((EventObject.EventShape)objEvent.EventUIShape).ToString()))
+                        if (common.ValidateEventObjectProperty(((EventObject.EventUIShapes)objEvent.EventUIShape).ToString()))
                         {
                             if (common.CheckTagExists("Shape", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("Shape").InnerXml = ((EventObject.EventShape)objEvent.EventUIShape).ToString();
+                                tempXel.GetFirstElementByTagName("Shape").InnerXml = ((EventObject.EventUIShapes)objEvent.EventUIShape).ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("Shape");
-                                tempNode.InnerXml = ((EventObject.EventShape)objEvent.EventUIShape).ToString();
+                                tempNode.InnerXml = ((EventObject.EventUIShapes)objEvent.EventUIShape).ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
@@ -2393,16 +2393,16 @@ namespace BelreRio.DAL.Calendar
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
-                        if (common.ValidateEventObjectProperty(((EventObject.WeekDay)objEvent.ByWeekDay).ToString()))
+                        if (common.ValidateEventObjectProperty(((EventObject.WeekDays)objEvent.ByWeekDay).ToString()))
                         {
                             if (common.CheckTagExists("StartDay", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("StartDay").InnerXml = ((EventObject.WeekDay)objEvent.ByWeekDay).ToString();
+                                tempXel.GetFirstElementByTagName("StartDay").InnerXml = ((EventObject.WeekDays)objEvent.ByWeekDay).ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("StartDay");
-                                tempNode.InnerXml = ((EventObject.WeekDay)objEvent.ByWeekDay).ToString();
+                                tempNode.InnerXml = ((EventObject.WeekDays)objEvent.ByWeekDay).ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
@@ -2433,16 +2433,16 @@ namespace BelreRio.DAL.Calendar
                             }
                         }
 
-                        if (common.ValidateEventObjectProperty(((EventObject.EventUIType)objEvent.EventUIType).ToString()))
+                        if (common.ValidateEventObjectProperty(((EventObject.EventUITypes)objEvent.EventUIType).ToString()))
                         {
                             if (common.CheckTagExists("EventUITypes", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("EventUITypes").InnerXml = ((EventObject.EventUIType)objEvent.EventUIType).ToString();
+                                tempXel.GetFirstElementByTagName("EventUITypes").InnerXml = ((EventObject.EventUITypes)objEvent.EventUIType).ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("EventUITypes");
-                                tempNode.InnerXml = ((EventObject.EventUIType)objEvent.EventUIType).ToString();
+                                tempNode.InnerXml = ((EventObject.EventUITypes)objEvent.EventUIType).ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Google.GData.Calendar;
-using Google.GData.Client;
-using Google.GData.Extensions;
 using BelreRio.DAL.Common;
 using BelreRio.DAL.User;
 using BelreRio.Objects;

@@ -2240,6 +2240,41 @@ namespace BelreRio.DAL.Common
         #endregion
 
         // ANCHOR: data layer (issue 3)
+        #region Extended property names and placeholder values.
+        /// <summary>
+        /// Names of the extended properties that carry the application's event fields in a
+        /// calendar entry.
+        /// </summary>
+        public const string C_EventID = "EventId";
+        public const string C_VistaCalendarId = "VistaCalendarId";
+        public const string C_EventType = "EventType";
+        public const string C_EventTypeId = "EventTypeId";
+        public const string C_EventColor = "EventColor";
+        public const string C_AlarmId = "AlarmId";
+        public const string C_EmailsWithAttachment = "EmailsWithAttachment";
+        public const string C_EventSynGCal = "SyncToGCalNeeded";
+        public const string C_EventSynWCal = "SyncToWinCalNeeded";
+        public const string C_EventSynACal = "SyncToAppCalNeeded";
+
+        /// <summary>
+        /// Stored for a field that has no value, such as an event never sent to Google.
+        /// </summary>
+        public static string strDefaultValue = "None";
+
+        /// <summary>
+        /// Recurrence of an event that doesn't repeat.
+        /// </summary>
+        public static string strRecurrenceNone = "None";
+
+        /// <summary>
+        /// Reminder texts after the count, e.g. "1 day before", "2 hours before".
+        /// </summary>
+        public static string strDayBefore = " day before";
+        public static string strDaysBefore = " days before";
+        public static string strHourBefore = " hour before";
+        public static string strHoursBefore = " hours before";
+        #endregion
+
 
         // ANCHOR: host and shared controls (issues 4, 5)
 

@@ -73,7 +73,7 @@ namespace BelreRio.DAL.Notes
                 {
                     strOrderBy = "@NoteUpdationDate";
                 }
-                else if (OrderBy == NoteClass.OrderBy.CreationDate)
+                else if (OrderBy == NoteClass.OrderBy.PublishDate)
                 {
                     strOrderBy = "@NoteCreationDate";
                 }

@@ -847,7 +847,7 @@ namespace BelreRio.DAL.ToDoList
                 {
                     orderby = "@ListUpdationDate";
                 }
-                else if (OrderBy == ToDoListClass.OrderBy.CreationDate)
+                else if (OrderBy == ToDoListClass.OrderBy.PublishDate)
                 {
                     orderby = "@ListCreationDate";
                 }
