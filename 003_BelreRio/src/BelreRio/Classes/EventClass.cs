@@ -520,6 +520,9 @@ namespace BelreRio.Classes
                 newEvent.Repeat = FormatConversionObject.GetEventRepetition("None");
                 newEvent.UserEmailList = "None";
                 newEvent.UserEmailListWithAttachment = string.Empty;
+                newEvent.Reminder = EventObject.ReminderBefore.None.ToString();
+                newEvent.AlarmId = string.Empty;
+                newEvent.AssignTo = new List<UserObject>() { new UserObject() { Id = CommonDataFunctionsObject.GetFamilyID().ToString() } };
                 newEvent.EventState = EventObject.EventStates.NewEvent;
                 newEvent.Updated = DateTime.Now;
                 // Set only while Published still holds the calendar's minimum date, meaning it has

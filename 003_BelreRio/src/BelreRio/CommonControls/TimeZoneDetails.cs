@@ -69,30 +69,28 @@ namespace BelreRio.CommonControls
                         switch (strSearchKey.ToLower())
                         {
                             case "timezone":
-                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/Zone[TimeZone=" + searchLiteral + "]");
+                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/TZID[@TimeZone=" + searchLiteral + "]");
                                 break;
                             case "timezonename":
-                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/Zone[TimeZoneName=" + searchLiteral + "]");
+                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/TZID[value=" + searchLiteral + "]");
                                 break;
                             case "zoneoffset":
-                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/Zone[ZoneOffset=" + searchLiteral + "]");
+                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/TZID[@Offset=" + searchLiteral + "]");
                                 break;
                             case "timezonecode":
-                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/Zone[TimeZoneCode=" + searchLiteral + "]");
+                                XmlElemValues = (XmlElement)root.SelectSingleNode("/DataRoot/TZID[value=" + searchLiteral + "]");
                                 break;
 
                         }
                         if (XmlElemValues != null)
                         {
 
-                            // Throws if the matched Zone has no such child element; the catch then
-                            // returns whatever fields were filled before it.
-                            objTZDetails.TimeZoneName = XmlElemValues.GetElementsByTagName("TimeZoneName").Item(0).InnerText;
-                            objTZDetails.TimeZone = XmlElemValues.GetElementsByTagName("TimeZone").Item(0).InnerText;
-                            objTZDetails.ZoneOffset = XmlElemValues.GetElementsByTagName("ZoneOffset").Item(0).InnerText;
-                            // TimeZoneCode is written last and shares a field with TimeZoneName,
-                            // so both end up holding the code.
-                            objTZDetails.TimeZoneCode = XmlElemValues.GetElementsByTagName("TimeZoneCode").Item(0).InnerText;
+                            // A TZID holds the Windows name and offset as attributes and the zone
+                            // name (which is also its code) as its value element.
+                            objTZDetails.TimeZoneName = XmlElemValues.GetElementsByTagName("value").Item(0).InnerText;
+                            objTZDetails.TimeZone = XmlElemValues.GetAttribute("TimeZone");
+                            objTZDetails.ZoneOffset = XmlElemValues.GetAttribute("Offset");
+                            objTZDetails.TimeZoneCode = XmlElemValues.GetElementsByTagName("value").Item(0).InnerText;
 
                         }
                     }

@@ -473,10 +473,8 @@ namespace LorvoVan.BLL
                                 // name matches ByWeekDay.
                                 if (vActualDateFrom <= CurrentDate)
                                 {
-                                    // The comparison is on text, so ByWeekDay must print the same
-                                    // English weekday name as DayOfWeek (for example "Monday"); if
-                                    // it never matches, this loop does not end.
-                                    while (cal.GetDayOfWeek(CurrentDate).ToString() != obj.ByWeekDay.ToString())
+                                    // WeekDays and DayOfWeek both count from Sunday = 0.
+                                    while ((int)cal.GetDayOfWeek(CurrentDate) != (int)obj.ByWeekDay)
                                         CurrentDate = CurrentDate.AddDays(1);
                                     MaxDate = CurrentDate;
                                     MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);

@@ -1050,7 +1050,7 @@ namespace BelreRio.DAL.Calendar
                 + " or (number(translate(translate(translate(EventDateFrom,'-',''),' ',''),':',''))  >='" + Convert.ToInt64(StartDate.ToString("yyyyMMdd") + "0001")
                     + "' and number(translate(translate(translate(EventDateFrom,'-',''),' ',''),':','')) <='" + Convert.ToInt64(EndDate.ToString("yyyyMMdd") + "2400")
                     + "' and number(translate(translate(translate(EventDateTo,'-',''),' ',''),':','')) >='" + Convert.ToInt64(EndDate.ToString("yyyyMMdd") + "2400") + "')";
-                searchString += ") and (Reminder != 'None')) or (Reminder !='None' and Repeat != 'None'))";
+                searchString += ") and (Reminder != 'None')) or (Reminder !='None' and Repeat != 'NONE'))";
                 searchString += "]";
 
                 XmlDocument eventDoc = common.LoadXMLFile(CommonDataFunctions.EventsFile);
@@ -1205,7 +1205,7 @@ namespace BelreRio.DAL.Calendar
                             }
                             else
                             {
-                                UpdateReminderTime(Convert.ToInt32(newEvent.Id), remindTime);
+                                UpdateReminderTime(newEvent.Id, remindTime);
                             }
                         }
                     }
@@ -1252,7 +1252,7 @@ namespace BelreRio.DAL.Calendar
         /// </summary>
         /// <param name="EventID"> The event whose time needs to be updated. </param>
         /// <param name="NewReminderTime"> The time to which the event needs to be updated. </param>
-        public void UpdateReminderTime(int EventID, DateTime NewReminderTime)
+        public void UpdateReminderTime(string EventID, DateTime NewReminderTime)
         {
             try
             {
@@ -1554,7 +1554,7 @@ namespace BelreRio.DAL.Calendar
                                     if (nd != null)
                                     {
                                         el = (XmlElement)nd;
-                                        if (CommonDataFunctionsObj.ConvertStringToDate(nd.Attributes[5].Value) < eventClass.Updated)
+                                        if (CommonDataFunctionsObj.ConvertStringToDate(nd.Attributes["UpdateDate"].Value) < eventClass.Updated)
                                         {
                                             eventClass.Id = nd.Attributes["Id"].Value;
                                             bUpdate = true;
@@ -1896,7 +1896,7 @@ namespace BelreRio.DAL.Calendar
                 if (doc != null && objEvent != null)
                 {
                     XmlElement el = doc.DocumentElement;
-                    XmlNode nd = el.SelectSingleNode("/DataRoot/Event[@Id='" + objEvent.Id + "']");
+                    XmlNode nd = el.SelectSingleNode("/DataRoot/Event[Id='" + objEvent.Id + "']");
 
                     if (nd == null)
                     {

@@ -998,7 +998,7 @@ namespace BelreRio.DAL.Common
         public static StringBuilder GetTimeZoneData()
         {
             StringBuilder sbDefaultData = new StringBuilder();
-            sbDefaultData.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><DataRoot Version=""2.5.0.1"">");
+            sbDefaultData.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><DataRoot Version=""2.5.0.0"">");
             sbDefaultData.Append(@"<TZID TimeZone=""Samoa Standard Time"" Offset=""-110000""><value>US/Samoa</value></TZID>");
             sbDefaultData.Append(@"<TZID TimeZone=""GMT-11:00"" Offset=""-110000""><value>Midway Island/Samoa</value></TZID>");
             sbDefaultData.Append(@"<TZID TimeZone=""West Samoa Time"" Offset=""-110000""><value>MIT/Apia</value></TZID>");

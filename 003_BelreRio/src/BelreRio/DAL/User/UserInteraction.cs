@@ -575,16 +575,13 @@ namespace BelreRio.DAL.User
                 XmlElement user = (XmlElement)root.SelectSingleNode("/DataRoot/User[@Id='" + UserId + "']");
                 if (user != null)
                 {
-                    // The check reads an IsSelected attribute and compares it to lower-case
-                    // "true", while AddUser writes IsSelected as a child element using
-                    // bool.ToString ("True"). A user created through AddUser therefore never
-                    // matches this test.
-                    if (user.GetAttribute("IsSelected").ToString() == "true")
+                    // IsSelected is a child element written with bool.ToString ("True").
+                    if (user["IsSelected"] != null && user["IsSelected"].InnerText.ToLower() == "true")
                     {
                         // When this branch runs, user 1001 must exist: if it is missing, the cast
                         // yields null, the next call throws, and nothing is deleted.
                         XmlElement defaultUser = (XmlElement)root.SelectSingleNode("/DataRoot/User[@Id='" + 1001 + "']");
-                        defaultUser.SetAttribute("IsSelected", "true");
+                        defaultUser["IsSelected"].InnerText = bool.TrueString;
                     }
                     root.RemoveChild(user);
                     doc.Save(CommonDataFunctions.UsersFile);
