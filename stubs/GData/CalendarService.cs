@@ -129,7 +129,13 @@ namespace Google.GData.Calendar
         /// </summary>
         public AtomEntry Update(AtomEntry entry)
         {
-            Uri uri = new Uri(entry.EditUri != null ? entry.EditUri.Content : entry.Id.Content);
+            string target = entry.EditUri != null ? entry.EditUri.Content : entry.Id.Content;
+            if (string.IsNullOrEmpty(target))
+            {
+                throw new GDataRequestException(404, "The entry has no Uri");
+            }
+
+            Uri uri = new Uri(target);
             string[] path = ParsePath(uri);
             XmlDocument document = LoadFeed(path[0]);
             XmlElement stored = FindEvent(document, uri, path);
@@ -182,8 +188,8 @@ namespace Google.GData.Calendar
 
         /// <summary>
         /// Runs the insert, update and delete of each entry in the feed, in order, on the feed
-        /// that the batch Uri belongs to. Each entry comes back with its status: 201 inserted,
-        /// 200 updated or deleted, 404 no such event, 400 no operation given.
+        /// that the batch Uri belongs to. The result holds a copy of each entry as stored, with
+        /// its status: 201 inserted, 200 updated or deleted, 404 no such event, 400 no operation.
         /// </summary>
         public AtomFeed Batch(AtomFeed feed, Uri batchUri)
         {
@@ -193,38 +199,38 @@ namespace Google.GData.Calendar
 
             foreach (AtomEntry entry in feed.Entries)
             {
-                if (entry.BatchData == null)
-                {
-                    entry.BatchData = new GDataBatchEntryData(string.Empty, GDataBatchOperationType.insert);
-                    entry.BatchData.Status.Code = 400;
-                    result.Entries.Add(entry);
-                    continue;
-                }
+                AtomEntry answer = entry.Copy();
+                answer.BatchData = entry.BatchData == null ? new GDataBatchEntryData(string.Empty, GDataBatchOperationType.insert)
+                    : new GDataBatchEntryData(entry.BatchData.Id, entry.BatchData.Type);
+                answer.BatchData.Status.Code = 400;
 
                 try
                 {
-                    switch (entry.BatchData.Type)
+                    if (entry.BatchData != null)
                     {
-                        case GDataBatchOperationType.insert:
-                            Insert(feedUri, entry);
-                            entry.BatchData.Status.Code = 201;
-                            break;
-                        case GDataBatchOperationType.update:
-                            Update(entry);
-                            entry.BatchData.Status.Code = 200;
-                            break;
-                        case GDataBatchOperationType.delete:
-                            Delete(new Uri(entry.EditUri.Content));
-                            entry.BatchData.Status.Code = 200;
-                            break;
+                        switch (entry.BatchData.Type)
+                        {
+                            case GDataBatchOperationType.insert:
+                                Insert(feedUri, answer);
+                                answer.BatchData.Status.Code = 201;
+                                break;
+                            case GDataBatchOperationType.update:
+                                Update(answer);
+                                answer.BatchData.Status.Code = 200;
+                                break;
+                            case GDataBatchOperationType.delete:
+                                Delete(new Uri(entry.EditUri.Content));
+                                answer.BatchData.Status.Code = 200;
+                                break;
+                        }
                     }
                 }
                 catch (GDataRequestException ex)
                 {
-                    entry.BatchData.Status.Code = ex.StatusCode;
+                    answer.BatchData.Status.Code = ex.StatusCode;
                 }
 
-                result.Entries.Add(entry);
+                result.Entries.Add(answer);
             }
 
             return result;

@@ -162,6 +162,11 @@ namespace Google.GData.Client
             Service.Delete(new Uri(EditUri.Content));
         }
 
+        internal AtomEntry Copy()
+        {
+            return (AtomEntry)MemberwiseClone();
+        }
+
         internal virtual void WriteTo(XmlElement element)
         {
             Write(element, "id", Id.Content);
