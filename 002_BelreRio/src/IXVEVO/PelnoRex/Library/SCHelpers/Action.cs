@@ -5,6 +5,38 @@ using System.Collections.Generic;
 
 namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
+    #region Enums
+    /// <summary>
+    /// The kind of a PelnoRex action
+    /// </summary>
+    public enum ActionType
+    {
+        None,
+        LaunchApp,
+        OpenTask
+    }
+
+    /// <summary>
+    /// The user's answer to a PelnoRex action
+    /// </summary>
+    public enum UserResponse
+    {
+        None,
+        Accepted,
+        Dismissed
+    }
+
+    /// <summary>
+    /// The PelnoRex task an action starts
+    /// </summary>
+    public enum TsTask
+    {
+        None,
+        Show,
+        Open
+    }
+    #endregion
+
     #region TsActions
     /// <summary>
     /// This is a List of TsAction, that exists because serialization of this list type is not supported

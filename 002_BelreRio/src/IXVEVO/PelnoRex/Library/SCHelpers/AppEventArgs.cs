@@ -2,6 +2,43 @@ using System;
 
 namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
+    #region Enums
+
+    /// <summary>
+    /// The change a SmartCenter application is told of (see AppNotifyMessages)
+    /// </summary>
+    public enum AppNotification
+    {
+        None,
+        AppAttached,
+        AppVisualOffScreen,
+        AppVisualOnScreen,
+        SmartCenterHomeView,
+        SmartCenterLargeView
+    }
+
+    /// <summary>
+    /// The minimized state of SmartCenter (see AppNotifyMessages.MessageTsMinimizedState)
+    /// </summary>
+    public enum TsMinimizeStates
+    {
+        None,
+        Minimized,
+        Restored
+    }
+
+    /// <summary>
+    /// The interactive state of the current SmartCenter application (see AppNotifyMessages.MessageAppInteractiveState)
+    /// </summary>
+    public enum AppInteractiveStates
+    {
+        None,
+        Interactive,
+        NotInteractive
+    }
+
+    #endregion
+
     /// <summary>
     /// Arguments that describe a state change in a SmartCenter application
     /// </summary>

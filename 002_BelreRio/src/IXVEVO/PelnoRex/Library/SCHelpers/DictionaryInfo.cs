@@ -1,8 +1,5 @@
 using System.Xml.Serialization;
 
-using IXVEVO.PelnoRex.Library.Interfaces;
-using IXVEVO.PelnoRex.Library.Client;
-
 namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     #region DictionaryInfo

@@ -4,6 +4,18 @@ using System.Xml.Serialization;
 
 namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
+    #region AlertPriority
+    /// <summary>
+    /// The priority of a PelnoRex message
+    /// </summary>
+    public enum AlertPriority
+    {
+        Low,
+        Normal,
+        High
+    }
+    #endregion
+
     #region Message
     /// <summary>
     /// A PelnoRex Message

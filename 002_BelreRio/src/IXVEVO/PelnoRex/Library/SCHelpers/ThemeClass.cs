@@ -2,7 +2,7 @@ using System;
 using System.Windows.Media;
 using System.Xml.Serialization;
 
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     /// <summary>
     /// Plain public string fields so XmlSerializer can read the theme file.

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Resources;
 
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     /// <summary>
     /// Layout state starts as Idle and not valid.

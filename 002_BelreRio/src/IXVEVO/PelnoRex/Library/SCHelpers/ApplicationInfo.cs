@@ -1,4 +1,4 @@
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     class ApplicationInfo
     {

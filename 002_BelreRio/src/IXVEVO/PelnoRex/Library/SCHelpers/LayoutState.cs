@@ -1,4 +1,4 @@
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     /// <summary>
     /// The values are stored as uint and ordered from idle up to large.
@@ -24,6 +24,10 @@ namespace SmartCenter
         /// <summary>
         ///  Large layout mode
         /// </summary>
-        Large = 4
+        Large = 4,
+        /// <summary>
+        ///  Wide interactive layout mode
+        /// </summary>
+        WideInteractive = 5
     }
 }

@@ -5,7 +5,7 @@ using System.Windows.Media.Animation;
 using System.Diagnostics;
 using System.IO;
 
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     public static class TRACE
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     class ThemeInfo
     {

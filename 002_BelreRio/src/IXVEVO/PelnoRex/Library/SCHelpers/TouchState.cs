@@ -1,4 +1,4 @@
-namespace SmartCenter
+namespace IXVEVO.PelnoRex.Library.SCHelpers
 {
     /// <summary>
     /// Touch states are compared as stored uint values.
