@@ -240,9 +240,10 @@ namespace BelreRio.Controls
             {
                 return;
             }
-            if (MonthClicked != null)
+            MonthInYearView month = e.Source as MonthInYearView;
+            // A tap that lands between the tiles has the container itself as its source.
+            if (MonthClicked != null && month != null)
             {
-                MonthInYearView month = e.Source as MonthInYearView;
                 // Month number comes from the tile name after its first character, e.g. a tile
                 // named "m3" gives 3.
                 int monthNo = Convert.ToInt32(month.Name.Substring(1));
