@@ -96,10 +96,12 @@ namespace VELLELOR.CalendarAndNotes.Controls
         {
             try
             {
-                if (_timeSpineer == null)
+                if (_timeSpineer != null)
                 {
-                    _timeSpineer.Spinner.spinnerScrollPanel.onSpinnerItemSelected += new SpinnerScrollPanel.SpinnerItemSelected(spinnerScrollPanel_onSpinnerItemSelected);
-                    _timeSpineer.Spinner.spinnerScrollPanel.onSpinnerStopped += new SpinnerScrollPanel.SpinnerStopped(spinnerScrollPanel_onSpinnerStopped);
+                    _timeSpineer.Spinner.spinnerScrollPanel.onSpinnerItemSelected -= new SpinnerScrollPanel.SpinnerItemSelected(spinnerScrollPanel_onSpinnerItemSelected);
+                    _timeSpineer.Spinner.spinnerScrollPanel.onSpinnerStopped -= new SpinnerScrollPanel.SpinnerStopped(spinnerScrollPanel_onSpinnerStopped);
+                    // Loaded finds the spinner again and attaches the handlers once more.
+                    _timeSpineer = null;
                     hasLoaded = false;
                 }
             }
