@@ -1006,6 +1006,20 @@ namespace BelreRio.CommonControls
         // ANCHOR: data layer (issue 3)
 
         // ANCHOR: host and shared controls (issues 4, 5)
+        #region Host and shared controls
+        /// <summary>
+        /// Whether the wide interactive layout is the one the host shows
+        /// </summary>
+        public static bool IsInteractiveViewLoaded = false;
+        /// <summary>
+        /// Whether a time spinner closes with its animation
+        /// </summary>
+        public static bool ShowTimeSpinnerAnimation = true;
+        /// <summary>
+        /// Whether the print settings are shown; their time spinner then offers the print range of hours
+        /// </summary>
+        public static bool IsPrinterSettingVisible = false;
+        #endregion
 
         // ANCHOR: day view (issue 6)
 
