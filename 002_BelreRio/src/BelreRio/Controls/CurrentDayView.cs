@@ -540,8 +540,8 @@ namespace BelreRio.Controls
                             _objEventObjectUI = new EventObjectUI();
                             if (EventObj.Date_From.ToShortDateString() == _dateDayMonthYear.ToShortDateString())
                             {
-                                _objEventObjectUI.EventInEditOriginalDate = _objEventObjectUI.Event.Date_From;
                                 _objEventObjectUI = AddNewEvent(EventObj);
+                                _objEventObjectUI.EventInEditOriginalDate = _objEventObjectUI.Event.Date_From;
                                 CommonControls.Common.EventInEditMode = _objEventObjectUI;
                                 CommonControls.Common.UpdateEventKioskEvent(_objEventObjectUI, EventObj, this);
                             }
@@ -557,7 +557,7 @@ namespace BelreRio.Controls
                     // An all-day event, or an event that still crosses a date after subtracting
                     // one minute from its end, is looked up in the band. An end at the next 00:00
                     // counts as the same day.
-                    if (e.EventObject.EventUIType == EventObject.EventUITypes.AllDay || e.EventObject.Date_From.Date != e.EventObject.Date_To.AddMinutes(-1).Date)
+                    if (e.EventObject.EventUIType == EventObject.EventUITypes.AllDayEvent || e.EventObject.Date_From.Date != e.EventObject.Date_To.AddMinutes(-1).Date)
                     {
                         _objEventObjectUI = CheckIfEventExists(false, (EventObjectUI)e.EventElement);
                     }
@@ -629,7 +629,7 @@ namespace BelreRio.Controls
                         {
                             bool isSingleDayEvent = false;
 
-                            if (_objEventUIToLoad.EventUIType == EventObject.EventUITypes.SingleDay)
+                            if (_objEventUIToLoad.EventUIType == EventObject.EventUITypes.SingleDayEvent)
                             {
                                 isSingleDayEvent = true;
                             }
@@ -642,8 +642,8 @@ namespace BelreRio.Controls
 
                 if (EventInEditMode != null)
                 {
-                    if (EventInEditMode.EventUIType == EventObject.EventUITypes.AllDay ||
-                        EventInEditMode.EventUIType == EventObject.EventUITypes.MultiDay)
+                    if (EventInEditMode.EventUIType == EventObject.EventUITypes.AllDayEvent ||
+                        EventInEditMode.EventUIType == EventObject.EventUITypes.MUltiDayEvent)
                     {
                         // The edited event is added last in its container, so it is drawn on top.
                         _grdMDayEventContainer.Children.Remove(EventInEditMode);
@@ -1484,7 +1484,7 @@ namespace BelreRio.Controls
                 }
                 // For a repeated event, the series start date is read back from storage. The
                 // edited times are moved onto it and the length in days is kept.
-                if (_EvntUI.Event.Repeat != EventObject.Repetition.None)
+                if (_EvntUI.Event.Repeat != EventObject.Repetition.NONE)
                 {
                     BelreRio.DAL.Calendar.AppInteraction objAppInteraction;
                     objAppInteraction = BelreRio.DAL.Calendar.AppInteraction.Instance;
@@ -1560,7 +1560,7 @@ namespace BelreRio.Controls
                         }
                         // Only events that already exist go into Editing. A Created event keeps
                         // its state so it is still saved as new.
-                        if (_EventUI.Event.EventState != EventObject.EventStates.Created)
+                        if (_EventUI.Event.EventState != EventObject.EventStates.NewEvent)
                         {
                             _EventUI.Event.EventState = EventObject.EventStates.Editing;
                         }
@@ -1683,7 +1683,7 @@ namespace BelreRio.Controls
                         dateInlineEditEndTime = _EventUIEdit.Event.Date_To;
                         strInlineEditTitle = _EventUIEdit.Event.Title;
 
-                        if (_EventUIEdit.Event.EventState != EventObject.EventStates.Created)
+                        if (_EventUIEdit.Event.EventState != EventObject.EventStates.NewEvent)
                         {
                             _EventUIEdit.Event.EventState = EventObject.EventStates.Editing;
                             ShowDeleteButton = true;
@@ -1799,9 +1799,8 @@ namespace BelreRio.Controls
                             _objEventObjectUI.EventInEditOriginalDate = _objEventObjectUI.Event.Date_From;
                             if (dateNewEventButtonPressed.Hour >= 23)
                             {
-                                // The stored start is changed to the full end text, for events
-                                // moved to 23:00.
-                                _objEventObjectUI.Event.Time_From = dateEventEndTime.ToString();
+                                // The stored start time follows the start moved to 23:00.
+                                _objEventObjectUI.Event.Time_From = dateNewEventButtonPressed.ToString("HH:mm");
                             }
                             CommonControls.Common.EventInEditMode = _objEventObjectUI;
                             ShowDeleteButton = false;
@@ -1890,9 +1889,9 @@ namespace BelreRio.Controls
                 {
                     if (newEventObjectUI.Event.Date_From.Date == newEventObjectUI.Event.Date_To.Date)
                     {
-                        newEventObjectUI.EventUIType = EventObject.EventUITypes.SingleDay;
+                        newEventObjectUI.EventUIType = EventObject.EventUITypes.SingleDayEvent;
                     }
-                    if (newEventObjectUI.EventUIType == EventObject.EventUITypes.SingleDay)
+                    if (newEventObjectUI.EventUIType == EventObject.EventUITypes.SingleDayEvent)
                     {
                         int intGridCell = 0;
                         int finalendgridcell = 0;
@@ -2274,7 +2273,7 @@ namespace BelreRio.Controls
                 EventObjectUI objEventUIInEdit = (EventObjectUI)CommonControls.Common.EventInEditMode;
                 // In print, a new event that is being edited is printed together with the stored
                 // events.
-                if (CommonControls.Common.IsLayoutForPrinting && objEventUIInEdit != null && objEventUIInEdit.Event.EventState == EventObject.EventStates.Created)
+                if (CommonControls.Common.IsLayoutForPrinting && objEventUIInEdit != null && objEventUIInEdit.Event.EventState == EventObject.EventStates.NewEvent)
                 {
                     EventObjectsList.Add(objEventUIInEdit.Event);
                 }
@@ -2789,7 +2788,7 @@ namespace BelreRio.Controls
                 EventObjectUI objEventUIInEdit = (EventObjectUI)CommonControls.Common.EventInEditMode;
                 if (objEventUIInEdit != null)
                 {
-                    if (objEventUIInEdit.Event.EventState == EventObject.EventStates.Created &&
+                    if (objEventUIInEdit.Event.EventState == EventObject.EventStates.NewEvent &&
                         _dateDayMonthYear.Date == objEventUIInEdit.Event.Date_From.Date)
                     {
                         if (objEventUIInEdit.Parent == null)
@@ -2815,7 +2814,7 @@ namespace BelreRio.Controls
                                 if (CommonControls.Common.EventsPrintSettings == CommonControls.Common.EventPrintSettings.DayWithoutEvents)
                                 {
                                     grdCurrentDay.Visibility = Visibility.Visible;
-                                    _objEventObjectUI.Visibility = Visibility.Collapsed;
+                                    objEventUIInEdit.Visibility = Visibility.Collapsed;
                                     grdEventInEditModeDetails.Visibility = Visibility.Collapsed;
                                 }
                                 if (CommonControls.Common.EventsPrintSettings == CommonControls.Common.EventPrintSettings.DayWithEvents)
@@ -3191,7 +3190,7 @@ namespace BelreRio.Controls
                             IsEventAlreadyInList = true;
                         }
                     }
-                    if (objEventUIInEdit != null && objEventUIInEdit.Event.EventState == EventObject.EventStates.Created &&
+                    if (objEventUIInEdit != null && objEventUIInEdit.Event.EventState == EventObject.EventStates.NewEvent &&
                         objEventUIInEdit.Event.Date_From.Date == CommonControls.Common.CurrentNavDate.Date && !IsEventAlreadyInList)
                     {
                         PrepareCreatedEventForPrint(objEventUIInEdit);
@@ -3356,7 +3355,7 @@ namespace BelreRio.Controls
                     {
                         intEndCell = intStartCell + 1;
                     }
-                    strReminder = FormatConversion.ConvertXMLReminderOptionToComboBoxOptions(objEvent.Reminder);
+                    strReminder = FormatConversion.GetEventsReminder(objEvent.Reminder).ToString();
                     if (objCommon.ValidateEventObjectProperty(objEvent.Reminder) && strReminder.ToLowerInvariant() != "none")
                     {
                         _objEventObjectUI.IsReminder = true;
@@ -3444,7 +3443,7 @@ namespace BelreRio.Controls
                         {
                             if (CommonControls.Common.IsLayoutForPrinting)
                             {
-                                if (_objEventObjectUI.Event.EventState != EventObject.EventStates.Created)
+                                if (_objEventObjectUI.Event.EventState != EventObject.EventStates.NewEvent)
                                 {
                                     _objEventObjectUI.Event.EventState = EventObject.EventStates.Editing;
                                 }
@@ -3469,7 +3468,7 @@ namespace BelreRio.Controls
                         {
                             if (CommonControls.Common.IsLayoutForPrinting)
                             {
-                                if (_objEventObjectUI.Event.EventState != EventObject.EventStates.Created)
+                                if (_objEventObjectUI.Event.EventState != EventObject.EventStates.NewEvent)
                                 {
                                     _objEventObjectUI.Event.EventState = EventObject.EventStates.Editing;
                                 }
@@ -3592,7 +3591,7 @@ namespace BelreRio.Controls
                         }
                         lstEventForPrint.Add(objEvent);
                     }
-                    if (objEventUIInEdit != null && objEventUIInEdit.Event.EventState == EventObject.EventStates.Created &&
+                    if (objEventUIInEdit != null && objEventUIInEdit.Event.EventState == EventObject.EventStates.NewEvent &&
                         objEventUIInEdit.Event.Date_From.Date == CommonControls.Common.CurrentNavDate.Date && !IsEventAlreadyInList)
                     {
                         PrepareCreatedEventForPrint(objEventUIInEdit);
@@ -3674,7 +3673,7 @@ namespace BelreRio.Controls
                         }
                     }
 
-                    strReminder = FormatConversion.ConvertXMLReminderOptionToComboBoxOptions(objEvent.Reminder);
+                    strReminder = FormatConversion.GetEventsReminder(objEvent.Reminder).ToString();
                     if (objCommon.ValidateEventObjectProperty(objEvent.Reminder) && strReminder.ToLowerInvariant() != "none")
                     {
                         _objEventObjectUI.IsReminder = true;

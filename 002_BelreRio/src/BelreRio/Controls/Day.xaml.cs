@@ -13,7 +13,6 @@ namespace BelreRio.Controls
     using CommonControls = BelreRio.CommonControls;
     using BelreRio.DAL.Common;
     using BelreRio.Objects;
-    using EvlaRix.Helpers;
     using LorvoVan.Common;
     #endregion
     public partial class DayView : UserControl
@@ -348,7 +347,7 @@ namespace BelreRio.Controls
                 // A repeating event may appear on any of the three days, so each day is reloaded
                 // wholesale; a single event is first matched in each day so its edit state
                 // survives the reload.
-                if (((EventObjectUI)e.EventElement).Event.Repeat != EventObject.Repetition.None)
+                if (((EventObjectUI)e.EventElement).Event.Repeat != EventObject.Repetition.NONE)
                 {
                     previous.ReloadLoader();
                     previous.IsInEditMode = true;
@@ -434,7 +433,7 @@ namespace BelreRio.Controls
                     return;
                 // The first instance of a repeating series is skipped here; repeat edits go
                 // through the full reload in Common_OnEventKioskEventChanged.
-                if (objEventUI.Event.Repeat != EventObject.Repetition.None && objEventUI.EventUIType == EventObject.EventUITypes.Reccuring_Event1)
+                if (objEventUI.Event.Repeat != EventObject.Repetition.NONE && objEventUI.EventUIType == EventObject.EventUITypes.Reccuring_Event1)
                     return;
                 _eouiPrevious = previous.GetEventObjectUI(objEventUI);
                 _eouiNext = next.GetEventObjectUI(objEventUI);

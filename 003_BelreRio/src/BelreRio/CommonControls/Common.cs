@@ -1008,6 +1008,37 @@ namespace BelreRio.CommonControls
         // ANCHOR: host and shared controls (issues 4, 5)
 
         // ANCHOR: day view (issue 6)
+        #region Day view
+        /// <summary>
+        /// Set while a view is built for printing rather than shown.
+        /// </summary>
+        public static bool IsLayoutForPrinting = false;
+        /// <summary>
+        /// Set while two fingers scale an event, so the mouse handlers leave it alone.
+        /// </summary>
+        public static bool IsMultiTouchUsed = false;
+        /// <summary>
+        /// Set while the event panel is open.
+        /// </summary>
+        public static bool IsEventKioskOpen = false;
+        /// <summary>
+        /// First hour of a printed day.
+        /// </summary>
+        public static DateTime printEventStartTime = DateTime.Now.Date;
+        /// <summary>
+        /// What a printout of the day shows.
+        /// </summary>
+        public enum EventPrintSettings { DayWithEvents, DayWithoutEvents, SelectedEventDetails }
+        public static EventPrintSettings EventsPrintSettings = EventPrintSettings.DayWithEvents;
+
+        /// <summary>
+        /// Rebuilds the events cache, e.g. after a sync wrote the events file.
+        /// </summary>
+        public static void UpdateCacheForService()
+        {
+            BelreRio.CommonControl.EventsCache.Instance.InitializeEventsCache();
+        }
+        #endregion
 
         // ANCHOR: week and month views (issue 7)
 

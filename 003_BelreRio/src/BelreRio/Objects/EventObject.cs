@@ -620,7 +620,11 @@ namespace BelreRio.Objects
         public enum EventStates
         {
             NewEvent = 0,
-            SavedEvent
+            SavedEvent,
+            Editing,
+            Added,
+            Edited,
+            DetailsEdit
         };
 
         /// <summary>
@@ -675,7 +679,7 @@ namespace BelreRio.Objects
         /// <summary>
         /// Enum to implement event UI types
         /// </summary>
-        public enum EventUITypes { AllDayEvent = 0, SingleDayEvent, MUltiDayEvent, EventCount }
+        public enum EventUITypes { AllDayEvent = 0, SingleDayEvent, MUltiDayEvent, EventCount, Reccuring_Event1 }
 
         #endregion
 
@@ -684,6 +688,24 @@ namespace BelreRio.Objects
         // ANCHOR: host and shared controls (issues 4, 5)
 
         // ANCHOR: day view (issue 6)
+        #region Print flags of the day view
+        /// <summary>
+        /// Number of the event in a printout.
+        /// </summary>
+        public string PrintTitle { get; set; }
+        /// <summary>
+        /// Colour of the event in a printout, as text.
+        /// </summary>
+        public string EventColorForPrinting { get; set; }
+        /// <summary>
+        /// Set when the event is drawn with its number in a printout.
+        /// </summary>
+        public bool IsEventForPrinting { get; set; }
+        /// <summary>
+        /// Set on the event whose details a printout shows.
+        /// </summary>
+        public bool IsTodaysEventForPrint { get; set; }
+        #endregion
 
         // ANCHOR: week and month views (issue 7)
 

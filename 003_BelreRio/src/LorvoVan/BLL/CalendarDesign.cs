@@ -697,6 +697,22 @@ namespace LorvoVan.BLL
         // ANCHOR: host and shared controls (issues 4, 5)
 
         // ANCHOR: day view (issue 6)
+        /// <summary>
+        /// Events of each date from DateFrom to DateTo, one EventPerDates a date, read through the
+        /// events cache. Null when the cache can't be read.
+        /// </summary>
+        public List<EventPerDates> GetEventsCurrentDayView(DateTime DateFrom, DateTime DateTo, BelreRio.CommonControl.EventsCache.CalendarView View)
+        {
+            try
+            {
+                return BelreRio.CommonControl.EventsCache.Instance.GetEvents(DateFrom, DateTo, View);
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                return null;
+            }
+        }
 
         // ANCHOR: week and month views (issue 7)
 
