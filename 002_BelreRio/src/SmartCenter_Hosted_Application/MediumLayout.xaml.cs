@@ -297,7 +297,7 @@ namespace SmartCenter_Hosted_Application
                         // by ';', and the enum name is matched without regard to case. The repeat
                         // flag is set even when no option matches, in which case the label stays
                         // empty.
-                        if (evnt.Repeat != BelreRio.Objects.EventObject.Repetition.Never && strRepeatOptions!=null && strRepeatOptions.Length>0)
+                        if (evnt.Repeat != BelreRio.Objects.EventObject.Repetition.NONE && strRepeatOptions!=null && strRepeatOptions.Length>0)
                         {
                             for (int i = 0; i < strRepeatOptions.Length; i++)
                             {

@@ -18,7 +18,6 @@ using System.Windows.Media.Effects;
 using LorvoVan.BLL;
 using BelreRio.Objects;
 using EvlaRix.Objects;
-using SmartCenter_Hosted_Application;
 using System.Xml;
 using BelreRio.CommonControls;
 using BelreRio.DAL.Calendar;
