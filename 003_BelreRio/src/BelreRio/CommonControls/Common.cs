@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Google.GData.Calendar;
 
 using BelreRio;
 using BelreRio.Objects;
@@ -614,7 +613,7 @@ namespace BelreRio.CommonControls
         /// <summary>
         /// Does nothing when no error handler is subscribed, so the exception is then dropped.
         /// </summary>
-        public static void HandleError(Exception ex, string except, Object sender, bool showOk, bool showYes, bool showNo)
+        public static void HandleError(Exception ex, string except = "", Object sender = null, bool showOk = true, bool showYes = false, bool showNo = false)
         {
             if (Common.raiseErrorHandler != null)
             {                    
@@ -1006,6 +1005,20 @@ namespace BelreRio.CommonControls
         // ANCHOR: data layer (issue 3)
 
         // ANCHOR: host and shared controls (issues 4, 5)
+        #region Host and shared controls
+        /// <summary>
+        /// Whether the wide interactive layout is the one the host shows
+        /// </summary>
+        public static bool IsInteractiveViewLoaded = false;
+        /// <summary>
+        /// Whether a time spinner closes with its animation
+        /// </summary>
+        public static bool ShowTimeSpinnerAnimation = true;
+        /// <summary>
+        /// Whether the print settings are shown; their time spinner then offers the print range of hours
+        /// </summary>
+        public static bool IsPrinterSettingVisible = false;
+        #endregion
 
         // ANCHOR: day view (issue 6)
         #region Day view
