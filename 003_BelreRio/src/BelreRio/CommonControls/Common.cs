@@ -1010,6 +1010,17 @@ namespace BelreRio.CommonControls
         // ANCHOR: day view (issue 6)
 
         // ANCHOR: week and month views (issue 7)
+        #region Week and month views
+        /// <summary>
+        /// First day of the centred week, taken before the week view is printed
+        /// </summary>
+        public static DateTime CurrentWeekStartDate = DateTime.Now.Date;
+        /// <summary>
+        /// True while the interactive layout's events list is shown beside the month view, which
+        /// is then widened
+        /// </summary>
+        public static bool boolIsAnimationForEventList = false;
+        #endregion
 
         // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
 
