@@ -416,10 +416,7 @@ namespace BelreRio.Controls
             {
                 EventObject objEvent = lstEvents[i];
                 EventObjectUI objEventUI = new EventObjectUI(objEvent);
-                objEventUI.EventColor = objEvent.EventColor;
-                objEventUI.EventTitle = objEvent.Title;
                 objEventUI.EventView = EventObjectUI.EventParentUIView.MonthView;
-                objEventUI.IsRepeated = objEvent.IsRecurring;
                 if (objEvent.Date_From.Date < dtCell && objEvent.Date_To.Date > dtCell.AddDays(1))
                 {
                     objEventUI.EventPlace = EventObjectUI.MultiRowEventUIPlace.Middle;

@@ -535,10 +535,7 @@ namespace BelreRio.Controls
             {
                 objEventUI.Style = this.FindResource("EventObjectUIPrintKey") as Style;
             }
-            objEventUI.EventColor = objEvent.EventColor;
-            objEventUI.EventTitle = objEvent.Title;
             objEventUI.EventView = EventObjectUI.EventParentUIView.WeekView;
-            objEventUI.IsRepeated = objEvent.IsRecurring;
             objEventUI.IsHitTestVisible = false;
             return objEventUI;
         }
