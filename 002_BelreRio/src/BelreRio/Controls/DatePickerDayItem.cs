@@ -89,4 +89,16 @@ namespace BelreRio.Controls
                 Style = FindResource("mediumDateSelectorForPrint") as Style;
         }
     }
+
+    /// <summary>
+    /// Where a date selector is shown; it picks the style of its day cells. Default is the date
+    /// picker itself.
+    /// </summary>
+    public enum LayoutContainer
+    {
+        Default = 0,
+        Small,
+        Medium,
+        Print
+    }
 }

@@ -136,15 +136,15 @@ namespace BelreRio.Controls
             InitializeComponent();
             // Only year and month are kept, and BindDaysList builds the grid from them.
             _datedayMonthYear = new DateTime(date.Year, date.Month, 1);
-            // Only these two exact titles map to resources. Any other title leaves _strTitle null,
-            // and the selection handler then moves neither end of the range.
-            if (strTitle == "Select a Start Date")
-            {
-                _strTitle = this.FindResource("DS_Start").ToString();
-            }
-            else if (strTitle == "Select an End Date")
+            // The end date's title, in English or as the resource text, picks the end of the range;
+            // any other title, the empty one included, picks the start.
+            if (strTitle == "Select an End Date" || strTitle == this.FindResource("DS_End").ToString())
             {
                 _strTitle = this.FindResource("DS_End").ToString();
+            }
+            else
+            {
+                _strTitle = this.FindResource("DS_Start").ToString();
             }
             Loaded += (DateSelector_Loaded);
             Unloaded += (DateSelector_Unloaded);
@@ -328,7 +328,7 @@ namespace BelreRio.Controls
                 }
 
                 // A click on the day that already holds this end is ignored.
-                if (args.AddedItems.Count > 0 && ToSetdate.CompareTo(((DatePickerDayItem)args.AddedItems[0]).Date) != 0)
+                if (args.AddedItems.Count > 0 && ToSetdate.Date.CompareTo(((DatePickerDayItem)args.AddedItems[0]).Date.Date) != 0)
                 {
                     ((DatePickerDayItem)args.AddedItems[0]).IsSelected = true;
                     ToSetdate = ((DatePickerDayItem)args.AddedItems[0]).Date;
@@ -574,6 +574,13 @@ namespace BelreRio.Controls
                     {
                         startdate = startdate.AddDays(-7);
                         DaysInMonth = DaysInMonth + 7;
+                    }
+                    // A last day that falls before the locale's first day of the week ends the
+                    // grid's last row already, so the week after it is dropped. With Monday first
+                    // and the month ending on a Sunday, the grid ends on that Sunday.
+                    if (lastdayofmonthactualnumber < FirstDayOfWeek)
+                    {
+                        DaysInMonth = DaysInMonth - 7;
                     }
 
                     if (LayoutStyle.ToString().CompareTo(LayoutContainer.Small.ToString()) == 0)
