@@ -147,7 +147,7 @@ namespace SmartCenter_Hosted_Application
                 // The selector is rebound when the month has changed, the selector's start day
                 // differs from today, or a refresh is forced. InsertDays runs only when a refresh
                 // is forced.
-                if (uc_DateSelector != null || objCommonDataFunc.boolForceRefreshCalendarView)
+                if (uc_DateSelector != null)
                 {
                     if (uc_DateSelector.MonthDate.Month != dtDate.Month || uc_DateSelector.MonthDate.Year != dtDate.Year || BelreRio.Controls.DateSelector._currentStartDate.Day != DateTime.Now.Day || objCommonDataFunc.boolForceRefreshCalendarView)
                     {
@@ -297,7 +297,7 @@ namespace SmartCenter_Hosted_Application
                         // by ';', and the enum name is matched without regard to case. The repeat
                         // flag is set even when no option matches, in which case the label stays
                         // empty.
-                        if (evnt.Repeat != BelreRio.Objects.EventObject.Repetition.Never && strRepeatOptions!=null && strRepeatOptions.Length>0)
+                        if (evnt.Repeat != BelreRio.Objects.EventObject.Repetition.NONE && strRepeatOptions!=null && strRepeatOptions.Length>0)
                         {
                             for (int i = 0; i < strRepeatOptions.Length; i++)
                             {

@@ -29,6 +29,34 @@ namespace LorvoVan.DAL
         }
 
         /// <summary>
+        /// The icon layers of each condition code 0-47 of the weather file, drawn bottom to top.
+        /// </summary>
+        private static readonly string[] weatherIconLayers = {
+            "Cloud~Wind", "Cloud~Rain~Wind", "Cloud~Rain~Wind", "Cloud~Rain~Thunder", "Cloud~Rain~Thunder",
+            "Cloud~Rain~Snow", "Cloud~Rain~Snow", "Cloud~Snow", "Cloud~Rain", "Cloud~Rain",
+            "Cloud~Rain", "Cloud~Rain", "Cloud~Rain", "Cloud~Snow", "Cloud~Snow",
+            "Cloud~Snow~Wind", "Cloud~Snow", "Cloud~Snow", "Cloud~Rain~Snow", "Fog",
+            "Fog", "Fog", "Fog", "Wind", "Wind",
+            "Cloud", "Cloud", "Moon~Cloud", "Sun~Cloud", "Moon~Cloud",
+            "Sun~Cloud", "Moon", "Sun", "Moon", "Sun",
+            "Cloud~Rain~Snow", "Sun", "Sun~Cloud~Rain~Thunder", "Sun~Cloud~Rain~Thunder", "Sun~Cloud~Rain~Thunder",
+            "Sun~Cloud~Rain", "Cloud~Snow", "Sun~Cloud~Snow", "Cloud~Snow", "Sun~Cloud",
+            "Cloud~Rain~Thunder", "Cloud~Snow", "Sun~Cloud~Rain~Thunder" };
+
+        /// <summary>
+        /// The '~'-separated image names under /Images/ for a condition code, e.g.
+        /// "WeatherSun.png~WeatherCloud.png" for 30; empty for a code with no icon (3200).
+        /// </summary>
+        public static string GetWeatherIcon(int code)
+        {
+            if (code < 0 || code >= weatherIconLayers.Length)
+            {
+                return string.Empty;
+            }
+            return "Weather" + weatherIconLayers[code].Replace("~", ".png~Weather") + ".png";
+        }
+
+        /// <summary>
         /// Returns null when the file cannot be loaded, the root is not weatherRoot, or any read
         /// fails; never throws.
         /// </summary>
@@ -102,6 +130,7 @@ namespace LorvoVan.DAL
                                     // everything read so far.
                                     weatherObjToday.Aws_code = Convert.ToInt32(weatherNode.GetAttribute("aws-code"));
                                     weatherObjToday.Code = Convert.ToInt32(weatherNode.GetAttribute("code"));
+                                    weatherObjToday.WeatherIcon = GetWeatherIcon(weatherObjToday.Code);
 
                                     weatherObjToday.City = city;
                                     weatherObjToday.Region = region;
@@ -131,6 +160,7 @@ namespace LorvoVan.DAL
                                             weatherObjTomorrow.DayForecast = weatherNode.GetAttribute("text");
                                             weatherObjTomorrow.Aws_code = Convert.ToInt32(weatherNode.GetAttribute("aws-code"));
                                             weatherObjTomorrow.Code = Convert.ToInt32(weatherNode.GetAttribute("code"));
+                                            weatherObjTomorrow.WeatherIcon = GetWeatherIcon(weatherObjTomorrow.Code);
 
                                             weatherObjTomorrow.City = city;
                                             weatherObjTomorrow.Region = region;
