@@ -368,8 +368,8 @@ namespace MivoNo.UserControls.WPF.Print.Classes
                         string width = paperSizeElement.GetAttribute("Width");
                         string height = paperSizeElement.GetAttribute("Height");
 
-                        double widthValue = Convert.ToDouble(width);
-                        double heightValue = Convert.ToDouble(height);
+                        double widthValue = Convert.ToDouble(width, System.Globalization.CultureInfo.InvariantCulture);
+                        double heightValue = Convert.ToDouble(height, System.Globalization.CultureInfo.InvariantCulture);
                         if (widthValue > 0 && heightValue > 0)
                         {
                             PageMediaSizeName pageMediaSizeName = (PageMediaSizeName)Enum.Parse(typeof(PageMediaSizeName), name, true);

@@ -1,7 +1,6 @@
 using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
-using BelreRio.MultiLanguageSupport;
 using System.Resources;
 
 
