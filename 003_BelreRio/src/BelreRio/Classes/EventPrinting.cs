@@ -23,7 +23,15 @@ namespace BelreRio.Classes
         private PrintQueue quePrinter;
         private PrintCapabilities pc;
         public bool printStatus = true;
-        public EventPrinting()
+        public EventPrinting() : this(string.Empty)
+        {
+        }
+
+        /// <summary>
+        /// Works with the named local or connected printer, or with the default printer when the
+        /// name is empty or not found.
+        /// </summary>
+        public EventPrinting(string printer)
         {
             printStatus = true;
             try
@@ -34,6 +42,17 @@ namespace BelreRio.Classes
 
                 //Default print que
                 quePrinter = locPrinter.DefaultPrintQueue;
+                if (!string.IsNullOrEmpty(printer))
+                {
+                    foreach (PrintQueue queue in locPrinter.GetPrintQueues(new EnumeratedPrintQueueTypes[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections }))
+                    {
+                        if (queue.FullName.Equals(printer, StringComparison.OrdinalIgnoreCase))
+                        {
+                            quePrinter = queue;
+                            break;
+                        }
+                    }
+                }
 
                 //To get printer capabilities
                 pc = quePrinter.GetPrintCapabilities();
@@ -54,6 +73,34 @@ namespace BelreRio.Classes
                     locPrinter.Dispose();
             }
             catch { }
+        }
+
+        /// <summary>
+        /// The names of the local and connected printers, followed by the default printer's name
+        /// as the last entry. No print server gives an empty list.
+        /// </summary>
+        public static List<string> GetInstalledPrinterList()
+        {
+            List<string> printers = new List<string>();
+            try
+            {
+                using (LocalPrintServer printServer = new LocalPrintServer())
+                {
+                    foreach (PrintQueue queue in printServer.GetPrintQueues(new EnumeratedPrintQueueTypes[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections }))
+                    {
+                        printers.Add(queue.FullName);
+                    }
+                    if (printers.Count > 0)
+                    {
+                        printers.Add(printServer.DefaultPrintQueue.FullName);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+            }
+            return printers;
         }
 
         /// <summary>

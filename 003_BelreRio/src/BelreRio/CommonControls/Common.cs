@@ -1017,6 +1017,173 @@ namespace BelreRio.CommonControls
         // ANCHOR: settings, file browser, messages (issue 11)
 
         // ANCHOR: printing (issue 12)
+        #region Printing
+
+        /// <summary>
+        /// The printout the user picked. The print screens, the views and the print layout name
+        /// each printout in their own words, so the names of one printout share one value.
+        /// </summary>
+        public enum EventPrintSettings
+        {
+            /// <summary>All the events of the day or the week.</summary>
+            FullCalendar = 0, DayWithEvents = 0, Print_All_Events = 0, PrintWithDescription = 0,
+
+            /// <summary>The day or the week with no events drawn, so no arrows point at any.</summary>
+            BlankCalendar = 1, DayWithoutEvents = 1, Print_BlankCalendar = 1, PrintWithDescriptionAndSwimLane = 1,
+
+            /// <summary>The details of the event in edit mode, on a page of its own day.</summary>
+            OnlySelectedEvents = 2, SelectedEventDetails = 2, Print_Selected_Events = 2, PrintEventDetails = 2, None = 2
+        }
+
+        public delegate void PrintSingleDayOfEvent(EventObject objEvent);
+        public static event PrintSingleDayOfEvent OnPrintSingleDayEvent;
+
+        /// <summary>
+        /// Printout being built; the print screens write it, the views and the print layout read it.
+        /// </summary>
+        public static EventPrintSettings EventsPrintSettings;
+
+        /// <summary>
+        /// Start of the printed time range; the day printout covers about twelve hours from it.
+        /// </summary>
+        public static DateTime printEventStartTime;
+        public static System.Printing.PageMediaSizeName paperType = System.Printing.PageMediaSizeName.ISOA4;
+        public static string printerName = string.Empty;
+
+        /// <summary>
+        /// True only while the print copies of the views are drawn.
+        /// </summary>
+        public static bool IsLayoutForPrinting;
+
+        /// <summary>
+        /// True while a print settings screen is open, so an error's OK closes it.
+        /// </summary>
+        public static bool IsPrinterSettingVisible;
+
+        /// <summary>
+        /// Week printout: the timed events that happen once, by date.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx EventListConvertorForWeekView(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => !e.IsAllDay && !IsMultiDayEventForPrint(e) && !IsRepeatedForPrint(e, EventObject.Repetition.DAILY) && !IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), true, false, false, false, false);
+        }
+
+        /// <summary>
+        /// Week printout: the all-day events, by date; the first carries the all-day headers.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx AllDayEventListConvertorForWeek(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => e.IsAllDay && !IsRepeatedForPrint(e, EventObject.Repetition.DAILY) && !IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), true, true, false, false, false);
+        }
+
+        /// <summary>
+        /// Week printout: the timed events that run over more than one day, by start date.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx MultiDayEventListConvertor(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => !e.IsAllDay && IsMultiDayEventForPrint(e) && !IsRepeatedForPrint(e, EventObject.Repetition.DAILY) && !IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), true, false, false, false, true);
+        }
+
+        /// <summary>
+        /// The events that repeat every day, once each; the first carries the repeated headers.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx DailyRepeatedEventListConvertor(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => IsRepeatedForPrint(e, EventObject.Repetition.DAILY), false, false, true, false, false);
+        }
+
+        /// <summary>
+        /// The events that repeat every week, once each.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx WeeklyRepeatedEventListConvertor(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), false, false, false, true, false);
+        }
+
+        /// <summary>
+        /// Day printout: the all-day and multi-day events, which the layout lists above the others.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx AllDayEventListConvertor(List<EventObject> EventList)
+        {
+            EvlaRix.Objects.EventPerDateEx objEvents = PrintListConvertor(EventList, e => e.IsAllDay || IsMultiDayEventForPrint(e), true, true, false, false, false);
+            foreach (EvlaRix.Objects.EventPerDates objDateEvents in objEvents.EventList)
+            {
+                foreach (EventObject objEvent in objDateEvents.lstEvents)
+                {
+                    // The day layout has its own all-day heading.
+                    objEvent.ShowHeaderTextForPrint = false;
+                    objEvent.ShowAllDayHeaderForPrint = false;
+                }
+            }
+            return objEvents;
+        }
+
+        /// <summary>
+        /// An event that is not all day and runs past the end of its first day.
+        /// </summary>
+        private static bool IsMultiDayEventForPrint(EventObject objEvent)
+        {
+            TimeSpan tsSpan = objEvent.Date_To.Subtract(objEvent.Date_From);
+            return !objEvent.IsAllDay && objEvent.Date_From != objEvent.Date_To && ((tsSpan.Days == 1 && objEvent.Date_To.ToString("HHmm") != "0000") || tsSpan.Days > 1);
+        }
+
+        private static bool IsRepeatedForPrint(EventObject objEvent, EventObject.Repetition repeat)
+        {
+            return objEvent.IsRecurring && objEvent.Repeat == repeat;
+        }
+
+        /// <summary>
+        /// Takes each event the filter lets through once, marks the list it is printed in, and
+        /// groups the events by start date, or puts them in one group. The first event of the
+        /// list carries the list's header text, and the first of each date its date.
+        /// </summary>
+        private static EvlaRix.Objects.EventPerDateEx PrintListConvertor(List<EventObject> EventList, Func<EventObject, bool> filter, bool byDate, bool isAllDayList, bool isDailyRepeatList, bool isWeeklyRepeatList, bool isMultiDayList)
+        {
+            List<EventObject> lstEvents = new List<EventObject>();
+            List<string> lstIds = new List<string>();
+            foreach (EventObject objEvent in EventList)
+            {
+                if (objEvent != null && filter(objEvent) && (objEvent.Id == null || !lstIds.Contains(objEvent.Id)))
+                {
+                    lstIds.Add(objEvent.Id);
+                    bool isFirst = lstEvents.Count == 0;
+                    objEvent.IsInAllDayListForPrinting = isAllDayList;
+                    objEvent.IsInDailyRepeatListForPrinting = isDailyRepeatList;
+                    objEvent.IsInWeeklyRepeatListForPrining = isWeeklyRepeatList;
+                    objEvent.IsInMultiDayListForPrining = isMultiDayList;
+                    objEvent.ShowHeaderTextForPrint = isFirst && (isAllDayList || isDailyRepeatList || isWeeklyRepeatList || isMultiDayList);
+                    objEvent.ShowAllDayHeaderForPrint = isFirst && isAllDayList;
+                    objEvent.ShowRepeatHeaderForPrint = isFirst && isDailyRepeatList;
+                    objEvent.IsFirstEventInList = false;
+                    lstEvents.Add(objEvent);
+                }
+            }
+
+            EvlaRix.Objects.EventPerDateEx objEvents;
+            if (byDate)
+            {
+                objEvents = EventListConvertor(lstEvents);
+                foreach (EvlaRix.Objects.EventPerDates objDateEvents in objEvents.EventList)
+                {
+                    objDateEvents.lstEvents[0].IsFirstEventInList = true;
+                }
+            }
+            else
+            {
+                objEvents = new EvlaRix.Objects.EventPerDateEx();
+                if (lstEvents.Count > 0)
+                {
+                    EvlaRix.Objects.EventPerDates objDateEvents = new EvlaRix.Objects.EventPerDates();
+                    objDateEvents.EventDate = lstEvents[0].Date_From;
+                    objDateEvents.lstEvents.AddRange(lstEvents);
+                    objEvents.Add(objDateEvents);
+                }
+            }
+            return objEvents;
+        }
+
+        #endregion
+
 
         // ANCHOR: large layout, main window, start (issue 13)
     }

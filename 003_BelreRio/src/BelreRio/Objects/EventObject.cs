@@ -694,6 +694,142 @@ namespace BelreRio.Objects
         // ANCHOR: settings, file browser, messages (issue 11)
 
         // ANCHOR: printing (issue 12)
+        #region Printing
+
+        private string _printTitle;
+
+        /// <summary>
+        /// Get or Set number the event carries on a printed day
+        /// </summary>
+        public string PrintTitle
+        {
+            get { return _printTitle; }
+            set { _printTitle = value; }
+        }
+
+        private string _eventColorForPrinting;
+
+        /// <summary>
+        /// Get or Set event color, as text, for the printed lists
+        /// </summary>
+        public string EventColorForPrinting
+        {
+            get { return _eventColorForPrinting; }
+            set { _eventColorForPrinting = value; }
+        }
+
+        private bool _isEventForPrinting;
+
+        /// <summary>
+        /// Get or Set whether the event is drawn in the printed time range
+        /// </summary>
+        public bool IsEventForPrinting
+        {
+            get { return _isEventForPrinting; }
+            set { _isEventForPrinting = value; }
+        }
+
+        private bool _isTodaysEventForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event is the one whose details are printed
+        /// </summary>
+        public bool IsTodaysEventForPrint
+        {
+            get { return _isTodaysEventForPrint; }
+            set { _isTodaysEventForPrint = value; }
+        }
+
+        private bool _showHeaderTextForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event opens its printed list and carries the list's header
+        /// </summary>
+        public bool ShowHeaderTextForPrint
+        {
+            get { return _showHeaderTextForPrint; }
+            set { _showHeaderTextForPrint = value; }
+        }
+
+        private bool _showAllDayHeaderForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event opens the printed all-day and multi-day events
+        /// </summary>
+        public bool ShowAllDayHeaderForPrint
+        {
+            get { return _showAllDayHeaderForPrint; }
+            set { _showAllDayHeaderForPrint = value; }
+        }
+
+        private bool _showRepeatHeaderForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event opens the printed repeated events
+        /// </summary>
+        public bool ShowRepeatHeaderForPrint
+        {
+            get { return _showRepeatHeaderForPrint; }
+            set { _showRepeatHeaderForPrint = value; }
+        }
+
+        private bool _isInAllDayListForPrinting;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the all-day list
+        /// </summary>
+        public bool IsInAllDayListForPrinting
+        {
+            get { return _isInAllDayListForPrinting; }
+            set { _isInAllDayListForPrinting = value; }
+        }
+
+        private bool _isInDailyRepeatListForPrinting;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the daily repeated list
+        /// </summary>
+        public bool IsInDailyRepeatListForPrinting
+        {
+            get { return _isInDailyRepeatListForPrinting; }
+            set { _isInDailyRepeatListForPrinting = value; }
+        }
+
+        private bool _isInWeeklyRepeatListForPrining;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the weekly repeated list
+        /// </summary>
+        public bool IsInWeeklyRepeatListForPrining
+        {
+            get { return _isInWeeklyRepeatListForPrining; }
+            set { _isInWeeklyRepeatListForPrining = value; }
+        }
+
+        private bool _isInMultiDayListForPrining;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the multi-day list
+        /// </summary>
+        public bool IsInMultiDayListForPrining
+        {
+            get { return _isInMultiDayListForPrining; }
+            set { _isInMultiDayListForPrining = value; }
+        }
+
+        private bool _isFirstEventInList;
+
+        /// <summary>
+        /// Get or Set whether the event is the first of its date in a printed list, under the date
+        /// </summary>
+        public bool IsFirstEventInList
+        {
+            get { return _isFirstEventInList; }
+            set { _isFirstEventInList = value; }
+        }
+
+        #endregion
+
 
         // ANCHOR: large layout, main window, start (issue 13)
     }

@@ -9,12 +9,22 @@ using System.Windows.Controls;
 namespace EvlaRix.Objects
 {
     /// <summary>
-    /// Splits an EventPerDateEx's day-grouped events into printable pages; PrintIndex and
-    /// PrintIndexOffSet carry the position between calls, so a day too long for one page resumes on
-    /// the next.
+    /// Splits an EventPerDateEx's day-grouped events into printable pages by the height each event
+    /// takes, which the printing layout measures through onGetEventHeight. PrintIndex and
+    /// PrintIndexOffSet carry the position between calls, so a day too long for one page resumes
+    /// on the next.
     /// </summary>
     public class PrintEventPerDate
     {
+        public delegate double GetExactEventHeightForPrint(BelreRio.Objects.EventObject eventObject);
+
+        /// <summary>
+        /// Asked for the printed height of each event; without a handler every event takes one
+        /// line of DefaultEventHeight.
+        /// </summary>
+        public event GetExactEventHeightForPrint onGetEventHeight;
+
+        private const double DefaultEventHeight = 20;
         private EventPerDateEx eventPerDateEx;
         private int PrintIndex;
         private int PrintIndexOffSet;
@@ -26,129 +36,123 @@ namespace EvlaRix.Objects
             Printablearea = PrintableArea;
         }
 
+        /// <summary>
+        /// Builds the pages after the first: each a Canvas of the printable size holding the page
+        /// header (a ListBox styled PrintPageHeaderKey, with tblDateTimeForPrint and
+        /// tblEventsForDay), a StackPanel with the events (a ListBox styled PrintEventsKey, with
+        /// tblTodayEvents), and the page footer (a ListBox styled PrintPageFooterKey, with tblPage
+        /// and tblPageNo), in that order. Call GetEventForPage(0, height) for the first page before.
+        /// </summary>
         public List<Visual> GetPrintVisual()
         {
             List<Visual> lstvisual = new List<Visual>();
 
             try
             {
-                // The loop ends only when GetEventForPage has moved PrintIndex past the last day;
-                // a call that makes no progress would spin forever, and an empty EventList gives
-                // an empty list.
+                int pageIndex = 1;
                 while (PrintIndex < this.eventPerDateEx.EventList.Count)
                 {
                     Canvas objCan = new Canvas();
-                    ListBox lstboxPrint = new ListBox();
-                    // Height is taken from the printable width and width from the height, so the
-                    // list is laid out for a page turned sideways, with a 100-unit border on each.
-                    lstboxPrint.Height = Printablearea.Width - 100;
-                    lstboxPrint.Width = Printablearea.Height - 100;
-                    lstboxPrint.Style = (Style)Application.Current.FindResource("PrintEventsKey");
-                    // Index 2 is never 0, so every page here uses the 30-line limit and PrintIndex
-                    // is never reset; a second call on the same instance returns no pages.
-                    lstboxPrint.ItemsSource = GetEventForPage(2);
+                    objCan.Width = Printablearea.Width;
+                    objCan.Height = Printablearea.Height;
+                    ListBox lstboxHeader = CreatePageListBox("PrintPageHeaderKey");
+                    ListBox lstboxFooter = CreatePageListBox("PrintPageFooterKey");
+                    ListBox lstboxPrint = CreatePageListBox("PrintEventsKey");
                     lstboxPrint.ItemTemplate = (DataTemplate)Application.Current.FindResource("eventDataTemplate");
-                    lstboxPrint.HorizontalAlignment = HorizontalAlignment.Left;
-                    lstboxPrint.VerticalAlignment = VerticalAlignment.Top;
-                    objCan.Children.Add(lstboxPrint);
-                    objCan.Margin = new Thickness(50, 50, 0, 0);
-                    // Both resources are looked up by key from the application, so a missing key
-                    // throws and the empty catch returns whatever pages were built so far.
-                    objCan.Arrange(new Rect(new Size(2000, 2000)));
-                    objCan.Measure(new Size(2000, 2000));
-                    objCan.UpdateLayout();
-                    lstvisual.Add(objCan);
-                   
-                }
+                    StackPanel spnlEvents = new StackPanel();
+                    spnlEvents.Children.Add(lstboxPrint);
+                    objCan.Children.Add(lstboxHeader);
+                    objCan.Children.Add(spnlEvents);
+                    objCan.Children.Add(lstboxFooter);
 
-            }
-            catch { }
-            
-            return lstvisual;
-         
-            
-        }
-        /// <summary>
-        /// Collects up to LineCount event lines (10 when Index is 0, else 30), starting at
-        /// PrintIndex and skipping PrintIndexOffSet events already printed from that day.
-        /// </summary>
-        public List<EventPerDates> GetEventForPage(int Index)
-        {
-            int LineCount = 30;
-            int ILineCount = 0;
-            List<EventPerDates> lsteventPerDate = new List<EventPerDates>();
-
-
-            try
-            {
-                // Index 0 starts printing over from the first day with a shorter first page.
-                if (Index == 0)
-                {
-                    LineCount = 10;
-                    PrintIndex = 0;
-                }
-                // A zero offset with PrintIndex past the start means the previous page ended on a
-                // whole day, so move to the next day.
-                if (PrintIndexOffSet == 0 && PrintIndex != 0)
-                {
-                    PrintIndex++;
-                }
-
-                for (int i = PrintIndex; i < this.eventPerDateEx.EventList.Count; i++)
-                {
-                    EventPerDates objeventPerDate = this.eventPerDateEx.EventList[i];
-
-                    // A day fits when its unprinted events plus the lines already used stay within
-                    // the limit; e.g. 12 events, offset 0, 25 used, limit 30 gives 37, so it does
-                    // not fit.
-                    if ((objeventPerDate.lstEvents.Count - PrintIndexOffSet) + ILineCount <= LineCount)
+                    // The header and the footer are measured first; the events get the height
+                    // left between them.
+                    lstboxHeader.Measure(Printablearea);
+                    lstboxFooter.Measure(Printablearea);
+                    Canvas.SetTop(spnlEvents, lstboxHeader.DesiredSize.Height);
+                    Canvas.SetTop(lstboxFooter, Math.Max(0, Printablearea.Height - lstboxFooter.DesiredSize.Height));
+                    List<EventPerDates> lstPageEvents = GetEventForPage(pageIndex++, Printablearea.Height - lstboxHeader.DesiredSize.Height - lstboxFooter.DesiredSize.Height);
+                    if (lstPageEvents.Count == 0)
                     {
-
-                        // Days with no events take no lines and add nothing to the page, but still
-                        // advance PrintIndex.
-                        if (objeventPerDate.lstEvents.Count > 0)
-                        {
-                            EventPerDates objEventdate = new EventPerDates();
-                            objEventdate.EventDate = objeventPerDate.EventDate;
-                            objEventdate.lstEvents = objeventPerDate.lstEvents.GetRange(PrintIndexOffSet, objeventPerDate.lstEvents.Count - PrintIndexOffSet);
-                            lsteventPerDate.Add(objEventdate);
-                            // Adds the full count, not the count after the offset, so a resumed
-                            // day uses more of the page than it prints.
-                            ILineCount = ILineCount + objeventPerDate.lstEvents.Count;
-                        }
-                        PrintIndexOffSet = 0;
-                    }
-                    else
-                    {
-                        // Lines left on this page, raised by the offset; with 25 used, limit 30
-                        // and offset 0 this is 5 events.
-                        int IRemainedLines = LineCount - ILineCount + PrintIndexOffSet;
-                        if (IRemainedLines > 0)
-                        {
-                            EventPerDates objEventdate = new EventPerDates();
-                            objEventdate.EventDate = objeventPerDate.EventDate;
-                            // Always takes from index 0, not from PrintIndexOffSet.
-                            objEventdate.lstEvents = objeventPerDate.lstEvents.GetRange(0, IRemainedLines);
-                            lsteventPerDate.Add(objEventdate);
-                        }
-                        // Remembers how many events of this day went out, and leaves PrintIndex on
-                        // this day so the next page resumes it.
-                        PrintIndexOffSet = LineCount - ILineCount;
                         break;
                     }
-                    PrintIndex++;
+                    lstboxPrint.ItemsSource = lstPageEvents;
 
+                    objCan.Measure(Printablearea);
+                    objCan.Arrange(new Rect(Printablearea));
+                    objCan.UpdateLayout();
+                    lstvisual.Add(objCan);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+            }
+
+            return lstvisual;
+        }
+
+        private ListBox CreatePageListBox(string styleKey)
+        {
+            ListBox lstbox = new ListBox();
+            lstbox.Style = (Style)Application.Current.FindResource(styleKey);
+            lstbox.Width = Printablearea.Width;
+            lstbox.HorizontalAlignment = HorizontalAlignment.Left;
+            lstbox.VerticalAlignment = VerticalAlignment.Top;
+            return lstbox;
+        }
+
+        /// <summary>
+        /// Collects the events that fill Height, starting at PrintIndex and skipping the
+        /// PrintIndexOffSet events already printed from that day. Index 0 starts over from the
+        /// first day. A page always takes at least one event, so an event taller than the page
+        /// still gets printed and the paging moves on.
+        /// </summary>
+        public List<EventPerDates> GetEventForPage(int Index, double Height)
+        {
+            List<EventPerDates> lsteventPerDate = new List<EventPerDates>();
+            if (Index == 0)
+            {
+                PrintIndex = 0;
+                PrintIndexOffSet = 0;
+            }
+
+            double usedHeight = 0;
+            while (PrintIndex < this.eventPerDateEx.EventList.Count)
+            {
+                EventPerDates objeventPerDate = this.eventPerDateEx.EventList[PrintIndex];
+                EventPerDates objEventdate = new EventPerDates();
+                objEventdate.EventDate = objeventPerDate.EventDate;
+                while (PrintIndexOffSet < objeventPerDate.lstEvents.Count)
+                {
+                    BelreRio.Objects.EventObject objEvent = objeventPerDate.lstEvents[PrintIndexOffSet];
+                    double eventHeight = onGetEventHeight != null ? onGetEventHeight(objEvent) : DefaultEventHeight;
+                    if (usedHeight > 0 && usedHeight + eventHeight > Height)
+                    {
+                        if (objEventdate.lstEvents.Count > 0)
+                        {
+                            lsteventPerDate.Add(objEventdate);
+                        }
+                        return lsteventPerDate;
+                    }
+                    objEventdate.Add(objEvent);
+                    usedHeight += eventHeight;
+                    PrintIndexOffSet++;
+                }
+                if (objEventdate.lstEvents.Count > 0)
+                {
+                    lsteventPerDate.Add(objEventdate);
+                }
+                PrintIndex++;
+                PrintIndexOffSet = 0;
+            }
 
             return lsteventPerDate;
         }
 
     }
     /// <summary>
-    /// List of per-day event groups; ListEventCount counts events added through the two-argument
-    /// Add, but the one-argument Add overwrites it.
+    /// List of per-day event groups; ListEventCount counts the events of all the groups.
     /// </summary>
     public class EventPerDateEx
     {
@@ -189,8 +193,7 @@ namespace EvlaRix.Objects
             try
             {
                 _eventList.Add(Event);
-                // Sets, not adds, the count to the latest day's events.
-                ListEventCount= Event.lstEvents.Count;
+                ListEventCount += Event.lstEvents.Count;
 
             }
             catch { }
