@@ -1121,7 +1121,7 @@ namespace BelreRio.CommonControls
         /// <summary>
         /// An event that is not all day and runs past the end of its first day.
         /// </summary>
-        private static bool IsMultiDayEventForPrint(EventObject objEvent)
+        public static bool IsMultiDayEventForPrint(EventObject objEvent)
         {
             TimeSpan tsSpan = objEvent.Date_To.Subtract(objEvent.Date_From);
             return !objEvent.IsAllDay && objEvent.Date_From != objEvent.Date_To && ((tsSpan.Days == 1 && objEvent.Date_To.ToString("HHmm") != "0000") || tsSpan.Days > 1);

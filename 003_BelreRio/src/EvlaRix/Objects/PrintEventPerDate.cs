@@ -152,6 +152,31 @@ namespace EvlaRix.Objects
 
     }
     /// <summary>
+    /// Picks the printed look of an event: the week's look in the week view, otherwise the
+    /// details look for all-day and multi-day events and the single-day look for the others.
+    /// </summary>
+    public class PrintEventTemplateSelector : DataTemplateSelector
+    {
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            BelreRio.Objects.EventObject objEvent = item as BelreRio.Objects.EventObject;
+            if (objEvent == null)
+            {
+                return null;
+            }
+            if (BelreRio.CommonControls.Common.CurrentLoadedView == "WeekView")
+            {
+                return (DataTemplate)Application.Current.FindResource("eventDetailsTemplateForWeekView");
+            }
+            if (objEvent.IsAllDay || BelreRio.CommonControls.Common.IsMultiDayEventForPrint(objEvent))
+            {
+                return (DataTemplate)Application.Current.FindResource("EventDetailsTemplate");
+            }
+            return (DataTemplate)Application.Current.FindResource("SingleDayEventDetailsTemplate");
+        }
+    }
+
+    /// <summary>
     /// List of per-day event groups; ListEventCount counts the events of all the groups.
     /// </summary>
     public class EventPerDateEx
