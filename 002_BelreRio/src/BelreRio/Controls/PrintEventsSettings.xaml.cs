@@ -422,12 +422,14 @@ namespace BelreRio.Controls
 		private void Common_HandleOkOnError(object sender)
 		{
 			// Only reacts while the settings are showing. The flag is cleared first so a repeated
-			// error OK does not cancel twice. onPrintSettingsCancelClicked is invoked without a
-			// null check.
+			// error OK does not cancel twice.
 			if (Common.IsPrinterSettingVisible)
 			{
 				Common.IsPrinterSettingVisible = false;
-				onPrintSettingsCancelClicked();
+				if (onPrintSettingsCancelClicked != null)
+				{
+					onPrintSettingsCancelClicked();
+				}
 			}
 		}
 		private void grdOuter_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
