@@ -1021,6 +1021,32 @@ namespace BelreRio.CommonControls
         #endregion
 
         // ANCHOR: day view (issue 6)
+        #region Day view
+        /// <summary>
+        /// Set while a view is built for printing rather than shown.
+        /// </summary>
+        public static bool IsLayoutForPrinting = false;
+        /// <summary>
+        /// Set while two fingers scale an event, so the mouse handlers leave it alone.
+        /// </summary>
+        public static bool IsMultiTouchUsed = false;
+        /// <summary>
+        /// Set while the event panel is open.
+        /// </summary>
+        public static bool IsEventKioskOpen = false;
+        /// <summary>
+        /// First hour of a printed day.
+        /// </summary>
+        public static DateTime printEventStartTime = DateTime.Now.Date;
+
+        /// <summary>
+        /// Rebuilds the events cache, e.g. after a sync wrote the events file.
+        /// </summary>
+        public static void UpdateCacheForService()
+        {
+            BelreRio.CommonControl.EventsCache.Instance.InitializeEventsCache();
+        }
+        #endregion
 
         // ANCHOR: week and month views (issue 7)
 
@@ -1057,17 +1083,8 @@ namespace BelreRio.CommonControls
         /// </summary>
         public static EventPrintSettings EventsPrintSettings;
 
-        /// <summary>
-        /// Start of the printed time range; the day printout covers about twelve hours from it.
-        /// </summary>
-        public static DateTime printEventStartTime;
         public static System.Printing.PageMediaSizeName paperType = System.Printing.PageMediaSizeName.ISOA4;
         public static string printerName = string.Empty;
-
-        /// <summary>
-        /// True only while the print copies of the views are drawn.
-        /// </summary>
-        public static bool IsLayoutForPrinting;
 
         /// <summary>
         /// Week printout: the timed events that happen once, by date.

@@ -620,7 +620,11 @@ namespace BelreRio.Objects
         public enum EventStates
         {
             NewEvent = 0,
-            SavedEvent
+            SavedEvent,
+            Editing,
+            Added,
+            Edited,
+            DetailsEdit
         };
 
         /// <summary>
@@ -675,7 +679,7 @@ namespace BelreRio.Objects
         /// <summary>
         /// Enum to implement event UI types
         /// </summary>
-        public enum EventUITypes { AllDayEvent = 0, SingleDayEvent, MUltiDayEvent, EventCount }
+        public enum EventUITypes { AllDayEvent = 0, SingleDayEvent, MUltiDayEvent, EventCount, Reccuring_Event1 }
 
         #endregion
 
@@ -684,6 +688,24 @@ namespace BelreRio.Objects
         // ANCHOR: host and shared controls (issues 4, 5)
 
         // ANCHOR: day view (issue 6)
+        #region Print flags of the day view
+        /// <summary>
+        /// Number of the event in a printout.
+        /// </summary>
+        public string PrintTitle { get; set; }
+        /// <summary>
+        /// Colour of the event in a printout, as text.
+        /// </summary>
+        public string EventColorForPrinting { get; set; }
+        /// <summary>
+        /// Set when the event is drawn with its number in a printout.
+        /// </summary>
+        public bool IsEventForPrinting { get; set; }
+        /// <summary>
+        /// Set on the event whose details a printout shows.
+        /// </summary>
+        public bool IsTodaysEventForPrint { get; set; }
+        #endregion
 
         // ANCHOR: week and month views (issue 7)
 
@@ -695,50 +717,6 @@ namespace BelreRio.Objects
 
         // ANCHOR: printing (issue 12)
         #region Printing
-
-        private string _printTitle;
-
-        /// <summary>
-        /// Get or Set number the event carries on a printed day
-        /// </summary>
-        public string PrintTitle
-        {
-            get { return _printTitle; }
-            set { _printTitle = value; }
-        }
-
-        private string _eventColorForPrinting;
-
-        /// <summary>
-        /// Get or Set event color, as text, for the printed lists
-        /// </summary>
-        public string EventColorForPrinting
-        {
-            get { return _eventColorForPrinting; }
-            set { _eventColorForPrinting = value; }
-        }
-
-        private bool _isEventForPrinting;
-
-        /// <summary>
-        /// Get or Set whether the event is drawn in the printed time range
-        /// </summary>
-        public bool IsEventForPrinting
-        {
-            get { return _isEventForPrinting; }
-            set { _isEventForPrinting = value; }
-        }
-
-        private bool _isTodaysEventForPrint;
-
-        /// <summary>
-        /// Get or Set whether the event is the one whose details are printed
-        /// </summary>
-        public bool IsTodaysEventForPrint
-        {
-            get { return _isTodaysEventForPrint; }
-            set { _isTodaysEventForPrint = value; }
-        }
 
         private bool _showHeaderTextForPrint;
 
