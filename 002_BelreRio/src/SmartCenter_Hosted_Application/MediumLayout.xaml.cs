@@ -147,7 +147,7 @@ namespace SmartCenter_Hosted_Application
                 // The selector is rebound when the month has changed, the selector's start day
                 // differs from today, or a refresh is forced. InsertDays runs only when a refresh
                 // is forced.
-                if (uc_DateSelector != null || objCommonDataFunc.boolForceRefreshCalendarView)
+                if (uc_DateSelector != null)
                 {
                     if (uc_DateSelector.MonthDate.Month != dtDate.Month || uc_DateSelector.MonthDate.Year != dtDate.Year || BelreRio.Controls.DateSelector._currentStartDate.Day != DateTime.Now.Day || objCommonDataFunc.boolForceRefreshCalendarView)
                     {
