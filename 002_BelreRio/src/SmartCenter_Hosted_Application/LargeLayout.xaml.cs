@@ -1580,7 +1580,7 @@ namespace SmartCenter_Hosted_Application {
                 {
                     brdLeftBackgroundForEventKiosk.Visibility = Visibility.Collapsed;
                 }
-                if ((uc_Event_n_Weather._brdWeatherPanel.Visibility == Visibility.Visible) && (uc_Event_n_Weather._brdWeatherPanel != null))
+                if ((uc_Event_n_Weather._brdWeatherPanel != null) && (uc_Event_n_Weather._brdWeatherPanel.Visibility == Visibility.Visible))
                 {
                     uc_Event_n_Weather._brdWeatherPanel.Visibility = Visibility.Collapsed;
                 }

@@ -33,7 +33,10 @@ namespace BelreRio.Classes
         {
             New,
             Updated,
-            Deleted
+            Deleted,
+            Unknown,
+            EventStatusChange = Updated,
+            EventStatusCancelled = Deleted
         }
         public enum ObjectType
         {

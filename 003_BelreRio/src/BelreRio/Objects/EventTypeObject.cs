@@ -15,7 +15,7 @@ namespace BelreRio.Objects
         /// New, Saved or Deleted tracks the persistence state of the type, not anything about the
         /// events using it.
         /// </summary>
-        public enum EventTypeStatus { New, Saved, Deleted };
+        public enum EventTypeStatus { New, Saved, Deleted, ACTIVE };
         #endregion
 
         #region Fields
