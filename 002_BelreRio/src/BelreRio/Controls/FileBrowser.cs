@@ -1386,7 +1386,7 @@ namespace BelreRio.Controls
                 DriveInfo drive;
                 string[] allDrives = System.IO.Directory.GetLogicalDrives();
                 lstTreeViewItems = new List<structTreeViewItem>();
-                if (!BelreRio.CommonControls.Common.IsIXDAVIADigitizerInUse)
+                if (!BelreRio.CommonControls.Common.IsHPTSDigitizerInUse)
                 {
                     library = AddLibraryNode();
                     lstTreeViewItems.Add(library);

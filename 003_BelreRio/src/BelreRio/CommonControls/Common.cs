@@ -1016,6 +1016,27 @@ namespace BelreRio.CommonControls
         // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
 
         // ANCHOR: settings, file browser, messages (issue 11)
+        #region Settings, file browser and messages
+        /// <summary>
+        /// Physical path of the calendar file that the "File" sync choice uses; the file browser
+        /// sets it when a file is chosen.
+        /// </summary>
+        public static string FilePath = string.Empty;
+        /// <summary>
+        /// The same file as FilePath as the file browser shows it (through a library, for example).
+        /// </summary>
+        public static string MappedFilePath = string.Empty;
+        public static bool IsSettingsOpened = false;
+        /// <summary>
+        /// True while an ErrorMessage is open; it is set when a message opens and cleared when it closes.
+        /// </summary>
+        public static bool IsErrorMessageShown = false;
+        /// <summary>
+        /// Set while the file browser's tree is dragged, so the mouse up that ends the drag
+        /// selects no item.
+        /// </summary>
+        public static bool hasFileBrowserTreeViewScrolled = false;
+        #endregion
 
         // ANCHOR: printing (issue 12)
 

@@ -19,6 +19,7 @@ namespace LorvoVan.BLL
         private bool _isDefault;
         private bool _isEnabled;
         private bool _isSynchUse;
+        private string _providerFilePath;
 
         public int ProviderId
         {
@@ -77,6 +78,15 @@ namespace LorvoVan.BLL
             get { return _isSynchUse; }
             set { _isSynchUse = value; }
         }
+
+        /// <summary>
+        /// The calendar file of the "File" provider, as the file browser shows its path.
+        /// </summary>
+        public string ProviderFilePath
+        {
+            get { return _providerFilePath; }
+            set { _providerFilePath = value; }
+        }
     }
 
     public class ProviderSettingsClass
@@ -114,6 +124,23 @@ namespace LorvoVan.BLL
             {
                 bool res = objUser.UpdateProviderSetting(Id, IsSynchEnable);
                 return res;
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// As the two-argument form, and stores the calendar file's physical and shown paths on
+        /// the provider.
+        /// </summary>
+        public Boolean UpdateProviderSetting(int Id, bool IsSynchEnable, string path, string mappedPath)
+        {
+            try
+            {
+                return objUser.UpdateProviderSetting(Id, IsSynchEnable, path, mappedPath);
             }
             catch (Exception ex)
             {

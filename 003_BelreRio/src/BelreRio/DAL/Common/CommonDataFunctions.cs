@@ -2252,6 +2252,15 @@ namespace BelreRio.DAL.Common
         // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
 
         // ANCHOR: settings, file browser, messages (issue 11)
+        #region Settings and file browser
+        /// <summary>
+        /// Version of the program's assembly, shown in About and written into new calendar files.
+        /// </summary>
+        public static Version ApplicationAssemblyVersion
+        {
+            get { return typeof(CommonDataFunctions).Assembly.GetName().Version; }
+        }
+        #endregion
 
         // ANCHOR: printing (issue 12)
 

@@ -83,6 +83,7 @@ namespace BelreRio.DAL.User
                         }
 
                         obj.IsSynchUse = Convert.ToBoolean(xelm.GetAttribute("IsSynchUse"));
+                        obj.ProviderFilePath = xelm.GetAttribute("MappedFilePath");
                         lstProvider.Add(obj);
                     }
                     if (updateProviders)
@@ -174,6 +175,34 @@ namespace BelreRio.DAL.User
                 }
 
                 doc.Save(CommonDataFunctions.ProviderSettingsFile);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Updates the provider as the two-argument form does, then stores the calendar file's
+        /// physical path and the path the file browser shows for it on that provider.
+        /// </summary>
+        /// <returns>Returns Boolean value if Provider is successfully updated or not</returns>
+        public bool UpdateProviderSetting(int ProviderId, bool IsSynchEnable, string FilePath, string MappedFilePath)
+        {
+            try
+            {
+                if (!UpdateProviderSetting(ProviderId, IsSynchEnable))
+                    return false;
+                XmlDocument doc = common.LoadXMLFile(CommonDataFunctions.ProviderSettingsFile);
+                XmlElement elm = (XmlElement)doc.DocumentElement.SelectSingleNode("/DataRoot/Provider[@Id='" + ProviderId + "']");
+                if (elm != null)
+                {
+                    elm.SetAttribute("FilePath", FilePath);
+                    elm.SetAttribute("MappedFilePath", MappedFilePath);
+                    doc.Save(CommonDataFunctions.ProviderSettingsFile);
+                }
                 return true;
             }
             catch (Exception ex)
