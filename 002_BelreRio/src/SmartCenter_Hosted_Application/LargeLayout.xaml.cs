@@ -1424,7 +1424,7 @@ namespace SmartCenter_Hosted_Application {
                 // The error box gets focus first, then focus moves to OK if an OK button is shown,
                 // otherwise to No.
                 uc_ErrorControl.Focus();
-                uc_ErrorControl.Open(ex.Message, except, sender, showOkay, showYes, showNo);
+                uc_ErrorControl.Open(ex.Message, except, sender, showOkay, showNo, showYes);
                 if (showOkay)
                 {
                     uc_ErrorControl.SetFocusToOkButton();

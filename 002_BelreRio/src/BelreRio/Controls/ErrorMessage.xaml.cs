@@ -305,6 +305,7 @@ namespace BelreRio.Controls
                     txtMessage.Text = Message;
                     objSender = sender;
                     this.Visibility = Visibility.Visible;
+                    Common.IsErrorMessageShown = true;
                 }
                
             }
@@ -324,6 +325,7 @@ namespace BelreRio.Controls
                     txtMessage.Text = Message;
                     objSender = sender;
                     this.Visibility = Visibility.Visible;
+                    Common.IsErrorMessageShown = true;
                 }
                 // btnOk is used without a null check; before Loaded this throws and is only
                 // logged.
@@ -351,6 +353,7 @@ namespace BelreRio.Controls
                     txtMessage.Text = Message;                    
                     objSender = sender;
                     this.Visibility = Visibility.Visible;
+                    Common.IsErrorMessageShown = true;
                 }
                 // An empty MessageSmall hides the second line; a null MessageSmall is not equal to
                 // string.Empty, so it shows an empty line.
@@ -402,6 +405,7 @@ namespace BelreRio.Controls
             // Hidden, not Collapsed, so the control keeps its layout space and the Visibility
             // check in the KeyUp handler turns false.
             this.Visibility = Visibility.Hidden;
+            Common.IsErrorMessageShown = false;
         }
 
 
