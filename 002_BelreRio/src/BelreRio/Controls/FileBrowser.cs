@@ -75,6 +75,8 @@ namespace BelreRio.Controls
         string strSelectionPath = string.Empty;
         Loader loader = Loader.getpreloaderinstance();
         List<structTreeViewItem> lstTreeViewItems;
+        //Style of the tree's items, found on the UI thread for the thread that builds the tree
+        Style treeViewItemStyleVertical;
 
         public FileBrowser()
         {
@@ -613,8 +615,7 @@ namespace BelreRio.Controls
                     //If the directory path is a library (not having a permanent physical location) then find its default save location
                     if (Path.HasExtension(directoryPathForDefalutFileLocation))
                     {
-                        // Path.GetExtension returns the extension with its leading dot.
-                        if (Path.GetExtension(directoryPathForDefalutFileLocation).Trim().ToLowerInvariant() == "ics")
+                        if (Path.GetExtension(directoryPathForDefalutFileLocation).Trim().ToLowerInvariant() == ".library-ms")
                         {
                             directoryPathForDefalutFileLocation = GetDefaultSaveLocationFromLibrary(directoryPathForDefalutFileLocation);
                         }
@@ -636,6 +637,7 @@ namespace BelreRio.Controls
                 txtPath.Text = actFileName;
                 EnableDisableDoneButton();
 
+                treeViewItemStyleVertical = this.FindResource("TreeViewItemStyleVertical") as Style;
                 //Start Loader
                 IsLoaderAnimationOn = true;
                 // Send priority shows the loader before the queued tree work.
@@ -1382,7 +1384,7 @@ namespace BelreRio.Controls
                 // first (unless the digitizer flag is set), then the desktop, then each fixed
                 // drive.
                 structTreeViewItem library = new structTreeViewItem();
-                Style style = this.FindResource("TreeViewItemStyleVertical") as Style;
+                Style style = treeViewItemStyleVertical;
                 DriveInfo drive;
                 string[] allDrives = System.IO.Directory.GetLogicalDrives();
                 lstTreeViewItems = new List<structTreeViewItem>();
@@ -1457,7 +1459,7 @@ namespace BelreRio.Controls
             structTreeViewItem item = new structTreeViewItem();
             try
             {
-                Style style = this.FindResource("TreeViewItemStyleVertical") as Style;
+                Style style = treeViewItemStyleVertical;
                 if (style != null)
                 {
                     item.ItemStyle = style;
@@ -1508,7 +1510,7 @@ namespace BelreRio.Controls
             structTreeViewItem item = new structTreeViewItem();
             try
             {
-                Style style = this.FindResource("TreeViewItemStyleVertical") as Style;
+                Style style = treeViewItemStyleVertical;
                 if (style != null)
                 {
                     item.ItemStyle = style;
@@ -1607,7 +1609,7 @@ namespace BelreRio.Controls
                 {
                     newFileBrowserTreeViewItem.Header = GetNewFolderNameForTreeNode(newFileBrowserTreeViewItem.Tag.ToString());
                 }
-                newFileBrowserTreeViewItem.Tag = newFileBrowserTreeViewItem.Tag + DirectorySepratorChracter + newFileBrowserTreeViewItem.Header.ToString();
+                newFileBrowserTreeViewItem.Tag = newFileBrowserTreeViewItem.Tag.ToString() + DirectorySepratorChracter + newFileBrowserTreeViewItem.Header.ToString();
                 newFileBrowserTreeViewItem.MappedPath = (newFileBrowserTreeViewItem.Parent as FileBrowserTreeViewItem).MappedPath + DirectorySepratorChracter + newFileBrowserTreeViewItem.Header;
                 //If directory already exists,give the error message
                 if (Directory.Exists(newFileBrowserTreeViewItem.Tag.ToString()))

@@ -18,7 +18,6 @@ using System.Reflection.Emit;
 
 using BelreRio.Classes;
 using BelreRio.DAL.Common;
-using BelreRio.Shared.Class;
 using BelreRio.CommonControls;
 using BelreRio.Objects;
 using LorvoVan.Common;
@@ -264,7 +263,7 @@ namespace BelreRio.Controls
                 {
                     _txtEmailUserName.TextChanged += new TextChangedEventHandler(_txtEmailUserName_TextChanged);
                 }
-                if (_pbxCalPassword != null)
+                if (_pbxEmailPassword != null)
                 {
                     _pbxEmailPassword.TextChanged += new TextChangedEventHandler(_pbxEmailPassword_PasswordChanged);
                 }
@@ -383,7 +382,7 @@ namespace BelreRio.Controls
                 {
                     _txtEmailUserName.TextChanged -= new TextChangedEventHandler(_txtEmailUserName_TextChanged);
                 }
-                if (_pbxCalPassword != null)
+                if (_pbxEmailPassword != null)
                 {
                     _pbxEmailPassword.TextChanged -= new TextChangedEventHandler(_pbxEmailPassword_PasswordChanged);
                 }
@@ -1604,7 +1603,7 @@ namespace BelreRio.Controls
 
                 if (objUser != null)
                 {
-                    if (_cmbSynchOption.SelectedItem.ToString().Contains("File"))
+                    if (((ProviderComboBoxItem)_cmbSynchOption.SelectedItem).ItemProvider == "File")
                     {
                         if (tblFilePath.Text != Common.MappedFilePath)
                         {
@@ -1759,14 +1758,14 @@ namespace BelreRio.Controls
         {
             try
             {
-                // Cancel deletes the file at the chosen path if it exists and differs from
-                // Common.FilePath. Failures to delete are ignored so the cancel itself always
-                // completes.
-                if ((Common.FilePath != tblFilePath.Text) && File.Exists(tblFilePath.Text))
+                // Cancel deletes the file the browser chose (Common.FilePath) if one is shown and
+                // differs from the saved one (Common.MappedFilePath). Failures to delete are
+                // ignored so the cancel itself always completes.
+                if (!String.IsNullOrEmpty(tblFilePath.Text) && (Common.MappedFilePath != tblFilePath.Text) && File.Exists(Common.FilePath))
                 {
                     try
                     {
-                        File.Delete(tblFilePath.Text);
+                        File.Delete(Common.FilePath);
                     }
                     catch (Exception) { }
                 }
@@ -1918,7 +1917,7 @@ namespace BelreRio.Controls
                     _chbSameAsIntCal.IsEnabled = false;
 
                 }
-                else if ((SelectedItem != null) && (Convert.ToBoolean(SelectedItem.Content.ToString().ToLowerInvariant() == "windows") || Convert.ToBoolean(SelectedItem.Content.ToString().ToLowerInvariant() == "none" || Convert.ToBoolean(SelectedItem.Content.ToString().ToLowerInvariant() == "file"))))
+                else if ((SelectedItem != null) && (Convert.ToBoolean(SelectedItem.Content.ToString().ToLowerInvariant() == "windows") || Convert.ToBoolean(SelectedItem.Content.ToString().ToLowerInvariant() == "none" || Convert.ToBoolean(SelectedItem.ItemProvider.ToLowerInvariant() == "file"))))
                 {
                     _chbSameAsIntCal.IsEnabled = false;
                 }
