@@ -83,6 +83,7 @@ namespace BelreRio.DAL.User
                         }
 
                         obj.IsSynchUse = Convert.ToBoolean(xelm.GetAttribute("IsSynchUse"));
+                        obj.ProviderFilePath = xelm.GetAttribute("MappedFilePath");
                         lstProvider.Add(obj);
                     }
                     if (updateProviders)
@@ -174,6 +175,34 @@ namespace BelreRio.DAL.User
                 }
 
                 doc.Save(CommonDataFunctions.ProviderSettingsFile);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Updates the provider as the two-argument form does, then stores the calendar file's
+        /// physical path and the path the file browser shows for it on that provider.
+        /// </summary>
+        /// <returns>Returns Boolean value if Provider is successfully updated or not</returns>
+        public bool UpdateProviderSetting(int ProviderId, bool IsSynchEnable, string FilePath, string MappedFilePath)
+        {
+            try
+            {
+                if (!UpdateProviderSetting(ProviderId, IsSynchEnable))
+                    return false;
+                XmlDocument doc = common.LoadXMLFile(CommonDataFunctions.ProviderSettingsFile);
+                XmlElement elm = (XmlElement)doc.DocumentElement.SelectSingleNode("/DataRoot/Provider[@Id='" + ProviderId + "']");
+                if (elm != null)
+                {
+                    elm.SetAttribute("FilePath", FilePath);
+                    elm.SetAttribute("MappedFilePath", MappedFilePath);
+                    doc.Save(CommonDataFunctions.ProviderSettingsFile);
+                }
                 return true;
             }
             catch (Exception ex)
@@ -575,16 +604,13 @@ namespace BelreRio.DAL.User
                 XmlElement user = (XmlElement)root.SelectSingleNode("/DataRoot/User[@Id='" + UserId + "']");
                 if (user != null)
                 {
-                    // The check reads an IsSelected attribute and compares it to lower-case
-                    // "true", while AddUser writes IsSelected as a child element using
-                    // bool.ToString ("True"). A user created through AddUser therefore never
-                    // matches this test.
-                    if (user.GetAttribute("IsSelected").ToString() == "true")
+                    // IsSelected is a child element written with bool.ToString ("True").
+                    if (user["IsSelected"] != null && user["IsSelected"].InnerText.ToLower() == "true")
                     {
                         // When this branch runs, user 1001 must exist: if it is missing, the cast
                         // yields null, the next call throws, and nothing is deleted.
                         XmlElement defaultUser = (XmlElement)root.SelectSingleNode("/DataRoot/User[@Id='" + 1001 + "']");
-                        defaultUser.SetAttribute("IsSelected", "true");
+                        defaultUser["IsSelected"].InnerText = bool.TrueString;
                     }
                     root.RemoveChild(user);
                     doc.Save(CommonDataFunctions.UsersFile);
