@@ -518,7 +518,8 @@ namespace BelreRio.Controls
                 // range here, after that.
                 DateSelector._StartDate = DateSelector._currentStartDate = EventStartTime.Date;
                 DateSelector._EndDate = DateSelector._currentEndDate = EventEndTime.Date;
-                uc_DateSelector.BindDaysList(_isStartDateSelecting ? EventStartTime : EventEndTime);
+                DateTime dateShown = _isStartDateSelecting ? EventStartTime : EventEndTime;
+                uc_DateSelector.BindDaysList(new DateTime(dateShown.Year, dateShown.Month, 1));
             }
             catch (Exception ex)
             {
@@ -913,7 +914,7 @@ namespace BelreRio.Controls
                     strWithAttachment += (strWithAttachment.Length > 0 ? ";" : string.Empty) + objEmail.Content.ToString();
                 }
             }
-            objEvent.UserEmailList = strEmails.Length > 0 ? strEmails : "None";
+            objEvent.UserEmailList = strEmails.Length > 0 ? strEmails : CommonDataFunctions.strDefaultValue;
             objEvent.UserEmailListWithAttachment = strWithAttachment;
         }
 
