@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -1035,6 +1035,16 @@ namespace BelreRio.CommonControls
         /// selects no item.
         /// </summary>
         public static bool hasFileBrowserTreeViewScrolled = false;
+        /// <summary>
+        /// Set by WindowMain when the machine's multi-touch digitizer is in use; the file browser
+        /// then leaves out the libraries.
+        /// </summary>
+        public static bool IsHPTSDigitizerInUse = false;
+        /// <summary>
+        /// True while the printer settings are open; their messages are not the settings' or the
+        /// file browser's.
+        /// </summary>
+        public static bool IsPrinterSettingVisible = false;
         #endregion
 
         // ANCHOR: printing (issue 12)
