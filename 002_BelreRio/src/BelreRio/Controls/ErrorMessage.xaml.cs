@@ -63,6 +63,9 @@ namespace BelreRio.Controls
                     // The host window is cached here because KeyUp is hooked on it, not on this
                     // control, so Enter is seen wherever focus is.
                     wnd = Window.GetWindow(this);
+                    // A message placed Collapsed is loaded without being measured, so its
+                    // template is applied here before the parts are looked up.
+                    ApplyTemplate();
                     InitializeControls();
                     hasLoaded = true;
                 }

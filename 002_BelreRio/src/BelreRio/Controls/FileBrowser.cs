@@ -92,12 +92,13 @@ namespace BelreRio.Controls
         #region FileBrowser_Events
 
         /// <summary>
-        /// Template parts exist only after the tree view's template is applied, which is why they
-        /// are looked up on Loaded rather than in the constructor. They are cached across repeated
-        /// loads.
+        /// Template parts exist only after the tree view's template is applied, so it is applied
+        /// here first: the browser loads inside a settings screen that may still be collapsed.
+        /// They are cached across repeated loads.
         /// </summary>
         private void FileBrowser_Loaded(object sender, RoutedEventArgs e)
         {
+            tvwCurrenPath.ApplyTemplate();
             if (tbxFileLocation == null)
                 tbxFileLocation = tvwCurrenPath.Template.FindName("tblFileLocation", tvwCurrenPath) as TextBox;
             if (spnlTreeViewHorizontal == null)

@@ -147,8 +147,9 @@ namespace BelreRio.Controls
                     // inside a window when it loads.
                     _wnd = Window.GetWindow(this);
                     // Controls come from the control template, so they can only be looked up once
-                    // the template has been applied. That is the case by the time Loaded fires,
-                    // not in the constructor.
+                    // the template has been applied. The host places the screen Collapsed, and a
+                    // collapsed control is loaded without being measured, so it is applied here.
+                    ApplyTemplate();
                     InitializeControls();
 
                     SetHandles(true);
