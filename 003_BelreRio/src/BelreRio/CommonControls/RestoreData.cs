@@ -289,6 +289,8 @@ namespace BelreRio.CommonControls
                     // another one.
                     Data.Append("<Provider Id=\"1\" Name=\"Google\" SMTPProvider=\"smtp.gmail.com\" UseForIntCal=\"True\" UserForEmailSetting=\"True\" RequireAuthenication=\"True\" IsDefault=\"True\" IsEnabled=\"True\" IsSynchUse=\"False\"/>");
                     Data.Append("<Provider Id=\"2\" Name=\"Windows\" SMTPProvider=\"\" UseForIntCal=\"True\" UserForEmailSetting=\"False\" RequireAuthenication=\"False\" IsDefault=\"True\" IsEnabled=\"True\" IsSynchUse=\"True\" />");
+                    // The "File" choice of the settings screen: sync with an .ics file the user picks.
+                    Data.Append("<Provider Id=\"3\" Name=\"File\" SMTPProvider=\"\" UseForIntCal=\"True\" UserForEmailSetting=\"False\" RequireAuthenication=\"False\" IsDefault=\"False\" IsEnabled=\"True\" IsSynchUse=\"False\" />");
                     Data.Append("</DataRoot>");
                     break;
                 case StrFileType.ToDoListFile:
