@@ -1054,6 +1054,35 @@ namespace BelreRio.CommonControls
         /// then leaves out the libraries.
         /// </summary>
         public static bool IsHPTSDigitizerInUse = false;
+
+        /// <summary>
+        /// Sets FilePath and MappedFilePath from the "File" provider in ProviderSettings.xml; where
+        /// it holds no path, both name the program's calendar file in Windows Calendar's folder.
+        /// </summary>
+        public static void SetDefaultCalendarSynchFilePath()
+        {
+            try
+            {
+                FilePath = CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics";
+                MappedFilePath = FilePath;
+                List<ProviderSettingsObject> providers = new ProviderSettingsClass().GetProviderSettings();
+                if (providers != null)
+                {
+                    foreach (ProviderSettingsObject provider in providers)
+                    {
+                        if (provider.ProviderName == "File" && !string.IsNullOrEmpty(provider.ProviderFilePath))
+                        {
+                            FilePath = provider.ProviderFilePath;
+                            MappedFilePath = provider.ProviderMappedFilePath;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+            }
+        }
         #endregion
 
         // ANCHOR: printing (issue 12)

@@ -20,6 +20,7 @@ namespace LorvoVan.BLL
         private bool _isEnabled;
         private bool _isSynchUse;
         private string _providerFilePath;
+        private string _providerMappedFilePath;
 
         public int ProviderId
         {
@@ -80,12 +81,21 @@ namespace LorvoVan.BLL
         }
 
         /// <summary>
-        /// The calendar file of the "File" provider, as the file browser shows its path.
+        /// The calendar file of the "File" provider.
         /// </summary>
         public string ProviderFilePath
         {
             get { return _providerFilePath; }
             set { _providerFilePath = value; }
+        }
+
+        /// <summary>
+        /// The same file as ProviderFilePath, as the file browser shows its path.
+        /// </summary>
+        public string ProviderMappedFilePath
+        {
+            get { return _providerMappedFilePath; }
+            set { _providerMappedFilePath = value; }
         }
     }
 
