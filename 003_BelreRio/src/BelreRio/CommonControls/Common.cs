@@ -1072,8 +1072,8 @@ namespace BelreRio.CommonControls
                     {
                         if (provider.ProviderName == "File" && !string.IsNullOrEmpty(provider.ProviderFilePath))
                         {
-                            FilePath = provider.ProviderFilePath;
-                            MappedFilePath = provider.ProviderMappedFilePath;
+                            FilePath = provider.ProviderPhysicalFilePath;
+                            MappedFilePath = provider.ProviderFilePath;
                         }
                     }
                 }

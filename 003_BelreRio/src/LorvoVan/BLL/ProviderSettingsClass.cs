@@ -20,7 +20,7 @@ namespace LorvoVan.BLL
         private bool _isEnabled;
         private bool _isSynchUse;
         private string _providerFilePath;
-        private string _providerMappedFilePath;
+        private string _providerPhysicalFilePath;
 
         public int ProviderId
         {
@@ -81,7 +81,7 @@ namespace LorvoVan.BLL
         }
 
         /// <summary>
-        /// The calendar file of the "File" provider.
+        /// The calendar file of the "File" provider, as the file browser shows its path.
         /// </summary>
         public string ProviderFilePath
         {
@@ -90,12 +90,12 @@ namespace LorvoVan.BLL
         }
 
         /// <summary>
-        /// The same file as ProviderFilePath, as the file browser shows its path.
+        /// The physical path of the same file (a library's file lies in its save folder).
         /// </summary>
-        public string ProviderMappedFilePath
+        public string ProviderPhysicalFilePath
         {
-            get { return _providerMappedFilePath; }
-            set { _providerMappedFilePath = value; }
+            get { return _providerPhysicalFilePath; }
+            set { _providerPhysicalFilePath = value; }
         }
     }
 

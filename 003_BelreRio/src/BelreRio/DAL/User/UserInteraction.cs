@@ -83,8 +83,8 @@ namespace BelreRio.DAL.User
                         }
 
                         obj.IsSynchUse = Convert.ToBoolean(xelm.GetAttribute("IsSynchUse"));
-                        obj.ProviderFilePath = xelm.GetAttribute("FilePath");
-                        obj.ProviderMappedFilePath = xelm.GetAttribute("MappedFilePath");
+                        obj.ProviderFilePath = xelm.GetAttribute("MappedFilePath");
+                        obj.ProviderPhysicalFilePath = xelm.GetAttribute("FilePath");
                         lstProvider.Add(obj);
                     }
                     if (updateProviders)
