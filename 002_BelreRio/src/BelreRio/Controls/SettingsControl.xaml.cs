@@ -1760,8 +1760,8 @@ namespace BelreRio.Controls
             try
             {
                 // Cancel deletes the file the browser chose (Common.FilePath) if one is shown and
-                // differs from the saved one (Common.MappedFilePath). Failures to delete are
-                // ignored so the cancel itself always completes.
+                // differs from the saved one (Common.MappedFilePath), and takes the saved paths
+                // back. Failures to delete are ignored so the cancel itself always completes.
                 if (!String.IsNullOrEmpty(tblFilePath.Text) && (Common.MappedFilePath != tblFilePath.Text) && File.Exists(Common.FilePath))
                 {
                     try
@@ -1769,6 +1769,7 @@ namespace BelreRio.Controls
                         File.Delete(Common.FilePath);
                     }
                     catch (Exception) { }
+                    Common.SetDefaultCalendarSynchFilePath();
                 }
                 Common.IsSettingsOpened = false;
                 if (SettingCancel_Clicked != null)
