@@ -1063,7 +1063,7 @@ namespace BelreRio.CommonControls
         {
             try
             {
-                FilePath = CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics";
+                FilePath = System.IO.Path.GetFullPath(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
                 MappedFilePath = FilePath;
                 List<ProviderSettingsObject> providers = new ProviderSettingsClass().GetProviderSettings();
                 if (providers != null)
