@@ -147,8 +147,9 @@ namespace BelreRio.Controls
                     // inside a window when it loads.
                     _wnd = Window.GetWindow(this);
                     // Controls come from the control template, so they can only be looked up once
-                    // the template has been applied. That is the case by the time Loaded fires,
-                    // not in the constructor.
+                    // the template has been applied. The host places the screen Collapsed, and a
+                    // collapsed control is loaded without being measured, so it is applied here.
+                    ApplyTemplate();
                     InitializeControls();
 
                     SetHandles(true);
@@ -1759,8 +1760,8 @@ namespace BelreRio.Controls
             try
             {
                 // Cancel deletes the file the browser chose (Common.FilePath) if one is shown and
-                // differs from the saved one (Common.MappedFilePath). Failures to delete are
-                // ignored so the cancel itself always completes.
+                // differs from the saved one (Common.MappedFilePath), and takes the saved paths
+                // back. Failures to delete are ignored so the cancel itself always completes.
                 if (!String.IsNullOrEmpty(tblFilePath.Text) && (Common.MappedFilePath != tblFilePath.Text) && File.Exists(Common.FilePath))
                 {
                     try
@@ -1768,6 +1769,7 @@ namespace BelreRio.Controls
                         File.Delete(Common.FilePath);
                     }
                     catch (Exception) { }
+                    Common.SetDefaultCalendarSynchFilePath();
                 }
                 Common.IsSettingsOpened = false;
                 if (SettingCancel_Clicked != null)

@@ -1086,6 +1086,40 @@ namespace BelreRio.CommonControls
         /// selects no item.
         /// </summary>
         public static bool hasFileBrowserTreeViewScrolled = false;
+        /// <summary>
+        /// Set by WindowMain when the machine's multi-touch digitizer is in use; the file browser
+        /// then leaves out the libraries.
+        /// </summary>
+        public static bool IsHPTSDigitizerInUse = false;
+
+        /// <summary>
+        /// Sets FilePath and MappedFilePath from the "File" provider in ProviderSettings.xml; where
+        /// it holds no path, both name the program's calendar file in Windows Calendar's folder.
+        /// </summary>
+        public static void SetDefaultCalendarSynchFilePath()
+        {
+            try
+            {
+                FilePath = System.IO.Path.GetFullPath(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
+                MappedFilePath = FilePath;
+                List<ProviderSettingsObject> providers = new ProviderSettingsClass().GetProviderSettings();
+                if (providers != null)
+                {
+                    foreach (ProviderSettingsObject provider in providers)
+                    {
+                        if (provider.ProviderName == "File" && !string.IsNullOrEmpty(provider.ProviderFilePath))
+                        {
+                            FilePath = provider.ProviderPhysicalFilePath;
+                            MappedFilePath = provider.ProviderFilePath;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+            }
+        }
         #endregion
 
         // ANCHOR: printing (issue 12)

@@ -20,6 +20,7 @@ namespace LorvoVan.BLL
         private bool _isEnabled;
         private bool _isSynchUse;
         private string _providerFilePath;
+        private string _providerPhysicalFilePath;
 
         public int ProviderId
         {
@@ -86,6 +87,15 @@ namespace LorvoVan.BLL
         {
             get { return _providerFilePath; }
             set { _providerFilePath = value; }
+        }
+
+        /// <summary>
+        /// The physical path of the same file (a library's file lies in its save folder).
+        /// </summary>
+        public string ProviderPhysicalFilePath
+        {
+            get { return _providerPhysicalFilePath; }
+            set { _providerPhysicalFilePath = value; }
         }
     }
 

@@ -84,6 +84,7 @@ namespace BelreRio.DAL.User
 
                         obj.IsSynchUse = Convert.ToBoolean(xelm.GetAttribute("IsSynchUse"));
                         obj.ProviderFilePath = xelm.GetAttribute("MappedFilePath");
+                        obj.ProviderPhysicalFilePath = xelm.GetAttribute("FilePath");
                         lstProvider.Add(obj);
                     }
                     if (updateProviders)
