@@ -1430,7 +1430,7 @@ namespace SmartCenter_Hosted_Application {
                 // The error box gets focus first, then focus moves to OK if an OK button is shown,
                 // otherwise to No.
                 uc_ErrorControl.Focus();
-                uc_ErrorControl.Open(ex.Message, except, sender, showOkay, showYes, showNo);
+                uc_ErrorControl.Open(ex.Message, except, sender, showOkay, showNo, showYes);
                 if (showOkay)
                 {
                     uc_ErrorControl.SetFocusToOkButton();
@@ -1590,7 +1590,7 @@ namespace SmartCenter_Hosted_Application {
                 {
                     brdLeftBackgroundForEventKiosk.Visibility = Visibility.Collapsed;
                 }
-                if ((uc_Event_n_Weather._brdWeatherPanel.Visibility == Visibility.Visible) && (uc_Event_n_Weather._brdWeatherPanel != null))
+                if ((uc_Event_n_Weather._brdWeatherPanel != null) && (uc_Event_n_Weather._brdWeatherPanel.Visibility == Visibility.Visible))
                 {
                     uc_Event_n_Weather._brdWeatherPanel.Visibility = Visibility.Collapsed;
                 }

@@ -63,6 +63,9 @@ namespace BelreRio.Controls
                     // The host window is cached here because KeyUp is hooked on it, not on this
                     // control, so Enter is seen wherever focus is.
                     wnd = Window.GetWindow(this);
+                    // A message placed Collapsed is loaded without being measured, so its
+                    // template is applied here before the parts are looked up.
+                    ApplyTemplate();
                     InitializeControls();
                     hasLoaded = true;
                 }
@@ -305,6 +308,7 @@ namespace BelreRio.Controls
                     txtMessage.Text = Message;
                     objSender = sender;
                     this.Visibility = Visibility.Visible;
+                    Common.IsErrorMessageShown = true;
                 }
                
             }
@@ -324,6 +328,7 @@ namespace BelreRio.Controls
                     txtMessage.Text = Message;
                     objSender = sender;
                     this.Visibility = Visibility.Visible;
+                    Common.IsErrorMessageShown = true;
                 }
                 // btnOk is used without a null check; before Loaded this throws and is only
                 // logged.
@@ -351,6 +356,7 @@ namespace BelreRio.Controls
                     txtMessage.Text = Message;                    
                     objSender = sender;
                     this.Visibility = Visibility.Visible;
+                    Common.IsErrorMessageShown = true;
                 }
                 // An empty MessageSmall hides the second line; a null MessageSmall is not equal to
                 // string.Empty, so it shows an empty line.
@@ -402,6 +408,7 @@ namespace BelreRio.Controls
             // Hidden, not Collapsed, so the control keeps its layout space and the Visibility
             // check in the KeyUp handler turns false.
             this.Visibility = Visibility.Hidden;
+            Common.IsErrorMessageShown = false;
         }
 
 

@@ -5,9 +5,6 @@ using System.Text;
 using System.Net.Mail;
 using System.Net;
 using System.Windows;
-using Google.GData.Client;
-using Google.GData.Calendar;
-using Google.GData.Extensions;
 using System.Windows.Controls;
 using System.Net.Sockets;
 using System.Collections.Specialized;
@@ -33,7 +30,10 @@ namespace BelreRio.Classes
         {
             New,
             Updated,
-            Deleted
+            Deleted,
+            Unknown,
+            EventStatusChange = Updated,
+            EventStatusCancelled = Deleted
         }
         public enum ObjectType
         {

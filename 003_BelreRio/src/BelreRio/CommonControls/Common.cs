@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Google.GData.Calendar;
 
 using BelreRio;
 using BelreRio.Objects;
@@ -614,7 +613,7 @@ namespace BelreRio.CommonControls
         /// <summary>
         /// Does nothing when no error handler is subscribed, so the exception is then dropped.
         /// </summary>
-        public static void HandleError(Exception ex, string except, Object sender, bool showOk, bool showYes, bool showNo)
+        public static void HandleError(Exception ex, string except = "", Object sender = null, bool showOk = true, bool showYes = false, bool showNo = false)
         {
             if (Common.raiseErrorHandler != null)
             {                    
@@ -1006,18 +1005,277 @@ namespace BelreRio.CommonControls
         // ANCHOR: data layer (issue 3)
 
         // ANCHOR: host and shared controls (issues 4, 5)
+        #region Host and shared controls
+        /// <summary>
+        /// Whether the wide interactive layout is the one the host shows
+        /// </summary>
+        public static bool IsInteractiveViewLoaded = false;
+        /// <summary>
+        /// Whether a time spinner closes with its animation
+        /// </summary>
+        public static bool ShowTimeSpinnerAnimation = true;
+        /// <summary>
+        /// Whether the print settings are shown; their time spinner then offers the print range of hours
+        /// </summary>
+        public static bool IsPrinterSettingVisible = false;
+        #endregion
 
         // ANCHOR: day view (issue 6)
+        #region Day view
+        /// <summary>
+        /// Set while a view is built for printing rather than shown.
+        /// </summary>
+        public static bool IsLayoutForPrinting = false;
+        /// <summary>
+        /// Set while two fingers scale an event, so the mouse handlers leave it alone.
+        /// </summary>
+        public static bool IsMultiTouchUsed = false;
+        /// <summary>
+        /// Set while the event panel is open.
+        /// </summary>
+        public static bool IsEventKioskOpen = false;
+        /// <summary>
+        /// First hour of a printed day.
+        /// </summary>
+        public static DateTime printEventStartTime = DateTime.Now.Date;
+
+        /// <summary>
+        /// Rebuilds the events cache, e.g. after a sync wrote the events file.
+        /// </summary>
+        public static void UpdateCacheForService()
+        {
+            BelreRio.CommonControl.EventsCache.Instance.InitializeEventsCache();
+        }
+        #endregion
 
         // ANCHOR: week and month views (issue 7)
+        #region Week and month views
+        /// <summary>
+        /// First day of the centred week, taken before the week view is printed
+        /// </summary>
+        public static DateTime CurrentWeekStartDate = DateTime.Now.Date;
+        /// <summary>
+        /// True while the interactive layout's events list is shown beside the month view, which
+        /// is then widened
+        /// </summary>
+        public static bool boolIsAnimationForEventList = false;
+        #endregion
 
         // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
 
         // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
 
         // ANCHOR: settings, file browser, messages (issue 11)
+        #region Settings, file browser and messages
+        /// <summary>
+        /// Physical path of the calendar file that the "File" sync choice uses; the file browser
+        /// sets it when a file is chosen.
+        /// </summary>
+        public static string FilePath = string.Empty;
+        /// <summary>
+        /// The same file as FilePath as the file browser shows it (through a library, for example).
+        /// </summary>
+        public static string MappedFilePath = string.Empty;
+        public static bool IsSettingsOpened = false;
+        /// <summary>
+        /// True while an ErrorMessage is open; it is set when a message opens and cleared when it closes.
+        /// </summary>
+        public static bool IsErrorMessageShown = false;
+        /// <summary>
+        /// Set while the file browser's tree is dragged, so the mouse up that ends the drag
+        /// selects no item.
+        /// </summary>
+        public static bool hasFileBrowserTreeViewScrolled = false;
+        /// <summary>
+        /// Set by WindowMain when the machine's multi-touch digitizer is in use; the file browser
+        /// then leaves out the libraries.
+        /// </summary>
+        public static bool IsHPTSDigitizerInUse = false;
+
+        /// <summary>
+        /// Sets FilePath and MappedFilePath from the "File" provider in ProviderSettings.xml; where
+        /// it holds no path, both name the program's calendar file in Windows Calendar's folder.
+        /// </summary>
+        public static void SetDefaultCalendarSynchFilePath()
+        {
+            try
+            {
+                FilePath = System.IO.Path.GetFullPath(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
+                MappedFilePath = FilePath;
+                List<ProviderSettingsObject> providers = new ProviderSettingsClass().GetProviderSettings();
+                if (providers != null)
+                {
+                    foreach (ProviderSettingsObject provider in providers)
+                    {
+                        if (provider.ProviderName == "File" && !string.IsNullOrEmpty(provider.ProviderFilePath))
+                        {
+                            FilePath = provider.ProviderPhysicalFilePath;
+                            MappedFilePath = provider.ProviderFilePath;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+            }
+        }
+        #endregion
 
         // ANCHOR: printing (issue 12)
+        #region Printing
+
+        /// <summary>
+        /// The printout the user picked. The print screens, the views and the print layout name
+        /// each printout in their own words, so the names of one printout share one value.
+        /// </summary>
+        public enum EventPrintSettings
+        {
+            /// <summary>All the events of the day or the week.</summary>
+            FullCalendar = 0, DayWithEvents = 0, Print_All_Events = 0, PrintWithDescription = 0,
+
+            /// <summary>The day or the week with no events drawn, so no arrows point at any.</summary>
+            BlankCalendar = 1, DayWithoutEvents = 1, Print_BlankCalendar = 1, PrintWithDescriptionAndSwimLane = 1,
+
+            /// <summary>The details of the event in edit mode, on a page of its own day.</summary>
+            OnlySelectedEvents = 2, SelectedEventDetails = 2, Print_Selected_Events = 2, PrintEventDetails = 2, None = 2
+        }
+
+        public delegate void PrintSingleDayOfEvent(EventObject objEvent);
+        public static event PrintSingleDayOfEvent OnPrintSingleDayEvent;
+
+        /// <summary>
+        /// Printout being built; the print screens write it, the views and the print layout read it.
+        /// </summary>
+        public static EventPrintSettings EventsPrintSettings;
+
+        public static System.Printing.PageMediaSizeName paperType = System.Printing.PageMediaSizeName.ISOA4;
+        public static string printerName = string.Empty;
+
+        /// <summary>
+        /// Week printout: the timed events that happen once, by date.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx EventListConvertorForWeekView(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => !e.IsAllDay && !IsMultiDayEventForPrint(e) && !IsRepeatedForPrint(e, EventObject.Repetition.DAILY) && !IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), true, false, false, false, false);
+        }
+
+        /// <summary>
+        /// Week printout: the all-day events, by date; the first carries the all-day headers.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx AllDayEventListConvertorForWeek(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => e.IsAllDay && !IsRepeatedForPrint(e, EventObject.Repetition.DAILY) && !IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), true, true, false, false, false);
+        }
+
+        /// <summary>
+        /// Week printout: the timed events that run over more than one day, by start date.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx MultiDayEventListConvertor(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => !e.IsAllDay && IsMultiDayEventForPrint(e) && !IsRepeatedForPrint(e, EventObject.Repetition.DAILY) && !IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), true, false, false, false, true);
+        }
+
+        /// <summary>
+        /// The events that repeat every day, once each; the first carries the repeated headers.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx DailyRepeatedEventListConvertor(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => IsRepeatedForPrint(e, EventObject.Repetition.DAILY), false, false, true, false, false);
+        }
+
+        /// <summary>
+        /// The events that repeat every week, once each.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx WeeklyRepeatedEventListConvertor(List<EventObject> EventList)
+        {
+            return PrintListConvertor(EventList, e => IsRepeatedForPrint(e, EventObject.Repetition.WEEKLY), false, false, false, true, false);
+        }
+
+        /// <summary>
+        /// Day printout: the all-day and multi-day events, which the layout lists above the others.
+        /// </summary>
+        public static EvlaRix.Objects.EventPerDateEx AllDayEventListConvertor(List<EventObject> EventList)
+        {
+            EvlaRix.Objects.EventPerDateEx objEvents = PrintListConvertor(EventList, e => e.IsAllDay || IsMultiDayEventForPrint(e), true, true, false, false, false);
+            foreach (EvlaRix.Objects.EventPerDates objDateEvents in objEvents.EventList)
+            {
+                foreach (EventObject objEvent in objDateEvents.lstEvents)
+                {
+                    // The day layout has its own all-day heading.
+                    objEvent.ShowHeaderTextForPrint = false;
+                    objEvent.ShowAllDayHeaderForPrint = false;
+                }
+            }
+            return objEvents;
+        }
+
+        /// <summary>
+        /// An event that is not all day and runs past the end of its first day.
+        /// </summary>
+        public static bool IsMultiDayEventForPrint(EventObject objEvent)
+        {
+            TimeSpan tsSpan = objEvent.Date_To.Subtract(objEvent.Date_From);
+            return !objEvent.IsAllDay && objEvent.Date_From != objEvent.Date_To && ((tsSpan.Days == 1 && objEvent.Date_To.ToString("HHmm") != "0000") || tsSpan.Days > 1);
+        }
+
+        private static bool IsRepeatedForPrint(EventObject objEvent, EventObject.Repetition repeat)
+        {
+            return objEvent.IsRecurring && objEvent.Repeat == repeat;
+        }
+
+        /// <summary>
+        /// Takes each event the filter lets through once, marks the list it is printed in, and
+        /// groups the events by start date, or puts them in one group. The first event of the
+        /// list carries the list's header text, and the first of each date its date.
+        /// </summary>
+        private static EvlaRix.Objects.EventPerDateEx PrintListConvertor(List<EventObject> EventList, Func<EventObject, bool> filter, bool byDate, bool isAllDayList, bool isDailyRepeatList, bool isWeeklyRepeatList, bool isMultiDayList)
+        {
+            List<EventObject> lstEvents = new List<EventObject>();
+            List<string> lstIds = new List<string>();
+            foreach (EventObject objEvent in EventList)
+            {
+                if (objEvent != null && filter(objEvent) && (objEvent.Id == null || !lstIds.Contains(objEvent.Id)))
+                {
+                    lstIds.Add(objEvent.Id);
+                    bool isFirst = lstEvents.Count == 0;
+                    objEvent.IsInAllDayListForPrinting = isAllDayList;
+                    objEvent.IsInDailyRepeatListForPrinting = isDailyRepeatList;
+                    objEvent.IsInWeeklyRepeatListForPrining = isWeeklyRepeatList;
+                    objEvent.IsInMultiDayListForPrining = isMultiDayList;
+                    objEvent.ShowHeaderTextForPrint = isFirst && (isAllDayList || isDailyRepeatList || isWeeklyRepeatList || isMultiDayList);
+                    objEvent.ShowAllDayHeaderForPrint = isFirst && isAllDayList;
+                    objEvent.ShowRepeatHeaderForPrint = isFirst && isDailyRepeatList;
+                    objEvent.IsFirstEventInList = false;
+                    lstEvents.Add(objEvent);
+                }
+            }
+
+            EvlaRix.Objects.EventPerDateEx objEvents;
+            if (byDate)
+            {
+                objEvents = EventListConvertor(lstEvents);
+                foreach (EvlaRix.Objects.EventPerDates objDateEvents in objEvents.EventList)
+                {
+                    objDateEvents.lstEvents[0].IsFirstEventInList = true;
+                }
+            }
+            else
+            {
+                objEvents = new EvlaRix.Objects.EventPerDateEx();
+                if (lstEvents.Count > 0)
+                {
+                    EvlaRix.Objects.EventPerDates objDateEvents = new EvlaRix.Objects.EventPerDates();
+                    objDateEvents.EventDate = lstEvents[0].Date_From;
+                    objDateEvents.lstEvents.AddRange(lstEvents);
+                    objEvents.Add(objDateEvents);
+                }
+            }
+            return objEvents;
+        }
+
+        #endregion
+
 
         // ANCHOR: large layout, main window, start (issue 13)
         #region Main window and large layout

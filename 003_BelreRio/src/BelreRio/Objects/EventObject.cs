@@ -620,7 +620,11 @@ namespace BelreRio.Objects
         public enum EventStates
         {
             NewEvent = 0,
-            SavedEvent
+            SavedEvent,
+            Editing,
+            Added,
+            Edited,
+            DetailsEdit
         };
 
         /// <summary>
@@ -675,7 +679,7 @@ namespace BelreRio.Objects
         /// <summary>
         /// Enum to implement event UI types
         /// </summary>
-        public enum EventUITypes { AllDayEvent = 0, SingleDayEvent, MUltiDayEvent, EventCount }
+        public enum EventUITypes { AllDayEvent = 0, SingleDayEvent, MUltiDayEvent, EventCount, Reccuring_Event1 }
 
         #endregion
 
@@ -684,6 +688,24 @@ namespace BelreRio.Objects
         // ANCHOR: host and shared controls (issues 4, 5)
 
         // ANCHOR: day view (issue 6)
+        #region Print flags of the day view
+        /// <summary>
+        /// Number of the event in a printout.
+        /// </summary>
+        public string PrintTitle { get; set; }
+        /// <summary>
+        /// Colour of the event in a printout, as text.
+        /// </summary>
+        public string EventColorForPrinting { get; set; }
+        /// <summary>
+        /// Set when the event is drawn with its number in a printout.
+        /// </summary>
+        public bool IsEventForPrinting { get; set; }
+        /// <summary>
+        /// Set on the event whose details a printout shows.
+        /// </summary>
+        public bool IsTodaysEventForPrint { get; set; }
+        #endregion
 
         // ANCHOR: week and month views (issue 7)
 
@@ -694,6 +716,98 @@ namespace BelreRio.Objects
         // ANCHOR: settings, file browser, messages (issue 11)
 
         // ANCHOR: printing (issue 12)
+        #region Printing
+
+        private bool _showHeaderTextForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event opens its printed list and carries the list's header
+        /// </summary>
+        public bool ShowHeaderTextForPrint
+        {
+            get { return _showHeaderTextForPrint; }
+            set { _showHeaderTextForPrint = value; }
+        }
+
+        private bool _showAllDayHeaderForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event opens the printed all-day and multi-day events
+        /// </summary>
+        public bool ShowAllDayHeaderForPrint
+        {
+            get { return _showAllDayHeaderForPrint; }
+            set { _showAllDayHeaderForPrint = value; }
+        }
+
+        private bool _showRepeatHeaderForPrint;
+
+        /// <summary>
+        /// Get or Set whether the event opens the printed repeated events
+        /// </summary>
+        public bool ShowRepeatHeaderForPrint
+        {
+            get { return _showRepeatHeaderForPrint; }
+            set { _showRepeatHeaderForPrint = value; }
+        }
+
+        private bool _isInAllDayListForPrinting;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the all-day list
+        /// </summary>
+        public bool IsInAllDayListForPrinting
+        {
+            get { return _isInAllDayListForPrinting; }
+            set { _isInAllDayListForPrinting = value; }
+        }
+
+        private bool _isInDailyRepeatListForPrinting;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the daily repeated list
+        /// </summary>
+        public bool IsInDailyRepeatListForPrinting
+        {
+            get { return _isInDailyRepeatListForPrinting; }
+            set { _isInDailyRepeatListForPrinting = value; }
+        }
+
+        private bool _isInWeeklyRepeatListForPrining;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the weekly repeated list
+        /// </summary>
+        public bool IsInWeeklyRepeatListForPrining
+        {
+            get { return _isInWeeklyRepeatListForPrining; }
+            set { _isInWeeklyRepeatListForPrining = value; }
+        }
+
+        private bool _isInMultiDayListForPrining;
+
+        /// <summary>
+        /// Get or Set whether the event is printed in the multi-day list
+        /// </summary>
+        public bool IsInMultiDayListForPrining
+        {
+            get { return _isInMultiDayListForPrining; }
+            set { _isInMultiDayListForPrining = value; }
+        }
+
+        private bool _isFirstEventInList;
+
+        /// <summary>
+        /// Get or Set whether the event is the first of its date in a printed list, under the date
+        /// </summary>
+        public bool IsFirstEventInList
+        {
+            get { return _isFirstEventInList; }
+            set { _isFirstEventInList = value; }
+        }
+
+        #endregion
+
 
         // ANCHOR: large layout, main window, start (issue 13)
     }

@@ -19,6 +19,8 @@ namespace LorvoVan.BLL
         private bool _isDefault;
         private bool _isEnabled;
         private bool _isSynchUse;
+        private string _providerFilePath;
+        private string _providerPhysicalFilePath;
 
         public int ProviderId
         {
@@ -77,6 +79,24 @@ namespace LorvoVan.BLL
             get { return _isSynchUse; }
             set { _isSynchUse = value; }
         }
+
+        /// <summary>
+        /// The calendar file of the "File" provider, as the file browser shows its path.
+        /// </summary>
+        public string ProviderFilePath
+        {
+            get { return _providerFilePath; }
+            set { _providerFilePath = value; }
+        }
+
+        /// <summary>
+        /// The physical path of the same file (a library's file lies in its save folder).
+        /// </summary>
+        public string ProviderPhysicalFilePath
+        {
+            get { return _providerPhysicalFilePath; }
+            set { _providerPhysicalFilePath = value; }
+        }
     }
 
     public class ProviderSettingsClass
@@ -114,6 +134,23 @@ namespace LorvoVan.BLL
             {
                 bool res = objUser.UpdateProviderSetting(Id, IsSynchEnable);
                 return res;
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// As the two-argument form, and stores the calendar file's physical and shown paths on
+        /// the provider.
+        /// </summary>
+        public Boolean UpdateProviderSetting(int Id, bool IsSynchEnable, string path, string mappedPath)
+        {
+            try
+            {
+                return objUser.UpdateProviderSetting(Id, IsSynchEnable, path, mappedPath);
             }
             catch (Exception ex)
             {

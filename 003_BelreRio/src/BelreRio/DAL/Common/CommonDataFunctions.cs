@@ -998,7 +998,7 @@ namespace BelreRio.DAL.Common
         public static StringBuilder GetTimeZoneData()
         {
             StringBuilder sbDefaultData = new StringBuilder();
-            sbDefaultData.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><DataRoot Version=""2.5.0.1"">");
+            sbDefaultData.Append(@"<?xml version=""1.0"" encoding=""UTF-8""?><DataRoot Version=""2.5.0.0"">");
             sbDefaultData.Append(@"<TZID TimeZone=""Samoa Standard Time"" Offset=""-110000""><value>US/Samoa</value></TZID>");
             sbDefaultData.Append(@"<TZID TimeZone=""GMT-11:00"" Offset=""-110000""><value>Midway Island/Samoa</value></TZID>");
             sbDefaultData.Append(@"<TZID TimeZone=""West Samoa Time"" Offset=""-110000""><value>MIT/Apia</value></TZID>");
@@ -2240,6 +2240,41 @@ namespace BelreRio.DAL.Common
         #endregion
 
         // ANCHOR: data layer (issue 3)
+        #region Extended property names and placeholder values.
+        /// <summary>
+        /// Names of the extended properties that carry the application's event fields in a
+        /// calendar entry.
+        /// </summary>
+        public const string C_EventID = "EventId";
+        public const string C_VistaCalendarId = "VistaCalendarId";
+        public const string C_EventType = "EventType";
+        public const string C_EventTypeId = "EventTypeId";
+        public const string C_EventColor = "EventColor";
+        public const string C_AlarmId = "AlarmId";
+        public const string C_EmailsWithAttachment = "EmailsWithAttachment";
+        public const string C_EventSynGCal = "SyncToGCalNeeded";
+        public const string C_EventSynWCal = "SyncToWinCalNeeded";
+        public const string C_EventSynACal = "SyncToAppCalNeeded";
+
+        /// <summary>
+        /// Stored for a field that has no value, such as an event never sent to Google.
+        /// </summary>
+        public static string strDefaultValue = "None";
+
+        /// <summary>
+        /// Recurrence of an event that doesn't repeat.
+        /// </summary>
+        public static string strRecurrenceNone = "None";
+
+        /// <summary>
+        /// Reminder texts after the count, e.g. "1 day before", "2 hours before".
+        /// </summary>
+        public static string strDayBefore = " day before";
+        public static string strDaysBefore = " days before";
+        public static string strHourBefore = " hour before";
+        public static string strHoursBefore = " hours before";
+        #endregion
+
 
         // ANCHOR: host and shared controls (issues 4, 5)
 
@@ -2252,6 +2287,15 @@ namespace BelreRio.DAL.Common
         // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
 
         // ANCHOR: settings, file browser, messages (issue 11)
+        #region Settings and file browser
+        /// <summary>
+        /// Version of the program's assembly, shown in About and written into new calendar files.
+        /// </summary>
+        public static Version ApplicationAssemblyVersion
+        {
+            get { return typeof(CommonDataFunctions).Assembly.GetName().Version; }
+        }
+        #endregion
 
         // ANCHOR: printing (issue 12)
 
