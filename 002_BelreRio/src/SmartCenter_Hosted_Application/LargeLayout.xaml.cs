@@ -776,7 +776,9 @@ namespace SmartCenter_Hosted_Application {
                 // The settings overlay is hidden before the print control is added, so only one
                 // modal layer covers the main grid.
                 uc_PrintEventsSettings.Visibility = Visibility.Collapsed;
-                grdPrintSettingsBackgroundFader.Visibility = Visibility.Collapsed;
+                // Hidden, not collapsed: PrintView measures the printed events in the list that
+                // PrintSettings holds inside this grid.
+                grdPrintSettingsBackgroundFader.Visibility = Visibility.Hidden;
 
                 if (uc_PrintUserControl == null)
                 {

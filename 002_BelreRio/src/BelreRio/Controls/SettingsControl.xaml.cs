@@ -1734,6 +1734,11 @@ namespace BelreRio.Controls
                     // In the email-only layout, only the checkbox state is saved.
                     objProviderClass.UpdateProviderSetting(2, _chbSynchWithWindows.IsChecked.Value, string.Empty, string.Empty);
                 }
+                // A calendar to sync with is set: the large layout watches its sync dates.
+                if (SelectedItem != null && SelectedItem.ItemProvider.ToString().ToLowerInvariant() != "none")
+                {
+                    Common.CallAddWatcherForCalendarXml();
+                }
 
                 if (SettingDone_Clicked != null)
                 {

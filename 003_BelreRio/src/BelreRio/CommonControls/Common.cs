@@ -1291,10 +1291,6 @@ namespace BelreRio.CommonControls
         public static bool boolIsServiceRunning = false;
         public static bool IsInformationBeLogged = false;
         public static bool IsMultiTouch = false;
-        /// <summary>
-        /// True when the touches come from the host's TouchEvent instead of the stylus events.
-        /// </summary>
-        public static bool IsHPTSDigitizerInUse = false;
 
         public static event RefreshInteractiveLayout OnRefreshInteractiveLayout
         {
