@@ -184,6 +184,27 @@ namespace EvlaRix.Tests
 
         #endregion
 
+        #region Users
+
+        [Fact]
+        public void DeletingTheSelectedUserSelectsTheDefaultUser()
+        {
+            DataFolderFixture.Write(CommonDataFunctions.UsersFile, "<DataRoot>"
+                + "<User Id=\"1001\"><IsSelected>False</IsSelected></User>"
+                + "<User Id=\"1002\"><IsSelected>True</IsSelected></User></DataRoot>");
+            BelreRio.DAL.User.UserInteraction users = BelreRio.DAL.User.UserInteraction.Instance;
+
+            Assert.True(users.DeleteUser(1002));
+            Assert.False(users.DeleteUser(1003));
+
+            XmlDocument file = new XmlDocument();
+            file.Load(DataFolderFixture.Map(CommonDataFunctions.UsersFile));
+            Assert.Null(file.SelectSingleNode("/DataRoot/User[@Id='1002']"));
+            Assert.Equal("True", file.SelectSingleNode("/DataRoot/User[@Id='1001']/IsSelected").InnerText);
+        }
+
+        #endregion
+
         #region Time zones
 
         [Fact]
