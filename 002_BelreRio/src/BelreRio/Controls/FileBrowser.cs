@@ -75,6 +75,8 @@ namespace BelreRio.Controls
         string strSelectionPath = string.Empty;
         Loader loader = Loader.getpreloaderinstance();
         List<structTreeViewItem> lstTreeViewItems;
+        //Style of the tree's items, found on the UI thread for the thread that builds the tree
+        Style treeViewItemStyleVertical;
 
         public FileBrowser()
         {
@@ -90,12 +92,13 @@ namespace BelreRio.Controls
         #region FileBrowser_Events
 
         /// <summary>
-        /// Template parts exist only after the tree view's template is applied, which is why they
-        /// are looked up on Loaded rather than in the constructor. They are cached across repeated
-        /// loads.
+        /// Template parts exist only after the tree view's template is applied, so it is applied
+        /// here first: the browser loads inside a settings screen that may still be collapsed.
+        /// They are cached across repeated loads.
         /// </summary>
         private void FileBrowser_Loaded(object sender, RoutedEventArgs e)
         {
+            tvwCurrenPath.ApplyTemplate();
             if (tbxFileLocation == null)
                 tbxFileLocation = tvwCurrenPath.Template.FindName("tblFileLocation", tvwCurrenPath) as TextBox;
             if (spnlTreeViewHorizontal == null)
@@ -613,8 +616,7 @@ namespace BelreRio.Controls
                     //If the directory path is a library (not having a permanent physical location) then find its default save location
                     if (Path.HasExtension(directoryPathForDefalutFileLocation))
                     {
-                        // Path.GetExtension returns the extension with its leading dot.
-                        if (Path.GetExtension(directoryPathForDefalutFileLocation).Trim().ToLowerInvariant() == "ics")
+                        if (Path.GetExtension(directoryPathForDefalutFileLocation).Trim().ToLowerInvariant() == ".library-ms")
                         {
                             directoryPathForDefalutFileLocation = GetDefaultSaveLocationFromLibrary(directoryPathForDefalutFileLocation);
                         }
@@ -636,6 +638,7 @@ namespace BelreRio.Controls
                 txtPath.Text = actFileName;
                 EnableDisableDoneButton();
 
+                treeViewItemStyleVertical = this.FindResource("TreeViewItemStyleVertical") as Style;
                 //Start Loader
                 IsLoaderAnimationOn = true;
                 // Send priority shows the loader before the queued tree work.
@@ -1382,11 +1385,11 @@ namespace BelreRio.Controls
                 // first (unless the digitizer flag is set), then the desktop, then each fixed
                 // drive.
                 structTreeViewItem library = new structTreeViewItem();
-                Style style = this.FindResource("TreeViewItemStyleVertical") as Style;
+                Style style = treeViewItemStyleVertical;
                 DriveInfo drive;
                 string[] allDrives = System.IO.Directory.GetLogicalDrives();
                 lstTreeViewItems = new List<structTreeViewItem>();
-                if (!BelreRio.CommonControls.Common.IsIXDAVIADigitizerInUse)
+                if (!BelreRio.CommonControls.Common.IsHPTSDigitizerInUse)
                 {
                     library = AddLibraryNode();
                     lstTreeViewItems.Add(library);
@@ -1457,7 +1460,7 @@ namespace BelreRio.Controls
             structTreeViewItem item = new structTreeViewItem();
             try
             {
-                Style style = this.FindResource("TreeViewItemStyleVertical") as Style;
+                Style style = treeViewItemStyleVertical;
                 if (style != null)
                 {
                     item.ItemStyle = style;
@@ -1508,7 +1511,7 @@ namespace BelreRio.Controls
             structTreeViewItem item = new structTreeViewItem();
             try
             {
-                Style style = this.FindResource("TreeViewItemStyleVertical") as Style;
+                Style style = treeViewItemStyleVertical;
                 if (style != null)
                 {
                     item.ItemStyle = style;
@@ -1607,7 +1610,7 @@ namespace BelreRio.Controls
                 {
                     newFileBrowserTreeViewItem.Header = GetNewFolderNameForTreeNode(newFileBrowserTreeViewItem.Tag.ToString());
                 }
-                newFileBrowserTreeViewItem.Tag = newFileBrowserTreeViewItem.Tag + DirectorySepratorChracter + newFileBrowserTreeViewItem.Header.ToString();
+                newFileBrowserTreeViewItem.Tag = newFileBrowserTreeViewItem.Tag.ToString() + DirectorySepratorChracter + newFileBrowserTreeViewItem.Header.ToString();
                 newFileBrowserTreeViewItem.MappedPath = (newFileBrowserTreeViewItem.Parent as FileBrowserTreeViewItem).MappedPath + DirectorySepratorChracter + newFileBrowserTreeViewItem.Header;
                 //If directory already exists,give the error message
                 if (Directory.Exists(newFileBrowserTreeViewItem.Tag.ToString()))
