@@ -8,6 +8,7 @@ namespace BelreRio
     using System.Windows.Input;
     using System.Windows.Media;
     using BelreRio.CommonControls;
+    using BelreRio.Controls;
     using BelreRio.DAL.Common;
     using FM = System.Windows.FrameworkPropertyMetadata;
     using FMO = System.Windows.FrameworkPropertyMetadataOptions;
@@ -540,43 +541,46 @@ namespace BelreRio
         #region Panes
 
         /// <summary>
-        /// The panes (CurrentDayView, CurrentWeekView, CurrentMonthView, CurrentYearView) each hold
-        /// their date under the name of their view; it is moved by days, weeks, months or years.
-        /// Setting the date redraws the pane.
+        /// Moves the pane's date by days, weeks, months or years; setting the date redraws the
+        /// pane.
         /// </summary>
         private static void MovePaneDate(UIElement pane, int count)
         {
-            dynamic view = pane;
-            switch (pane.GetType().Name)
+            if (pane is CurrentDayView)
             {
-                case "CurrentDayView":
-                    view.DayDate = ((DateTime)view.DayDate).AddDays(count);
-                    break;
-                case "CurrentWeekView":
-                    view.WeekDate = ((DateTime)view.WeekDate).AddDays(7 * count);
-                    break;
-                case "CurrentMonthView":
-                    view.MonthDate = ((DateTime)view.MonthDate).AddMonths(count);
-                    break;
-                case "CurrentYearView":
-                    view.YearDate = ((DateTime)view.YearDate).AddYears(count);
-                    break;
+                ((CurrentDayView)pane).DayDate = ((CurrentDayView)pane).DayDate.AddDays(count);
+            }
+            else if (pane is CurrentWeekView)
+            {
+                ((CurrentWeekView)pane).WeekDate = ((CurrentWeekView)pane).WeekDate.AddDays(7 * count);
+            }
+            else if (pane is CurrentMonthView)
+            {
+                ((CurrentMonthView)pane).MonthDate = ((CurrentMonthView)pane).MonthDate.AddMonths(count);
+            }
+            else if (pane is CurrentYearView)
+            {
+                ((CurrentYearView)pane).YearDate = ((CurrentYearView)pane).YearDate.AddYears(count);
             }
         }
 
         private static DateTime GetPaneDate(UIElement pane)
         {
-            dynamic view = pane;
-            switch (pane.GetType().Name)
+            if (pane is CurrentDayView)
             {
-                case "CurrentDayView":
-                    return view.DayDate;
-                case "CurrentWeekView":
-                    return view.WeekDate;
-                case "CurrentMonthView":
-                    return view.MonthDate;
-                case "CurrentYearView":
-                    return view.YearDate;
+                return ((CurrentDayView)pane).DayDate;
+            }
+            if (pane is CurrentWeekView)
+            {
+                return ((CurrentWeekView)pane).WeekDate;
+            }
+            if (pane is CurrentMonthView)
+            {
+                return ((CurrentMonthView)pane).MonthDate;
+            }
+            if (pane is CurrentYearView)
+            {
+                return ((CurrentYearView)pane).YearDate;
             }
             return DateTime.MinValue;
         }
@@ -586,14 +590,21 @@ namespace BelreRio
         /// </summary>
         private static void SetPaneCentered(UIElement pane, bool value)
         {
-            switch (pane.GetType().Name)
+            if (pane is CurrentDayView)
             {
-                case "CurrentDayView":
-                case "CurrentWeekView":
-                case "CurrentMonthView":
-                case "CurrentYearView":
-                    ((dynamic)pane).IsCentered = value;
-                    break;
+                ((CurrentDayView)pane).IsCentered = value;
+            }
+            else if (pane is CurrentWeekView)
+            {
+                ((CurrentWeekView)pane).IsCentered = value;
+            }
+            else if (pane is CurrentMonthView)
+            {
+                ((CurrentMonthView)pane).IsCentered = value;
+            }
+            else if (pane is CurrentYearView)
+            {
+                ((CurrentYearView)pane).IsCentered = value;
             }
         }
 
