@@ -714,6 +714,15 @@ namespace LorvoVan.BLL
         // ANCHOR: week and month views (issue 7)
 
         // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
+        /// <summary>
+        /// Events of each date from DateFrom to DateTo for the interactive layout's events list, one
+        /// EventPerDates a date, read through the events cache as the month view beside it reads
+        /// them. Null when the cache can't be read.
+        /// </summary>
+        public List<EventPerDates> GetEventsInteractiveMonthView(DateTime DateFrom, DateTime DateTo)
+        {
+            return GetEventsCurrentDayView(DateFrom, DateTo, BelreRio.CommonControl.EventsCache.CalendarView.MonthView);
+        }
 
         // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
 
