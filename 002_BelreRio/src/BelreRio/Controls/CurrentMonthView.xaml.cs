@@ -417,6 +417,11 @@ namespace BelreRio.Controls
                 EventObject objEvent = lstEvents[i];
                 EventObjectUI objEventUI = new EventObjectUI(objEvent);
                 objEventUI.EventView = EventObjectUI.EventParentUIView.MonthView;
+                // The block shows its type and title, as in the day view.
+                if (!String.IsNullOrEmpty(objEvent.Title))
+                {
+                    objEventUI.EventType = objEvent.EventType + " - " + objEvent.Title;
+                }
                 if (objEvent.Date_From.Date < dtCell && objEvent.Date_To.Date > dtCell.AddDays(1))
                 {
                     objEventUI.EventPlace = EventObjectUI.MultiRowEventUIPlace.Middle;

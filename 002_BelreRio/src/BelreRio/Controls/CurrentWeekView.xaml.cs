@@ -536,6 +536,11 @@ namespace BelreRio.Controls
                 objEventUI.Style = this.FindResource("EventObjectUIPrintKey") as Style;
             }
             objEventUI.EventView = EventObjectUI.EventParentUIView.WeekView;
+            // The block shows its type and title, as in the day view.
+            if (!String.IsNullOrEmpty(objEvent.Title))
+            {
+                objEventUI.EventType = objEvent.EventType + " - " + objEvent.Title;
+            }
             objEventUI.IsHitTestVisible = false;
             return objEventUI;
         }
