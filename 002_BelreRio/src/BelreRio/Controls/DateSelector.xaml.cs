@@ -649,9 +649,9 @@ namespace BelreRio.Controls
                             }
                             if (Common.IsLayoutForPrinting)
                             {
-                                // Printed pages shade the day being shown in day view, or when
-                                // events are not printed, and the seven days from the week start
-                                // in week view. In any other view no day is shaded.
+                                // Printed pages shade the day being shown in day view, or on an
+                                // event's details page (None), and the seven days from the week
+                                // start in week view. In any other view no day is shaded.
                                 if (Common.CurrentLoadedView.ToLowerInvariant() == "dayview" || Common.EventsPrintSettings == Common.EventPrintSettings.None)
                                 {
                                     if (newdt.Date == Common.CurrentNavDate.Date)
