@@ -239,7 +239,7 @@ namespace BelreRio.Controls
                     _btnYes.Click += new RoutedEventHandler(btnYes_Click);
                     _btnNo.Click += new RoutedEventHandler(btnNo_Click);
                     _btnAddEmail.Click += new RoutedEventHandler(btnAddEmail_Click);
-                    _btnSendMail.Click += new RoutedEventHandler(btnSendMail_Click);
+                    _btnSendMail.Click += new RoutedEventHandler(btnSave_Click);
                     _chkAllDay.Click += new RoutedEventHandler(chkAllDay_Click);
                     uc_EventTypes.EventTypesDone_Clicked += new EventTypes.EventTypesDoneClicked(uc_EventTypes_EventTypesDone_Clicked);
                     uc_EventTypes.EventTypesCancel_Clicked += new EventTypes.EventTypesCancelClicked(uc_EventTypes_EventTypesCancel_Clicked);
@@ -262,7 +262,7 @@ namespace BelreRio.Controls
                     _btnYes.Click -= new RoutedEventHandler(btnYes_Click);
                     _btnNo.Click -= new RoutedEventHandler(btnNo_Click);
                     _btnAddEmail.Click -= new RoutedEventHandler(btnAddEmail_Click);
-                    _btnSendMail.Click -= new RoutedEventHandler(btnSendMail_Click);
+                    _btnSendMail.Click -= new RoutedEventHandler(btnSave_Click);
                     _chkAllDay.Click -= new RoutedEventHandler(chkAllDay_Click);
                     uc_EventTypes.EventTypesDone_Clicked -= new EventTypes.EventTypesDoneClicked(uc_EventTypes_EventTypesDone_Clicked);
                     uc_EventTypes.EventTypesCancel_Clicked -= new EventTypes.EventTypesCancelClicked(uc_EventTypes_EventTypesCancel_Clicked);
@@ -671,23 +671,9 @@ namespace BelreRio.Controls
             }
         }
 
-        void btnSendMail_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                if (EventForEdit == null)
-                {
-                    return;
-                }
-                ReadEmailList(EventForEdit);
-                MailEvent(IsStoredEvent(EventForEdit) ? SendMail.ObjectStatus.EventStatusChange : SendMail.ObjectStatus.Unknown, false);
-            }
-            catch (Exception ex)
-            {
-                ExceptionLogger.AppendToLog(ex);
-            }
-        }
-
+        /// <summary>
+        /// Save, and Send in the e-mail list: stores the event and mails it to its list.
+        /// </summary>
         void btnSave_Click(object sender, RoutedEventArgs e)
         {
             try
