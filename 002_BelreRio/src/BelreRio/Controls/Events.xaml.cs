@@ -1107,7 +1107,9 @@ namespace BelreRio.Controls
             _grdEmail.Visibility = Visibility.Collapsed;
             if (_isEventTypesOpen)
             {
+                // Left without Done: the types added or deleted meanwhile are put back.
                 _isEventTypesOpen = false;
+                uc_EventTypes.CancelClicked();
                 uc_EventTypes.CloseEventType();
             }
         }
