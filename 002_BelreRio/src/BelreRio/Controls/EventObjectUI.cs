@@ -96,7 +96,6 @@ namespace BelreRio.Controls
         public EventObjectUI()
         {
             EventView = EventParentUIView.DayView;
-            resetEventHeight = true;
             Background = new SolidColorBrush(EventColor);
             Foreground = EventTextColor;
         }
@@ -258,7 +257,8 @@ namespace BelreRio.Controls
         public bool IsMouseClicked { get; set; }
 
         /// <summary>
-        /// When true the block takes back its display height as it leaves edit mode.
+        /// Cleared by the day view when a tap puts the block in edit mode; the block keeps the
+        /// size it is given.
         /// </summary>
         public bool resetEventHeight { get; set; }
 
@@ -281,15 +281,6 @@ namespace BelreRio.Controls
             EventObjectUI objEventUI = (EventObjectUI)d;
             objEventUI.Background = new SolidColorBrush((Color)e.NewValue);
             objEventUI.Foreground = objEventUI.EventTextColor;
-        }
-
-        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
-        {
-            base.OnPropertyChanged(e);
-            if (e.Property == IsInEditModeProperty && !(bool)e.NewValue && resetEventHeight && _event != null && _event.Height > 0)
-            {
-                Height = _event.Height;
-            }
         }
 
         #endregion
