@@ -1002,9 +1002,6 @@ namespace BelreRio.CommonControls
             return colorValue;
         }
 
-        // ANCHOR: data layer (issue 3)
-
-        // ANCHOR: host and shared controls (issues 4, 5)
         #region Host and shared controls
         /// <summary>
         /// Whether the wide interactive layout is the one the host shows
@@ -1020,7 +1017,6 @@ namespace BelreRio.CommonControls
         public static bool IsPrinterSettingVisible = false;
         #endregion
 
-        // ANCHOR: day view (issue 6)
         #region Day view
         /// <summary>
         /// Set while a view is built for printing rather than shown.
@@ -1048,7 +1044,6 @@ namespace BelreRio.CommonControls
         }
         #endregion
 
-        // ANCHOR: week and month views (issue 7)
         #region Week and month views
         /// <summary>
         /// First day of the centred week, taken before the week view is printed
@@ -1061,11 +1056,6 @@ namespace BelreRio.CommonControls
         public static bool boolIsAnimationForEventList = false;
         #endregion
 
-        // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
-
-        // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
-
-        // ANCHOR: settings, file browser, messages (issue 11)
         #region Settings, file browser and messages
         /// <summary>
         /// Physical path of the calendar file that the "File" sync choice uses; the file browser
@@ -1122,7 +1112,6 @@ namespace BelreRio.CommonControls
         }
         #endregion
 
-        // ANCHOR: printing (issue 12)
         #region Printing
 
         /// <summary>
@@ -1277,7 +1266,6 @@ namespace BelreRio.CommonControls
         #endregion
 
 
-        // ANCHOR: large layout, main window, start (issue 13)
         #region Main window and large layout
 
         public delegate void RefreshInteractiveLayout();

@@ -683,11 +683,6 @@ namespace BelreRio.Objects
 
         #endregion
 
-        // ANCHOR: data layer (issue 3)
-
-        // ANCHOR: host and shared controls (issues 4, 5)
-
-        // ANCHOR: day view (issue 6)
         #region Print flags of the day view
         /// <summary>
         /// Number of the event in a printout.
@@ -707,15 +702,6 @@ namespace BelreRio.Objects
         public bool IsTodaysEventForPrint { get; set; }
         #endregion
 
-        // ANCHOR: week and month views (issue 7)
-
-        // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
-
-        // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
-
-        // ANCHOR: settings, file browser, messages (issue 11)
-
-        // ANCHOR: printing (issue 12)
         #region Printing
 
         private bool _showHeaderTextForPrint;
@@ -807,8 +793,5 @@ namespace BelreRio.Objects
         }
 
         #endregion
-
-
-        // ANCHOR: large layout, main window, start (issue 13)
     }
 }

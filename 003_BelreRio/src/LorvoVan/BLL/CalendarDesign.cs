@@ -689,11 +689,6 @@ namespace LorvoVan.BLL
             return null;
         }
 
-        // ANCHOR: data layer (issue 3)
-
-        // ANCHOR: host and shared controls (issues 4, 5)
-
-        // ANCHOR: day view (issue 6)
         /// <summary>
         /// Events of each date from DateFrom to DateTo, one EventPerDates a date, read through the
         /// events cache. Null when the cache can't be read.
@@ -711,9 +706,6 @@ namespace LorvoVan.BLL
             }
         }
 
-        // ANCHOR: week and month views (issue 7)
-
-        // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
         /// <summary>
         /// Events of each date from DateFrom to DateTo for the interactive layout's events list, one
         /// EventPerDates a date, read through the events cache as the month view beside it reads
@@ -723,13 +715,5 @@ namespace LorvoVan.BLL
         {
             return GetEventsCurrentDayView(DateFrom, DateTo, BelreRio.CommonControl.EventsCache.CalendarView.MonthView);
         }
-
-        // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
-
-        // ANCHOR: settings, file browser, messages (issue 11)
-
-        // ANCHOR: printing (issue 12)
-
-        // ANCHOR: large layout, main window, start (issue 13)
     }
 }

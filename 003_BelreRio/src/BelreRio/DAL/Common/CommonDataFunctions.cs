@@ -2239,7 +2239,6 @@ namespace BelreRio.DAL.Common
         }
         #endregion
 
-        // ANCHOR: data layer (issue 3)
         #region Extended property names and placeholder values.
         /// <summary>
         /// Names of the extended properties that carry the application's event fields in a
@@ -2276,17 +2275,6 @@ namespace BelreRio.DAL.Common
         #endregion
 
 
-        // ANCHOR: host and shared controls (issues 4, 5)
-
-        // ANCHOR: day view (issue 6)
-
-        // ANCHOR: week and month views (issue 7)
-
-        // ANCHOR: date selector and small, medium, interactive layouts (issue 8)
-
-        // ANCHOR: event panel and events-and-weather panel (issues 9, 10)
-
-        // ANCHOR: settings, file browser, messages (issue 11)
         #region Settings and file browser
         /// <summary>
         /// Version of the program's assembly, shown in About and written into new calendar files.
@@ -2297,9 +2285,6 @@ namespace BelreRio.DAL.Common
         }
         #endregion
 
-        // ANCHOR: printing (issue 12)
-
-        // ANCHOR: large layout, main window, start (issue 13)
         #region Calendar sync watcher and temporary files
 
         /// <summary>
