@@ -36,6 +36,9 @@ namespace SmartCenter_Hosted_Application
                     uc_DateSelector.LayoutStyle = LayoutContainer.Small;
                     uc_DateSelector.IsEnabled = false;
                     this.grdMonthTab.Children.Add(uc_DateSelector);
+                    // The tile's grid is the visual of a VisualBrush, outside the window's tree,
+                    // so the selector never gets Loaded: it is loaded as a printed page loads it.
+                    uc_DateSelector.LoadDateSelectorForPrinting(uc_DateSelector.MonthDate);
                 }
                 this.InsertDate();
             }

@@ -221,6 +221,9 @@ namespace BelreRio.Controls
         /// </summary>
         private void InitializeControls()
         {
+            // A selector in a collapsed layout is loaded before any layout pass has applied its
+            // template; applying it here makes the parts below exist.
+            ApplyTemplate();
             // Each part is looked up only while its field is null. A part absent from the template
             // leaves its field null.
             if (_grdContainer == null)
