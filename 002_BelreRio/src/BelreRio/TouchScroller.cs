@@ -501,13 +501,15 @@ namespace BelreRio
                 }
 
                 double width = ChildSize.Width;
+                // A drag that went past half a pane has already brought the next pane to the
+                // selection, so its flick only settles that pane.
                 if (_mouseMoveDiff > 5)
                 {
-                    _distanceToTravel = width - _offset;
+                    _distanceToTravel = _offset > 0 ? width - _offset : -_offset;
                 }
                 else if (_mouseMoveDiff < -5)
                 {
-                    _distanceToTravel = -width - _offset;
+                    _distanceToTravel = _offset < 0 ? -width - _offset : -_offset;
                 }
                 else
                 {
