@@ -3264,6 +3264,7 @@ namespace SmartCenter_Hosted_Application {
                 if (_IsDayViewToBeRefreshed)
                 {
                     BelreRio.CommonControls.Common.CallEventKioskClosed();
+                    uc_Events_onCloseEventKiosk();
                     uc_Events_EnabledWeatherControl_Clicked();
                 }
 
@@ -3301,6 +3302,7 @@ namespace SmartCenter_Hosted_Application {
                 if (_IsDayViewToBeRefreshed)
                 {
                     BelreRio.CommonControls.Common.CallEventKioskClosed();
+                    uc_Events_onCloseEventKiosk();
                     uc_Events_EnabledWeatherControl_Clicked();
                 }
 

@@ -415,7 +415,6 @@ namespace BelreRio.Controls
                     return;
                 }
                 LorvoVan.BLL.WCalServiceClass objWCalService = new LorvoVan.BLL.WCalServiceClass();
-                MailToGoogle objMail = new MailToGoogle();
                 List<string> lstWithAttachment = new List<string>();
                 if (!string.IsNullOrEmpty(EventForEdit.UserEmailListWithAttachment))
                 {
@@ -431,7 +430,8 @@ namespace BelreRio.Controls
                         // when done.
                         strAttachmentPath = objWCalService.CreateEvent(EventForEdit, EventForEdit.Id + "_" + i);
                     }
-                    objMail.SendEmail(arrEmails[i].Trim(), EventForEdit, Status, SendMail.ObjectType.Event, strAttachmentPath);
+                    // One sender for each mail: each sends on its own thread with its own client.
+                    new MailToGoogle().SendEmail(arrEmails[i].Trim(), EventForEdit, Status, SendMail.ObjectType.Event, strAttachmentPath);
                 }
             }
             catch (Exception ex)
