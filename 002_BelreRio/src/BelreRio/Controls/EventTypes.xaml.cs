@@ -658,6 +658,9 @@ namespace BelreRio.Controls
             try
             {
                 this.Visibility = Visibility.Visible;
+                // Types added since the list was filled (the event panel adds them through its
+                // own colour picker) are read in again.
+                FillListBox();
 
                 if (_grdControlContainer != null)
                 {
