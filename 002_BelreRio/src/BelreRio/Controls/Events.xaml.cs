@@ -801,8 +801,11 @@ namespace BelreRio.Controls
                     bool isStored = IsStoredEvent(objEvent);
                     if (SaveEventToXML(objEvent))
                     {
-                        Common.CallWeekViewRefereshEvent();
-                        Common.CallMonthViewRefereshEvent();
+                        // The save ends the inline edit, as a delete does: the days drop their
+                        // edit state and every view redraws the stored event.
+                        Common.EventInEditMode = null;
+                        Common.CallEventKioskClosed();
+                        RefreshViews();
                         if (IsMailToBeSent)
                         {
                             MailEvent(isStored ? SendMail.ObjectStatus.EventStatusChange : SendMail.ObjectStatus.Unknown, false);
