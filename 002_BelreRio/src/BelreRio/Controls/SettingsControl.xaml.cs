@@ -1688,6 +1688,7 @@ namespace BelreRio.Controls
                 if (SelectedItem.ItemProvider.ToString().ToLowerInvariant() == "windows")
                 {
                     Common.FilePath = CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics";
+                    Common.MappedFilePath = Common.FilePath;
                 }
 
                 if (SelectedItem.ItemProvider.ToString().ToLowerInvariant() == "none")

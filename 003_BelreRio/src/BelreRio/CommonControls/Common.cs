@@ -1083,8 +1083,8 @@ namespace BelreRio.CommonControls
         public static bool IsHPTSDigitizerInUse = false;
 
         /// <summary>
-        /// Sets FilePath and MappedFilePath from the "File" provider in ProviderSettings.xml; where
-        /// it holds no path, both name the program's calendar file in Windows Calendar's folder.
+        /// Sets FilePath and MappedFilePath from the "File" provider in ProviderSettings.xml when it
+        /// is in use; otherwise both name the program's calendar file in Windows Calendar's folder.
         /// </summary>
         public static void SetDefaultCalendarSynchFilePath()
         {
@@ -1097,7 +1097,7 @@ namespace BelreRio.CommonControls
                 {
                     foreach (ProviderSettingsObject provider in providers)
                     {
-                        if (provider.ProviderName == "File" && !string.IsNullOrEmpty(provider.ProviderFilePath))
+                        if (provider.ProviderName == "File" && provider.IsSynchUse && !string.IsNullOrEmpty(provider.ProviderFilePath))
                         {
                             FilePath = provider.ProviderPhysicalFilePath;
                             MappedFilePath = provider.ProviderFilePath;

@@ -390,7 +390,7 @@ namespace LorvoVan.BLL
                 string password;
                 // Picks the mail account credentials when the user marked them as shared with the
                 // calendar, otherwise the separate calendar credentials.
-                if (objUser.IsSameAsCalendarSetting)
+                if (objUser.IsSameAsInternetCalendar)
                 {
                     userID = objUser.CalendarUserNameforMail;
                     password = objUser.CalendarUserPassword;

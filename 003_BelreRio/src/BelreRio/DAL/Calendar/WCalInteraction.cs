@@ -11,7 +11,8 @@ using System.Text;
 namespace BelreRio.DAL.Calendar
 {
     /// <summary>
-    /// Reads and rewrites the single local calendar file at strWCalPath + strAppName + ".ics".
+    /// Reads and rewrites the single local calendar file at Common.FilePath (Windows Calendar's
+    /// file of the program, or the .ics file chosen in the settings).
     /// Every write deletes the file and writes the whole feed again, so the feed text passed in
     /// must be the full current file, or events missing from it are lost.
     /// </summary>
@@ -238,7 +239,7 @@ namespace BelreRio.DAL.Calendar
         {
             try
             {
-                FileStream fileStream = new FileStream(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics", FileMode.Open, FileAccess.Read);
+                FileStream fileStream = new FileStream(BelreRio.CommonControls.Common.FilePath, FileMode.Open, FileAccess.Read);
                 StreamReader streamReader = new StreamReader(fileStream);
                 streamReader.DiscardBufferedData();
                 this.objComDataFunc.strIcsFile = streamReader.ReadToEnd();
@@ -379,8 +380,8 @@ namespace BelreRio.DAL.Calendar
                         }
                     }
                     updatedFeed += "END:VCALENDAR";
-                    File.Delete(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
-                    FileStream fileStream = new FileStream(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics", FileMode.CreateNew, FileAccess.ReadWrite);
+                    File.Delete(BelreRio.CommonControls.Common.FilePath);
+                    FileStream fileStream = new FileStream(BelreRio.CommonControls.Common.FilePath, FileMode.CreateNew, FileAccess.ReadWrite);
                     StreamWriter streamWriter = new StreamWriter(fileStream);
                     streamWriter.Write(updatedFeed);
                     streamWriter.Close();
@@ -412,13 +413,13 @@ namespace BelreRio.DAL.Calendar
                 {
                     Directory.CreateDirectory(CommonDataFunctions.strWCalFolderPath);
                 }
-                // The "/Calendars" folder is created under strWCalFolderPath, but the file itself
-                // is written at strWCalPath. The two paths are separate settings.
+                // Windows Calendar's folders are created; the file itself is written at
+                // Common.FilePath, which the settings may point elsewhere.
                 if (!Directory.Exists(CommonDataFunctions.strWCalFolderPath + "/Calendars"))
                 {
                     Directory.CreateDirectory(CommonDataFunctions.strWCalFolderPath + "/Calendars");
                 }
-                FileStream fileStream = new FileStream(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics", FileMode.Create, FileAccess.Write);
+                FileStream fileStream = new FileStream(BelreRio.CommonControls.Common.FilePath, FileMode.Create, FileAccess.Write);
                 StreamWriter streamWriter = new StreamWriter(fileStream);
                 streamWriter.Write(this.GetApplicationCalendarBasicFormat());
                 streamWriter.Close();
@@ -437,7 +438,7 @@ namespace BelreRio.DAL.Calendar
         }
         public bool DoesCalendarExist()
         {
-            return Directory.Exists(CommonDataFunctions.strWCalFolderPath) && File.Exists(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
+            return File.Exists(BelreRio.CommonControls.Common.FilePath);
         }
         /// <summary>
         /// Minimal calendar with no events. Inserts rely on the END:VCALENDAR line, which is where
@@ -699,8 +700,8 @@ namespace BelreRio.DAL.Calendar
                 strEvents += Environment.NewLine;
                 strEvents += "END:VCALENDAR";
                 text = text.Replace("END:VCALENDAR", strEvents);
-                File.Delete(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
-                FileStream fileStream = new FileStream(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics", FileMode.Create, FileAccess.ReadWrite);
+                File.Delete(BelreRio.CommonControls.Common.FilePath);
+                FileStream fileStream = new FileStream(BelreRio.CommonControls.Common.FilePath, FileMode.Create, FileAccess.ReadWrite);
                 StreamWriter streamWriter = new StreamWriter(fileStream);
                 streamWriter.Write(text);
                 streamWriter.Close();
@@ -749,8 +750,8 @@ namespace BelreRio.DAL.Calendar
                         text = text.Replace(eventText, "");
                     }
                 }
-                File.Delete(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics");
-                FileStream fileStream = new FileStream(CommonDataFunctions.strWCalPath + CommonDataFunctions.strAppName + ".ics", FileMode.CreateNew, FileAccess.ReadWrite);
+                File.Delete(BelreRio.CommonControls.Common.FilePath);
+                FileStream fileStream = new FileStream(BelreRio.CommonControls.Common.FilePath, FileMode.CreateNew, FileAccess.ReadWrite);
                 StreamWriter streamWriter = new StreamWriter(fileStream);
                 streamWriter.Write(text);
                 streamWriter.Close();
