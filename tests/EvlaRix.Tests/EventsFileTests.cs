@@ -22,7 +22,7 @@ namespace EvlaRix.Tests
         }
 
         [Fact]
-        public void ReminderListLeavesOutAnEventThatDoesNotRepeatOutsideTheDates()
+        public void ReminderListLeavesOutAnEventThatDoesNotRepeatOutsideTheDatesAndMovesAnAlarmByItsLongId()
         {
             DataFolderFixture.Write(CommonDataFunctions.EventsFile, "<DataRoot><Event Id=\"1\"><Id>1</Id>"
                 + "<EventDateFrom>2030-01-01 10:00</EventDateFrom><EventDateTo>2030-01-01 11:00</EventDateTo>"
@@ -36,6 +36,13 @@ namespace EvlaRix.Tests
 
             Assert.NotNull(reminders);
             Assert.Null(reminders.SelectSingleNode("/DataRoot/Event"));
+
+            // A repeating event already listed has its alarm moved by its id (some 35 digits).
+            XmlElement repeating = new XmlDocument().CreateElement("Event");
+            repeating.SetAttribute("Id", "20300510101500123638512345678901234");
+            AppInteraction.Instance.AddtoReminderlist(repeating, new DateTime(2030, 5, 10, 9, 45, 0), DateTime.Today, DateTime.Today);
+            AppInteraction.Instance.UpdateReminderTime(repeating.GetAttribute("Id"), new DateTime(2030, 5, 17, 9, 45, 0));
+            Assert.Equal("051720300945", ((XmlElement)reminders.SelectSingleNode("/DataRoot/Event")).GetAttribute("AlarmTime"));
         }
 
         [Fact]
