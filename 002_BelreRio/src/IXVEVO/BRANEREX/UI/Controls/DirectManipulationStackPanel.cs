@@ -213,7 +213,10 @@ namespace ixvevo.BRANEREX.UI.Controls
         public void ScrollToPosition(double position)
         {
             _target = 0;
-            SetOffset(position);
+            // Items just added to the list are measured in the next layout pass, whose arrange
+            // keeps the offset in range.
+            _offset = position;
+            InvalidateArrange();
         }
 
         /// <summary>
