@@ -3526,6 +3526,8 @@ namespace BelreRio.Controls
                                 _objEventObjectUI.Visibility = Visibility.Collapsed;
                             }
                             //Show the content of the last event of a quarter hour when there are at most three events
+                            // The block has not been measured yet, so its template is applied first.
+                            _objEventObjectUI.ApplyTemplate();
                             StackPanel spnlContent = _objEventObjectUI.Template.FindName("spnlContentForDayView", _objEventObjectUI) as StackPanel;
                             for (int i = 0; i < xmlHourEventlist.ChildNodes[0].ChildNodes.Count; i++)
                             {
