@@ -662,7 +662,7 @@ namespace BelreRio.Controls
             try
             {
                 System.Threading.Thread getTreeViewdetailsThread = new System.Threading.Thread(new System.Threading.ThreadStart(GetDetailsForTreeView));
-                // WPF elements and FindResource need an STA thread, and the BackgroundWorker
+                // WPF elements need an STA thread, and the BackgroundWorker
                 // thread is not STA, so the tree data is gathered on a thread of its own.
                 getTreeViewdetailsThread.SetApartmentState(System.Threading.ApartmentState.STA);
                 getTreeViewdetailsThread.Start();
