@@ -520,7 +520,7 @@ namespace BelreRio
             else
             {
                 // The pane tapped is the child of this panel that holds the source.
-                while (!_ignorePress && source != null && VisualTreeHelper.GetParent(source) != this)
+                while (!_ignorePress && source != null && !(source is Visual && VisualTreeHelper.GetParent(source) == this))
                 {
                     source = source is Visual ? VisualTreeHelper.GetParent(source) : LogicalTreeHelper.GetParent(source);
                 }
