@@ -534,6 +534,8 @@ namespace BelreRio.Controls
             if (Common.IsLayoutForPrinting)
             {
                 objEventUI.Style = this.FindResource("EventObjectUIPrintKey") as Style;
+                // The printed week lists its events without numbers, so its blocks show the title.
+                objEventUI.PrintTitle = objEvent.Title;
             }
             objEventUI.EventView = EventObjectUI.EventParentUIView.WeekView;
             // The block shows its type and title, as in the day view.
