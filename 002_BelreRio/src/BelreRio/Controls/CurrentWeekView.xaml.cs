@@ -313,7 +313,8 @@ namespace BelreRio.Controls
                 }
                 lstBandEvents = new List<EventObject>();
                 List<EventPerDates> lstEventPerDates = objCalendarDesign.GetEventsCurrentDayView(_dateStart, _dateEnd, BelreRio.CommonControl.EventsCache.CalendarView.WeekView);
-                if (lstEventPerDates != null)
+                // A blank calendar is printed without its events.
+                if (lstEventPerDates != null && !(Common.IsLayoutForPrinting && Common.EventsPrintSettings == Common.EventPrintSettings.BlankCalendar))
                 {
                     foreach (EventPerDates objEventPerDates in lstEventPerDates)
                     {
