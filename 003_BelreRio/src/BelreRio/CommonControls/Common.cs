@@ -1265,7 +1265,6 @@ namespace BelreRio.CommonControls
 
         #endregion
 
-
         #region Main window and large layout
 
         public delegate void RefreshInteractiveLayout();

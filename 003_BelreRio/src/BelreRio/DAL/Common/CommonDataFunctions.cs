@@ -2274,7 +2274,6 @@ namespace BelreRio.DAL.Common
         public static string strHoursBefore = " hours before";
         #endregion
 
-
         #region Settings and file browser
         /// <summary>
         /// Version of the program's assembly, shown in About and written into new calendar files.
