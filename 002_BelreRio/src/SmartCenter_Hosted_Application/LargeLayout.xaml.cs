@@ -1121,6 +1121,7 @@ namespace SmartCenter_Hosted_Application {
                     // The shared edit reference is cleared before the toolbar is hidden, so
                     // ShowEventInEditModeToolBar cannot bring it back.
                     BelreRio.CommonControls.Common.EventInEditMode = null;
+                    BelreRio.CommonControls.Common.CallEventKioskClosed();
                     ShowEventInEditModeToolBar(false);
                     if (uc_Day != null)
                     {
