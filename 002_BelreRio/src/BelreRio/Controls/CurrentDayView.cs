@@ -158,6 +158,7 @@ namespace BelreRio.Controls
                     {
                         txtInlineTitle.MouseDown += new MouseButtonEventHandler(txtInlineTitle_MouseDown);
                         txtInlineTitle.PreviewMouseDown += new MouseButtonEventHandler(txtInlineTitle_PreviewMouseDown);
+                        txtInlineTitle.PreviewMouseUp += new MouseButtonEventHandler(txtInlineTitle_PreviewMouseUp);
                         txtInlineTitle.TextChanged += new TextChangedEventHandler(txtInlineTitle_TextChanged);
                         txtInlineTitle.KeyDown += new KeyEventHandler(txtInlineTitle_KeyDown);
                     }  
@@ -1878,6 +1879,11 @@ namespace BelreRio.Controls
         void txtInlineTitle_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             BelreRio.CommonControls.Common.IsEventResizingActive = true;
+        }
+
+        void txtInlineTitle_PreviewMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            BelreRio.CommonControls.Common.IsEventResizingActive = false;
         }
 
         private void AddEventObjectUI(EventObjectUI newEventObjectUI)
