@@ -1734,11 +1734,6 @@ namespace BelreRio.Controls
                         }
                             
                     }
-                    else
-                    {
-                        dateInlineEditStartTime = (CommonControls.Common.EventInEditMode as EventObjectUI).Event.Date_From;
-                        dateInlineEditEndTime = (CommonControls.Common.EventInEditMode as EventObjectUI).Event.Date_To;
-                    }
                 }
                 else
                 {
