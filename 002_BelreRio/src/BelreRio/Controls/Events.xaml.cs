@@ -346,6 +346,7 @@ namespace BelreRio.Controls
                 HideSidePanels();
                 uc_EmailEventType.rdbEmail.IsChecked = false;
                 uc_EmailEventType.rdbEventType.IsChecked = false;
+                Common.CallColorPickerCancelClick();
                 HideSpinners();
             }
             catch (Exception ex)
@@ -984,6 +985,7 @@ namespace BelreRio.Controls
             HideSidePanels();
             uc_EmailEventType.rdbEmail.IsChecked = false;
             uc_EmailEventType.rdbEventType.IsChecked = false;
+            Common.CallColorPickerCancelClick();
             HideSpinners();
             Common.EventInEditMode = null;
             Common.CallEventKioskClosed();
