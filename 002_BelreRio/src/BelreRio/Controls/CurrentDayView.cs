@@ -1734,6 +1734,13 @@ namespace BelreRio.Controls
                         }
                             
                     }
+                    else if (EventInEditMode != CommonControls.Common.EventInEditMode)
+                    {
+                        // The pane that began the edit keeps the times from before any drag, so
+                        // the save sees a move; another pane takes them from the edited event.
+                        dateInlineEditStartTime = (CommonControls.Common.EventInEditMode as EventObjectUI).Event.Date_From;
+                        dateInlineEditEndTime = (CommonControls.Common.EventInEditMode as EventObjectUI).Event.Date_To;
+                    }
                 }
                 else
                 {
