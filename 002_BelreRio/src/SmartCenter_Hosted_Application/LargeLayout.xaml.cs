@@ -2771,18 +2771,8 @@ namespace SmartCenter_Hosted_Application {
             {
                 LorvoVan.Common.ExceptionLogger.AppendToLog(exc);
                 uc_ErrorControl.Visibility = Visibility.Visible;
-                // On failure the error box opens with the message, and the window state is still
-                // restored in the finally block.
+                // On failure the error box opens with the message.
                 uc_ErrorControl.Open(exc.Message, this, true, false);
-            }
-            finally
-            {
-                // The main window is set back to Normal after every print attempt, whatever its
-                // state before.
-                if (Application.Current.MainWindow.WindowState != WindowState.Normal)
-                {
-                    Application.Current.MainWindow.WindowState = WindowState.Normal;
-                }
             }
         }
 
