@@ -61,6 +61,8 @@ namespace BelreRio.Classes
                 {
                     Uri uriStr = new Uri(strresuri.ToString(), UriKind.RelativeOrAbsolute);
                     sri = Application.GetRemoteStream(uriStr);
+                    if (sri == null)
+                        throw new FileNotFoundException(strresuri.ToString());
                     ok_uri = true;
                 }
                 catch
@@ -84,6 +86,8 @@ namespace BelreRio.Classes
                     {
                         Uri uriStr = new Uri(strresuri.ToString(), UriKind.RelativeOrAbsolute);
                         sri = Application.GetRemoteStream(uriStr);
+                        if (sri == null)
+                            throw new FileNotFoundException(strresuri.ToString());
                         ok_uri = true;
                     }
                     catch
