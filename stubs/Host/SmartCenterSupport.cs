@@ -1,8 +1,11 @@
 // Stand-in for the host shell's connection (the host program isn't here). It plays the host's part
-// for one window: it tells the layout from the window's state and size (Maximized gives Large;
-// otherwise the window's share of the screen width gives Small, Medium or WideInteractive), sets the
-// application's LayoutVisibility* resources to show that layout, sends the theme once, and opens
-// requested documents with the system's default program.
+// for one window: it sends the theme when it connects (the window's handle is made, before any view
+// loads), gives the start layout that the environment variable EVLARIX_LAYOUT names (Small or Medium
+// by sizing the window to that share of the screen, Large by maximizing it; else WideInteractive),
+// tells the layout from the window's state and size (Maximized gives Large; otherwise the window's
+// share of the screen width gives Small, Medium or WideInteractive), sets the application's
+// LayoutVisibility* resources to show that layout, and opens requested documents with the system's
+// default program.
 using System;
 using System.Diagnostics;
 using System.Windows;
@@ -23,7 +26,6 @@ namespace IXVEVO.PelnoRex.Library
         private static Window _window;
         private static ResourceEvents _events;
         private static bool _shown;
-        private static bool _themeSent;
         private static LayoutState _layout = LayoutState.Idle;
 
         #endregion
@@ -38,6 +40,12 @@ namespace IXVEVO.PelnoRex.Library
             _window = window;
             _events = events;
             SetLayoutVisibility(LayoutState.Idle);
+            window.SourceInitialized += delegate
+            {
+                SendTheme();
+                // Subscribed here, so that it runs after the window's own Loaded handler has sized it
+                window.Loaded += delegate { ApplyStartLayout(); };
+            };
             window.ContentRendered += delegate
             {
                 _shown = true;
@@ -105,10 +113,15 @@ namespace IXVEVO.PelnoRex.Library
                 args.Layout.Valid = true;
                 LayoutChanged(_window, args);
             }
+        }
 
-            if (!_themeSent && (_events & ResourceEvents.Dictionary) != 0 && DictionaryChanged != null)
+        /// <summary>
+        /// Sends the host's theme to the window
+        /// </summary>
+        private static void SendTheme()
+        {
+            if ((_events & ResourceEvents.Dictionary) != 0 && DictionaryChanged != null)
             {
-                _themeSent = true;
                 ThemeChangedArgs args = new ThemeChangedArgs();
                 args.Theme.PrimaryForegroundColor = Color(0xFF, 0xFF, 0xFF);
                 args.Theme.PrimaryBackgroundColor = Color(0x00, 0x00, 0x00);
@@ -116,6 +129,32 @@ namespace IXVEVO.PelnoRex.Library
                 args.Theme.SecondaryBackgroundColor = Color(0x00, 0x51, 0xA9);
                 args.Theme.Valid = true;
                 DictionaryChanged(_window, args);
+            }
+        }
+
+        /// <summary>
+        /// Gives the window the start layout that EVLARIX_LAYOUT names, as the host would: Small and Medium
+        /// by sizing it to a share of the screen width within that layout's range, Large by maximizing it
+        /// </summary>
+        private static void ApplyStartLayout()
+        {
+            LayoutState state;
+            if (!Enum.TryParse(Environment.GetEnvironmentVariable("EVLARIX_LAYOUT"), true, out state))
+            {
+                return;
+            }
+
+            if (state == LayoutState.Large)
+            {
+                _window.WindowState = WindowState.Maximized;
+            }
+            else if (state == LayoutState.Small)
+            {
+                _window.Width = SystemParameters.PrimaryScreenWidth * LayoutInfo.maximumsmall * 0.9;
+            }
+            else if (state == LayoutState.Medium)
+            {
+                _window.Width = SystemParameters.PrimaryScreenWidth * (LayoutInfo.maximumsmall + LayoutInfo.minimumlarge) / 2;
             }
         }
 
