@@ -924,11 +924,14 @@ namespace BelreRio.Controls
         }
 
         /// <summary>
-        /// Inserts a new event or updates the stored one (WriteToXML does either by Id).
+        /// Inserts a new event or updates the stored one (WriteToXML does either by Id), marked
+        /// for the Google and the calendar file syncs.
         /// </summary>
         private bool SaveEventToXML(EventObject objEvent)
         {
             int intRecordsNotUpdated;
+            objEvent.SyncToGCalNeeded = true;
+            objEvent.SyncToWinCalNeeded = true;
             bool isSaved = objEventClass.WriteToXML(new List<EventObject>() { objEvent }, out intRecordsNotUpdated) && intRecordsNotUpdated == 0;
             if (isSaved)
             {
