@@ -456,7 +456,12 @@ namespace BelreRio.Controls
                 {
                     SendEMail(SendMail.ObjectStatus.EventStatusCancelled);
                 }
-                objEventClass.DeleteEvent(EventForEdit);
+                // The stored copy holds the ids that the syncs remove the event by.
+                EventObject objStored = objEventClass.GetEventById(EventForEdit.Id);
+                if (objEventClass.DeleteEvent(EventForEdit))
+                {
+                    objEventClass.InsertDeletedEvent(objStored);
+                }
                 Common.EventInEditMode = null;
                 RefreshViews();
                 if (Show)
