@@ -854,6 +854,14 @@ namespace BelreRio.Controls
                 Common.HandleError(new Exception(this.FindResource("ERR_EventEndBeforeStart").ToString()), string.Empty, this, true, false, false);
                 return false;
             }
+            if (_eventOriginal.Repeat != EventObject.Repetition.NONE)
+            {
+                // An occurrence comes with its own day: the series keeps its stored start,
+                // moved only by the days the user changed.
+                int intDays = objEventClass.GetEventById(EventForEdit.Id).Date_From.Date.Subtract(_eventOriginal.Date_From.Date).Days;
+                dateStart = dateStart.AddDays(intDays);
+                dateEnd = dateEnd.AddDays(intDays);
+            }
 
             EventForEdit.Title = _txtTitle.Text.Trim().Length > 0 ? _txtTitle.Text.Trim() : this.FindResource("Common_EventTittle").ToString();
             EventForEdit.Description = _txtDescription.Text;
