@@ -819,7 +819,7 @@ namespace BelreRio.Controls
                 }
                 else if (strOperation.ToLowerInvariant() == "delete")
                 {
-                    if (IsMailToBeSent && !IsMailConfigured())
+                    if (IsMailToBeSent && HasEmailList(objEvent) && !IsMailConfigured())
                     {
                         if (onEmailControlClicked != null)
                         {
