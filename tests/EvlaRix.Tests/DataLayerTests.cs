@@ -129,6 +129,7 @@ namespace EvlaRix.Tests
             Assert.Equal("smtp.gmail.com", settings[0].ProviderSMTPSetting);
 
             Assert.True(providers.UpdateProviderSetting(2, false));
+            Assert.False(providers.GetProviderSettings()[1].IsSynchUse);
             Assert.True(providers.UpdateProviderSetting(1, true));
 
             XmlDocument file = new XmlDocument();
