@@ -457,7 +457,12 @@ namespace BelreRio.Controls
                 {
                     SendEMail(SendMail.ObjectStatus.EventStatusCancelled);
                 }
-                objEventClass.DeleteEvent(EventForEdit);
+                // The stored copy holds the ids that the syncs remove the event by.
+                EventObject objStored = objEventClass.GetEventById(EventForEdit.Id);
+                if (objEventClass.DeleteEvent(EventForEdit))
+                {
+                    objEventClass.InsertDeletedEvent(objStored);
+                }
                 Common.EventInEditMode = null;
                 RefreshViews();
                 if (Show)
@@ -815,7 +820,7 @@ namespace BelreRio.Controls
                 }
                 else if (strOperation.ToLowerInvariant() == "delete")
                 {
-                    if (IsMailToBeSent && !IsMailConfigured())
+                    if (IsMailToBeSent && HasEmailList(objEvent) && !IsMailConfigured())
                     {
                         if (onEmailControlClicked != null)
                         {
@@ -849,6 +854,14 @@ namespace BelreRio.Controls
             {
                 Common.HandleError(new Exception(this.FindResource("ERR_EventEndBeforeStart").ToString()), string.Empty, this, true, false, false);
                 return false;
+            }
+            if (_eventOriginal.Repeat != EventObject.Repetition.NONE)
+            {
+                // An occurrence comes with its own day: the series keeps its stored start,
+                // moved only by the days the user changed.
+                int intDays = objEventClass.GetEventById(EventForEdit.Id).Date_From.Date.Subtract(_eventOriginal.Date_From.Date).Days;
+                dateStart = dateStart.AddDays(intDays);
+                dateEnd = dateEnd.AddDays(intDays);
             }
 
             EventForEdit.Title = _txtTitle.Text.Trim().Length > 0 ? _txtTitle.Text.Trim() : this.FindResource("Common_EventTittle").ToString();
@@ -925,11 +938,14 @@ namespace BelreRio.Controls
         }
 
         /// <summary>
-        /// Inserts a new event or updates the stored one (WriteToXML does either by Id).
+        /// Inserts a new event or updates the stored one (WriteToXML does either by Id), marked
+        /// for the Google and the calendar file syncs.
         /// </summary>
         private bool SaveEventToXML(EventObject objEvent)
         {
             int intRecordsNotUpdated;
+            objEvent.SyncToGCalNeeded = true;
+            objEvent.SyncToWinCalNeeded = true;
             bool isSaved = objEventClass.WriteToXML(new List<EventObject>() { objEvent }, out intRecordsNotUpdated) && intRecordsNotUpdated == 0;
             if (isSaved)
             {
