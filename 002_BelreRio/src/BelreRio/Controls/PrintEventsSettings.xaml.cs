@@ -102,8 +102,10 @@ namespace BelreRio.Controls
 			{
 				if (objTimeSpinner == null)
 				{
-					// The inner spinner exists only after StartTimeSpinner's template is applied,
-					// which is why the lookup waits until Loaded and caches the result.
+					// The inner spinner exists only after StartTimeSpinner's template is applied.
+					// The spinner stands in the collapsed time range panel, which is never laid
+					// out, so the template is applied here before the lookup.
+					StartTimeSpinner.ApplyTemplate();
 					objTimeSpinner = (TimeSpinner)StartTimeSpinner.Template.FindName("TestNonMilitaryTimeSpinner", StartTimeSpinner);
 				}
 
@@ -111,14 +113,14 @@ namespace BelreRio.Controls
 
 				if (_btnStartTime == null)
 				{
-					// This is dereferenced before the null check on the next lookup. A spinner
-					// that has not been found throws here, and the text box and fader are then
-					// never found.
 					_btnStartTime = objTimeSpinner.hourSpinner;
 				}
 
 				if (_tbxStartTime == null && objTimeSpinner != null)
 				{
+					// The text box is a part of the hour button's template, which is not applied
+					// while the panel is collapsed either.
+					objTimeSpinner.hourSpinner.ApplyTemplate();
 					_tbxStartTime = objTimeSpinner.hourSpinner.Template.FindName("tbxStartTime", objTimeSpinner.hourSpinner) as TextBox;
 				}
 

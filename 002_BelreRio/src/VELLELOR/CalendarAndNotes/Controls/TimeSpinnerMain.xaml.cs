@@ -118,10 +118,12 @@ namespace VELLELOR.CalendarAndNotes.Controls
                 {
                     if (_timeSpineer == null)
                     {
-                        // The spinner is found by name in the applied template, so the template
-                        // must hold a TimeSpinner named "TestNonMilitaryTimeSpinner". If the
-                        // lookup fails, the exception is logged, _timeSpineer stays null and
-                        // hasLoaded stays false, so the next Loaded tries again.
+                        // The spinner is found by name in the template, so the template must
+                        // hold a TimeSpinner named "TestNonMilitaryTimeSpinner". A spinner in a
+                        // collapsed panel is loaded but not laid out, so the template is applied
+                        // here first. If the lookup fails, the exception is logged, _timeSpineer
+                        // stays null and hasLoaded stays false, so the next Loaded tries again.
+                        this.ApplyTemplate();
                         _timeSpineer = (TimeSpinner)this.Template.FindName("TestNonMilitaryTimeSpinner", this);
                         _timeSpineer.Spinner.spinnerScrollPanel.onSpinnerItemSelected += new SpinnerScrollPanel.SpinnerItemSelected(spinnerScrollPanel_onSpinnerItemSelected);
                         _timeSpineer.Spinner.spinnerScrollPanel.onSpinnerStopped += new SpinnerScrollPanel.SpinnerStopped(spinnerScrollPanel_onSpinnerStopped);
