@@ -3321,7 +3321,6 @@ namespace BelreRio.Controls
                                     objEvent.IsRecurring = true;
                                 }
                             }
-                            lstEventForPrintLayout.Add(objEvent);
                         }
                         else
                         {
@@ -3330,6 +3329,10 @@ namespace BelreRio.Controls
                             {
                                 objEvent.IsRecurring = true;
                             }
+                        }
+                        // A blank calendar is printed without its events.
+                        if (CommonControls.Common.EventsPrintSettings != CommonControls.Common.EventPrintSettings.BlankCalendar)
+                        {
                             lstEventForPrintLayout.Add(objEvent);
                         }
                         EventCountForPrint = lstEventForPrintLayout.Count;
@@ -3581,7 +3584,8 @@ namespace BelreRio.Controls
                     return;
                 }
                 lstEventForPrint = new List<EventObject>();
-                if (CommonControls.Common.IsLayoutForPrinting)
+                // A blank calendar is printed without its events.
+                if (CommonControls.Common.IsLayoutForPrinting && CommonControls.Common.EventsPrintSettings != CommonControls.Common.EventPrintSettings.BlankCalendar)
                 {
                     foreach (EventObject objEvent in EventObjectsList)
                     {
