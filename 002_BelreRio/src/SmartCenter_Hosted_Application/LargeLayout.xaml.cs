@@ -2122,7 +2122,9 @@ namespace SmartCenter_Hosted_Application {
 
                     try
                     {
-                        evntList = BelreRio.CommonControls.Common.EventListConvertor(((BelreRio.Controls.CurrentDayView)prntLayoutWeek.PrintLayoutContainer.Child).lstEventForPrint);
+                        // The all-day and multi-day events are listed apart, so the main list
+                        // leaves them out.
+                        evntList = BelreRio.CommonControls.Common.EventListConvertor(((BelreRio.Controls.CurrentDayView)prntLayoutWeek.PrintLayoutContainer.Child).lstEventForPrint.FindAll(objEvent => !objEvent.IsAllDay && !BelreRio.CommonControls.Common.IsMultiDayEventForPrint(objEvent)));
 
                         dateObjForMultiDayEvent = BelreRio.CommonControls.Common.EventListConvertor(((BelreRio.Controls.CurrentDayView)prntLayoutWeek.PrintLayoutContainer.Child).lstEventForPrintLayout);
                         dailyCountEventListDateObj = BelreRio.CommonControls.Common.EventListConvertor(((BelreRio.Controls.CurrentDayView)prntLayoutWeek.PrintLayoutContainer.Child).lstEventForPrintLayout);
