@@ -86,7 +86,7 @@ namespace MivoNo.UserControls.WPF.Print
         {
             this.printContent = new List<Visual>(visuals);
             this.paperSizes = pageMediaSizes;
-            tblPageCount.Text = this.printContent.Count.ToString(CultureInfo.CurrentCulture) + (this.printContent.Count == 1 ? " page" : " pages");
+            tblPageCount.Text = string.Format(CultureInfo.CurrentCulture, this.FindResource(this.printContent.Count == 1 ? "str_Print_OnePage" : "str_Print_Pages").ToString(), this.printContent.Count);
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace MivoNo.UserControls.WPF.Print
                 foreach (PageMediaSize paperSize in this.paperSizes)
                 {
                     ComboBoxItem paperItem = new ComboBoxItem();
-                    paperItem.Content = paperSize.PageMediaSizeName.ToString();
+                    paperItem.Content = this.GetPaperSizeText(paperSize);
                     paperItem.Tag = paperSize;
                     cmbPaperSize.Items.Add(paperItem);
                     if (preferences != null && preferences.PaperMediaSize != null && preferences.PaperMediaSize.PageMediaSizeName == paperSize.PageMediaSizeName)
@@ -192,6 +192,27 @@ namespace MivoNo.UserControls.WPF.Print
         }
 
         /// <summary>
+        /// The paper size's name from the string resources; a size that has none there shows its
+        /// own name.
+        /// </summary>
+        private string GetPaperSizeText(PageMediaSize paperSize)
+        {
+            switch (paperSize.PageMediaSizeName)
+            {
+                case PageMediaSizeName.ISOA4:
+                    return this.FindResource("str_Print_A4").ToString();
+                case PageMediaSizeName.NorthAmericaLetter:
+                    return this.FindResource("str_Print_Letter").ToString();
+                case PageMediaSizeName.NorthAmerica4x6:
+                    return this.FindResource("str_Print_4x6").ToString();
+                case PageMediaSizeName.NorthAmerica5x7:
+                    return this.FindResource("str_Print_5x7").ToString();
+                default:
+                    return paperSize.PageMediaSizeName.ToString();
+            }
+        }
+
+        /// <summary>
         /// The chosen printer's ticket with the chosen paper size.
         /// </summary>
         private PrintTicket GetPrintTicket(PrintQueue printQueue)
@@ -207,9 +228,47 @@ namespace MivoNo.UserControls.WPF.Print
         }
 
         /// <summary>
-        /// Writes every page through one collator, moving the progress bar after each page.
+        /// The part of the chosen paper that is printed on: the printer's imageable area for the
+        /// ticket, or the whole sheet when the pages go to a file.
         /// </summary>
-        private void WritePages(XpsDocumentWriter xpsDocumentWriter, PrintTicket printTicket)
+        private static Rect GetPrintableArea(PrintQueue printQueue, PrintTicket printTicket)
+        {
+            PageImageableArea imageableArea = printQueue != null ? printQueue.GetPrintCapabilities(printTicket).PageImageableArea : null;
+            if (imageableArea != null)
+            {
+                return new Rect(imageableArea.OriginWidth, imageableArea.OriginHeight, imageableArea.ExtentWidth, imageableArea.ExtentHeight);
+            }
+
+            PageMediaSize paperSize = printTicket.PageMediaSize;
+            return paperSize != null && paperSize.Width.HasValue && paperSize.Height.HasValue ? new Rect(0, 0, paperSize.Width.Value, paperSize.Height.Value) : Rect.Empty;
+        }
+
+        /// <summary>
+        /// Scales a page, keeping its proportions, into the printable area, so that a page laid
+        /// out for another printer or paper still fits the sheet.
+        /// </summary>
+        private static void FitPage(Visual page, Rect printableArea)
+        {
+            FrameworkElement element = page as FrameworkElement;
+            if (element == null || printableArea.IsEmpty || element.RenderSize.Width == 0 || element.RenderSize.Height == 0)
+            {
+                return;
+            }
+
+            // RenderSize is the page's size before its layout transform, so a page fitted once
+            // is fitted again from the same size for another paper.
+            double scale = Math.Min(printableArea.Width / element.RenderSize.Width, printableArea.Height / element.RenderSize.Height);
+            element.LayoutTransform = new ScaleTransform(scale, scale);
+            element.Measure(printableArea.Size);
+            element.Arrange(new Rect(printableArea.Location, element.DesiredSize));
+            element.UpdateLayout();
+        }
+
+        /// <summary>
+        /// Writes every page through one collator, fitted to the printable area, moving the
+        /// progress bar after each page.
+        /// </summary>
+        private void WritePages(XpsDocumentWriter xpsDocumentWriter, PrintTicket printTicket, Rect printableArea)
         {
             this.EnableButtons(false);
             printProgress.Start(this.printContent.Count);
@@ -219,6 +278,7 @@ namespace MivoNo.UserControls.WPF.Print
                 collator.BeginBatchWrite();
                 for (int i = 0; i < this.printContent.Count; i++)
                 {
+                    FitPage(this.printContent[i], printableArea);
                     collator.Write(this.printContent[i], printTicket);
                     printProgress.Report(i + 1);
 
@@ -264,7 +324,7 @@ namespace MivoNo.UserControls.WPF.Print
                 this.dataLayer.SaveApplicationPrintPreferences(this.applicationId, this.applicationName);
 
                 printQueue.CurrentJobSettings.Description = this.applicationName;
-                this.WritePages(PrintQueue.CreateXpsDocumentWriter(printQueue), printTicket);
+                this.WritePages(PrintQueue.CreateXpsDocumentWriter(printQueue), printTicket, GetPrintableArea(printQueue, printTicket));
                 RaiseEvent(new RoutedEventArgs(ApplicationPrintingCompletedEvent, this));
             }
             catch (PrintingCanceledException)
@@ -296,7 +356,8 @@ namespace MivoNo.UserControls.WPF.Print
 
                     using (XpsDocument xpsDocument = new XpsDocument(saveFileDialog.FileName, FileAccess.ReadWrite))
                     {
-                        this.WritePages(XpsDocument.CreateXpsDocumentWriter(xpsDocument), this.GetPrintTicket(null));
+                        PrintTicket printTicket = this.GetPrintTicket(null);
+                        this.WritePages(XpsDocument.CreateXpsDocumentWriter(xpsDocument), printTicket, GetPrintableArea(null, printTicket));
                     }
 
                     RaiseEvent(new RoutedEventArgs(ApplicationLaunchXPSDocEvent, saveFileDialog.FileName));
