@@ -47,6 +47,11 @@ namespace BelreRio.Controls
             set { strCurrentPath = value; CurrentMappedParent = GetParentDirectoryPath(value); }
         }
 
+        /// <summary>
+        /// The file that the last OK created; empty when OK picked a file that was there.
+        /// </summary>
+        public string CreatedFilePath { get; private set; }
+
         public delegate void CloseFileBrowser(string FilePath);
 
         public static event CloseFileBrowser OnCloseFileBrowser;
@@ -928,9 +933,11 @@ namespace BelreRio.Controls
                     }
 
                     //Create the ics file as user might have entered a new name for the file which do not exists.
+                    CreatedFilePath = string.Empty;
                     if (!File.Exists(directorypath))
                     {
                         isCreated = CreateFile(directorypath);
+                        CreatedFilePath = directorypath;
                     }
 
                     // The dialog closes only when the file exists or was just created. On access

@@ -1680,9 +1680,14 @@ namespace BelreRio.Controls
 
                 ProviderComboBoxItem SelectedItem = _cmbSynchOption.SelectedItem as ProviderComboBoxItem;
 
-                // The mapped path is kept only for a non-empty file choice.
+                // The mapped path is kept only for a non-empty file choice. Another file starts
+                // with a full sync, so the old file's sync dates don't remove the events it lacks.
                 if (SelectedItem.ItemProvider.ToString().ToLowerInvariant() == "file" && !String.IsNullOrEmpty(tblFilePath.Text))
                 {
+                    if (Common.MappedFilePath != tblFilePath.Text)
+                    {
+                        new WCalServiceClass().ResetCalendarUpdateDate();
+                    }
                     Common.MappedFilePath = tblFilePath.Text;
                 }
                 if (SelectedItem.ItemProvider.ToString().ToLowerInvariant() == "windows")
@@ -1765,14 +1770,18 @@ namespace BelreRio.Controls
         {
             try
             {
-                // Cancel deletes the file the browser chose (Common.FilePath) if one is shown and
-                // differs from the saved one (Common.MappedFilePath), and takes the saved paths
-                // back. Failures to delete are ignored so the cancel itself always completes.
+                // If a path is shown that differs from the saved one (Common.MappedFilePath),
+                // Cancel deletes the file the browser chose (Common.FilePath) only when the browser
+                // made it, and takes the saved paths back. Failures to delete are ignored so the
+                // cancel itself always completes.
                 if (!String.IsNullOrEmpty(tblFilePath.Text) && (Common.MappedFilePath != tblFilePath.Text) && File.Exists(Common.FilePath))
                 {
                     try
                     {
-                        File.Delete(Common.FilePath);
+                        if (Common.FilePath == uc_FileBrowser.CreatedFilePath)
+                        {
+                            File.Delete(Common.FilePath);
+                        }
                     }
                     catch (Exception) { }
                     Common.SetDefaultCalendarSynchFilePath();
