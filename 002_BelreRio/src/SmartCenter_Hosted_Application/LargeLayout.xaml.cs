@@ -330,16 +330,16 @@ namespace SmartCenter_Hosted_Application {
                 }
             }
         }
+        private System.IO.FileSystemWatcher fileWatcherCal = null;
         /// <summary>
         /// This function adds file watcher for calendars.xml
         /// </summary>
         private void AddWatcherForCalendarsxml()
         {
-            // The watcher is only set up if the data folder already exists. Each call, including
-            // every Common.OnAddWatcherForCalendarXml event, creates another watcher.
-            if (System.IO.Directory.Exists(BelreRio.DAL.Common.CommonDataFunctions.strXMLPath))
+            // The watcher is only set up if the data folder already exists, and only once: later
+            // calls, such as each Common.OnAddWatcherForCalendarXml event, keep the one there is.
+            if (fileWatcherCal == null && System.IO.Directory.Exists(BelreRio.DAL.Common.CommonDataFunctions.strXMLPath))
             {
-                System.IO.FileSystemWatcher fileWatcherCal = new FileSystemWatcher();
                 // Watches only names that match CalendarsFileForWatcher, in the data folder and
                 // its subfolders.
                 fileWatcherCal = new System.IO.FileSystemWatcher(BelreRio.DAL.Common.CommonDataFunctions.strXMLPath, BelreRio.DAL.Common.CommonDataFunctions.CalendarsFileForWatcher);
@@ -694,7 +694,7 @@ namespace SmartCenter_Hosted_Application {
                     btnCancelEventInEdit.Click += new RoutedEventHandler(btnCancelEventInEdit_Click);
                     grdEventInEditModeToolBar.PreviewMouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(grdEventInEditModeToolBar_PreviewMouseLeftButtonUp);
                     uc_PrintSettings.onPrintSettingsCancelClicked += new PrintSettings.PrintSettingsCancelClicked(uc_PrintSettings_onPrintSettingsCancelClicked);
-                    // Each raise adds one more file watcher (see AddWatcherForCalendarsxml).
+                    // A raise adds the file watcher if it isn't there yet (see AddWatcherForCalendarsxml).
                     BelreRio.CommonControls.Common.OnAddWatcherForCalendarXml += new BelreRio.CommonControls.Common.AddWatcherForCalendarXml(Common_OnAddWatcherForCalendarXml);
                     uc_PrintEventsSettings.onPrintSettingsCancelClicked += new PrintEventsSettings.PrintSettingsCancelClicked(uc_PrintEventsSettings_onPrintSettingsCancelClicked);
                     uc_PrintEventsSettings.onPrintEventsSettingsNextClicked += new PrintEventsSettings.PrintEventsSettingsNextClicked(uc_PrintEventsSettings_onPrintEventsSettingsNextClicked);
