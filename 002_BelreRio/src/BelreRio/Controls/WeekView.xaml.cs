@@ -417,13 +417,14 @@ namespace BelreRio.Controls
         /// </summary>
         public void RefreshWeekViewEvents()
         {
-            // Event lists are reloaded without changing any week's date. If called before the
+            // Event lists are reloaded without changing any week's date. The sync calls this from
+            // a worker thread, so the reload is handed to the UI thread. If called before the
             // views are built, the resulting error is logged.
             try
             {
-                previous.LoadEventsForCurrentWeekView();
-                current.LoadEventsForCurrentWeekView();
-                next.LoadEventsForCurrentWeekView();                
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Threading.ThreadStart(previous.LoadEventsForCurrentWeekView));
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Threading.ThreadStart(current.LoadEventsForCurrentWeekView));
+                Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Threading.ThreadStart(next.LoadEventsForCurrentWeekView));
             }
             catch (Exception ex)
             {
