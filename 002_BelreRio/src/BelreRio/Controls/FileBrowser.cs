@@ -877,6 +877,11 @@ namespace BelreRio.Controls
                 if (OnCloseFileBrowser != null)
                 {
                     FileBrowserTreeViewItem selectedTreeViewItem = tvwDirectory.SelectedItem as FileBrowserTreeViewItem;
+                    // The tree keeps its own focus, so a folder still being named is made here.
+                    if (selectedTreeViewItem != null && selectedTreeViewItem.IsNewlyAddedNode)
+                    {
+                        CreateNewFolderForSelectedNode(selectedTreeViewItem);
+                    }
 
                     if (selectedTreeViewItem != null)
                     {
