@@ -2514,6 +2514,11 @@ namespace SmartCenter_Hosted_Application {
                     prntLayoutWeek.lbxSingleDayEvents.ItemsSource = printEventPerDate.GetEventForPage(0, height);
                     prntLayoutWeek.lbxSingleDayEvents.UpdateLayout();
                     List<Visual> visuals = printEventPerDate.GetPrintVisual();
+                    if (viewToVisualAllDayEvents != null)
+                    {
+                        // The all-day events that page one has no room for come first.
+                        visuals.InsertRange(0, viewToVisualAllDayEvents);
+                    }
                     ListBox lstBox = null;
                     TextBlock textBlock = (TextBlock)(prntLayoutWeek.spnlPageNo.FindName("tblPageNo"));
                     TextBlock textBlock1 = (TextBlock)(prntLayoutWeek.spnlPageNo.FindName("tblPage"));
