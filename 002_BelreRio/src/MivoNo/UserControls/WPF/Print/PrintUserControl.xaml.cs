@@ -229,11 +229,20 @@ namespace MivoNo.UserControls.WPF.Print
 
         /// <summary>
         /// The part of the chosen paper that is printed on: the printer's imageable area for the
-        /// ticket, or the whole sheet when the pages go to a file.
+        /// ticket, or the whole sheet when the pages go to a file or the printer can't tell its area.
         /// </summary>
         private static Rect GetPrintableArea(PrintQueue printQueue, PrintTicket printTicket)
         {
-            PageImageableArea imageableArea = printQueue != null ? printQueue.GetPrintCapabilities(printTicket).PageImageableArea : null;
+            PageImageableArea imageableArea = null;
+            try
+            {
+                imageableArea = printQueue != null ? printQueue.GetPrintCapabilities(printTicket).PageImageableArea : null;
+            }
+            catch (PrintQueueException ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+            }
+
             if (imageableArea != null)
             {
                 return new Rect(imageableArea.OriginWidth, imageableArea.OriginHeight, imageableArea.ExtentWidth, imageableArea.ExtentHeight);
