@@ -103,7 +103,7 @@ namespace BelreRio.Controls
 				if (objTimeSpinner == null)
 				{
 					// The inner spinner exists only after StartTimeSpinner's template is applied.
-					// The spinner stands in the collapsed time range panel, which is never laid
+					// The spinner stands in the collapsed time range panel, which is not yet laid
 					// out, so the template is applied here before the lookup.
 					StartTimeSpinner.ApplyTemplate();
 					objTimeSpinner = (TimeSpinner)StartTimeSpinner.Template.FindName("TestNonMilitaryTimeSpinner", StartTimeSpinner);
