@@ -461,11 +461,20 @@ namespace LorvoVan.BLL
 
       /// <summary>
       /// Setting both dates to the minimum makes the next sync a full fetch and a full upload.
+      /// Every event drops the old file's id and is marked for the new file, so the upload writes
+      /// it there instead of removing it as deleted from the file.
       /// </summary>
       public void ResetCalendarUpdateDate()
       {
           objAppInteraction.UpdateAppLastUpdatedDate(CultureInfo.CurrentCulture.Calendar.MinSupportedDateTime, "Windows");
           objCDataFunctions.UpdateCalendarLastUpdatedDate(CultureInfo.CurrentCulture.Calendar.MinSupportedDateTime, "Windows");
+          System.Xml.XmlDocument xmlEvents = objCDataFunctions.LoadXMLFile(CommonDataFunctions.EventsFile);
+          foreach (System.Xml.XmlElement elm in xmlEvents.DocumentElement.SelectNodes("/DataRoot/Event"))
+          {
+              elm.SetAttribute("WCalSync", true.ToString());
+              elm["VistaCalendarId"].InnerText = CommonDataFunctions.strDefaultValue;
+          }
+          xmlEvents.Save(CommonDataFunctions.EventsFile);
       }
 
         /// <summary>
