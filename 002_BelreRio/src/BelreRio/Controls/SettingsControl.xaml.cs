@@ -1681,7 +1681,8 @@ namespace BelreRio.Controls
                 ProviderComboBoxItem SelectedItem = _cmbSynchOption.SelectedItem as ProviderComboBoxItem;
 
                 // The mapped path is kept only for a non-empty file choice. Another file starts
-                // with a full sync, so the old file's sync dates and ids don't remove the events it lacks.
+                // with a full sync, so the old file's sync dates and ids don't remove the events
+                // it lacks.
                 if (SelectedItem.ItemProvider.ToString().ToLowerInvariant() == "file" && !String.IsNullOrEmpty(tblFilePath.Text))
                 {
                     if (Common.MappedFilePath != tblFilePath.Text)
