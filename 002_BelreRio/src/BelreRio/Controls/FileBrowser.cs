@@ -946,7 +946,8 @@ namespace BelreRio.Controls
                     }
 
                     // The dialog closes only when the file exists or was just created. On access
-                    // or length errors it stays open after the message.
+                    // or length errors it stays open after the message; on any other error (such as
+                    // no folder picked) it stays open and the error is logged.
                     if (isCreated)
                     {
                         // A mapped path with an extension means a file node is selected, so the
@@ -1014,6 +1015,7 @@ namespace BelreRio.Controls
             catch (Exception ex)
             {
                 LorvoVan.Common.ExceptionLogger.AppendToLog(ex);
+                isCreated = File.Exists(strFilePath);
             }
             return isCreated;
         }

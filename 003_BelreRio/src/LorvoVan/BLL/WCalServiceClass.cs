@@ -282,7 +282,7 @@ namespace LorvoVan.BLL
                     if (lstStrDeletedIDsEvents != null && lstStrDeletedIDsEvents.Count > 0)
                     {
                         // Once GetIcsFile has set strIcsFile, it replaces the feed passed in for
-                        // deletes and updates.
+                        // deletes, inserts and updates.
                         if (!string.IsNullOrEmpty(objCDataFunctions.strIcsFile))
                             WCalFeed = objCDataFunctions.strIcsFile;
                         WindowsCalendarDeleteEvents(lstStrDeletedIDsEvents, WCalFeed);
@@ -294,6 +294,8 @@ namespace LorvoVan.BLL
                         // during the fetch.
                         if ((lstObjEventsToCreate != null && lstObjEventsToCreate.Count > 0) || (objWCalInteraction.objAppInteraction.lstXMLEventIds.Count > 0))
                         {
+                            if (!string.IsNullOrEmpty(objCDataFunctions.strIcsFile))
+                                WCalFeed = objCDataFunctions.strIcsFile;
                             CreatedSuccess = WindowsCalendarInsertEvents(lstObjEventsToCreate, WCalFeed);
                         }
                     }

@@ -758,6 +758,7 @@ namespace BelreRio.DAL.Calendar
                 fileStream.Close();
                 streamWriter.Dispose();
                 fileStream.Dispose();
+                this.objComDataFunc.strIcsFile = text;
             }
             catch (Exception e)
             {
