@@ -31,11 +31,18 @@ namespace GartaLorCalendarNamedPipe
                 if (UpdateService != null)
                 {
                     UpdateService.CallDataRefersh(messages);
+                    ((ICommunicationObject)UpdateService).Close();
                 }
 
             }
             catch (Exception)
-            { }
+            {
+                var channel = UpdateService as ICommunicationObject;
+                if (channel != null)
+                {
+                    channel.Abort();
+                }
+            }
 
         }
     }
