@@ -41,11 +41,11 @@ namespace BelreRio.Controls
 			// characters; rebuild the hidden value from that difference.
 			string newText = OriginalText;
 			int selectedIndex = SelectionStart;
-			if (newText.Length < _pwdPassword.Length)
+			foreach (TextChange change in e.Changes)
 			{
-				// Shorter display means a deletion; after Delete or Backspace the caret sits where
-				// the removed run began, so that many characters go from there.
-				_pwdPassword = _pwdPassword.Remove(selectedIndex, _pwdPassword.Length - newText.Length);
+				// Each change reports the run removed from the display at its offset, whether by
+				// Delete, Backspace or typing over a selection, so that many characters go from there.
+				_pwdPassword = _pwdPassword.Remove(change.Offset, change.RemovedLength);
 			}
 			if (newText != null && newText.Length > 0)
 			{
