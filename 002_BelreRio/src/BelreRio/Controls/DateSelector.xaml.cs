@@ -190,7 +190,7 @@ namespace BelreRio.Controls
         {
             try
             {
-                // InitializeControls overwrites the committed start and end with today. They are
+                // InitializeControls may set the committed start and end to today. They are
                 // saved here and restored after the page is drawn, so printing leaves the
                 // committed range as it was.
                 DateTime _temStart = _StartDate;
@@ -203,6 +203,9 @@ namespace BelreRio.Controls
                     this.Arrange(new Rect(0, 0, 100, 80));
                     this.UpdateLayout();
                     InitializeControls();
+                    // The printed months mark today.
+                    _currentStartDate = DateTime.Now;
+                    _currentEndDate = DateTime.Now;
                     hasLoaded = true;
                 }
                 BindDaysList(dateTemp);
@@ -265,13 +268,15 @@ namespace BelreRio.Controls
             {
                 _lbxCalendarGrid = Template.FindName("lbxCalendarGrid", this) as ListBox;
             }
-            // These statics are shared by every instance and are reset to today each time this
-            // runs, including from RefreshMonth. Changing MonthDate to another month therefore
-            // discards a range picked so far.
-            _StartDate = DateTime.Now;
-            _EndDate = DateTime.Now;
-            _currentStartDate = _StartDate;
-            _currentEndDate = _EndDate;
+            // These statics are shared by every instance and are set to today only while no
+            // range has been set, so a range picked so far survives later calls.
+            if (_StartDate == default(DateTime))
+            {
+                _StartDate = DateTime.Now;
+                _EndDate = DateTime.Now;
+                _currentStartDate = _StartDate;
+                _currentEndDate = _EndDate;
+            }
         }
 
         /// <summary>
@@ -559,7 +564,7 @@ namespace BelreRio.Controls
                     int iSetMonthFlag = 0;
                     System.Globalization.Calendar cal = CultureInfo.CurrentCulture.Calendar;
                     int FirstDayOfWeek = Convert.ToInt32(CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek);
-                    int DaysInMonth = cal.GetDaysInMonth(DateTimeFormatInfo.CurrentInfo.Calendar.GetYear(_datedayMonthYear), CultureInfo.CurrentUICulture.Calendar.GetMonth(_datedayMonthYear));
+                    int DaysInMonth = DateTime.DaysInMonth(_datedayMonthYear.Year, _datedayMonthYear.Month);
                     int DayOfWeek = Convert.ToInt32(new DateTime(_datedayMonthYear.Year, _datedayMonthYear.Month, 1).DayOfWeek);
                     int lastdayofmonthactualnumber = Convert.ToInt32(new DateTime(_datedayMonthYear.Year, _datedayMonthYear.Month, DaysInMonth).DayOfWeek);
                     // Pads the day count out to whole Sunday-to-Saturday weeks, so it is always a
