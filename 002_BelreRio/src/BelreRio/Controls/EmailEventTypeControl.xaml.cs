@@ -43,6 +43,7 @@ namespace BelreRio.Controls
                 InitializeComponent();
 
                 initializeControls();
+                this.Loaded += new RoutedEventHandler(EmailEventTypeControl_Loaded);
                
            
          
@@ -175,6 +176,29 @@ namespace BelreRio.Controls
             }
         }
         #endregion
+
+        /// <summary>
+        /// Attaches the handlers again when the control is loaded after an unload; removing first
+        /// keeps each handler attached only once.
+        /// </summary>
+        private void EmailEventTypeControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Common.onShowColorPicker -= new Common.ShowColorPicker(Common_onShowColorPicker);
+                Common.onShowColorPicker += new Common.ShowColorPicker(Common_onShowColorPicker);
+                Common.onColorPickerCancelClick -= new Common.EventKioskClosed(Common_onColorPickerCancelClick);
+                Common.onColorPickerCancelClick += new Common.EventKioskClosed(Common_onColorPickerCancelClick);
+                rdbEmail.PreviewMouseUp -= new MouseButtonEventHandler(rdbEmail_PreviewMouseUp);
+                rdbEmail.PreviewMouseUp += new MouseButtonEventHandler(rdbEmail_PreviewMouseUp);
+                rdbEventType.PreviewMouseUp -= new MouseButtonEventHandler(rdbEventType_PreviewMouseUp);
+                rdbEventType.PreviewMouseUp += new MouseButtonEventHandler(rdbEventType_PreviewMouseUp);
+            }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+            }
+        }
 
         /// <summary>
         /// Detaches the static Common handlers first, so a later raise of those events does not
