@@ -339,6 +339,20 @@ namespace BelreRio.Controls
                     eventTypeObject.Title = eTypeItem.Content.ToString();
                     eventTypeObject.IsDefault = eTypeItem.IsDefault;
 
+                    List<Objects.EventTypeObject> storedTypes = objEventClass.GetEventType();
+                    if (storedTypes != null)
+                    {
+                        foreach (Objects.EventTypeObject stored in storedTypes)
+                        {
+                            if (Convert.ToInt64(stored.Id) == eTypeItem.ItemId)
+                            {
+                                eventTypeObject.EventTextColor = stored.EventTextColor;
+                                eventTypeObject.Status = stored.Status;
+                                break;
+                            }
+                        }
+                    }
+
                     // The deletion is recorded before the store is touched, so Cancel can reinsert
                     // the item with its original Id, title and colours even though the row is
                     // removed at once.
