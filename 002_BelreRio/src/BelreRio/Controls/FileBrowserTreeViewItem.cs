@@ -82,6 +82,7 @@ namespace BelreRio.Controls
         }
 
         public FileBrowserTreeViewItem(string Header)
+            : this()
         {
             this.Header = Header;
         }
@@ -169,7 +170,7 @@ namespace BelreRio.Controls
                 }
 
                 //if click on arrow then do not show popup
-                if ((e.Source as FileBrowserTreeViewItem).HasItems && !(e.OriginalSource is Thumb) && !(e.OriginalSource is RepeatButton) && TreeViewItemPopup != null)
+                if (e.Source == this && HasItems && !(e.OriginalSource is Thumb) && !(e.OriginalSource is RepeatButton) && TreeViewItemPopup != null)
                 {
                     // Toggling lets one click open the popup and the next click close it.
                     TreeViewItemPopup.IsOpen = !TreeViewItemPopup.IsOpen;
