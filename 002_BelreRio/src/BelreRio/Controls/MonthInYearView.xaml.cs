@@ -356,6 +356,7 @@ namespace BelreRio.Controls
             try
             {
                 // Set the current month flag
+                IsCurrentMonth = false;
                 if (DateTime.Now.Month == _dateMonthYear.Month)
                 {
                     if (DateTime.Now.Year == _dateMonthYear.Year)
