@@ -89,6 +89,7 @@ namespace BelreRio.Controls
 				// Handlers are attached only after InitializeControls has found the template
 				// parts, because SetHandlers dereferences them.
 				SetHandlers(true);
+				FillDetails();
 			}
 			catch (Exception ex)
 			{
