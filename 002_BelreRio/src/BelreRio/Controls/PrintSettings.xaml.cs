@@ -693,15 +693,15 @@ namespace BelreRio.Controls
                 if (CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern.ToString().Contains("tt"))
                 {
                     // Key names are single letters for letter keys, so pressing a letter in the PM
-                    // designator (such as "P" or "M") snaps the time to noon. That is the latest
-                    // start allowed.
-                    if (CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator.Contains(e.Key.ToString()))
+                    // designator (such as "P") snaps the time to noon. That is the latest
+                    // start allowed. A letter shared with AM does so only when the text shows PM.
+                    if (CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator.Contains(e.Key.ToString()) && (!CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator.Contains(e.Key.ToString()) || _tbxStartTime.Text.Contains(CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator)))
                     {
                         _tbxStartTime.Text = "12:00 " + CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator;
                     }
                     // A key in the AM designator strips the letters and re-appends AM, but only
                     // when the rest still starts like h:m.
-                    if (CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator.Contains(e.Key.ToString()))
+                    else if (CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator.Contains(e.Key.ToString()))
                     {
                         System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"^(([0-9]{1,2})([:][0-9]{1,2}))");
                         System.Text.RegularExpressions.Regex rgx = new System.Text.RegularExpressions.Regex(@"[a-z]*[A-Z]*");
@@ -808,9 +808,8 @@ namespace BelreRio.Controls
                 printView = tblView.Text;
                 Common.printEventStartTime = eventPrintTimeTemp;
                 Common.paperType = paperType;
-                // Common gets SelectedValue's text while the event gets SelectionBoxItem's text,
-                // and these two can differ for ComboBoxItem entries.
-                Common.printerName = cmbPrintOptions.SelectedValue.ToString();
+                // Common and the event both get SelectionBoxItem's text, the printer name.
+                Common.printerName = cmbPrintOptions.SelectionBoxItem.ToString();
                 Common.IsLayoutForPrinting = true;
                 if (onPrintSettingsPrintClicked != null)
                 {
