@@ -10,8 +10,14 @@ namespace BelreRio
 		#region Dependency properties
 		public static readonly DependencyProperty ChildSizeProperty = DependencyProperty.Register
 			("ChildSize", typeof(Size), typeof(TouchScrollerContainer),
-			 new FrameworkPropertyMetadata(new Size(200, 200)));
+			 new FrameworkPropertyMetadata(new Size(200, 200), OnChildSizeChanged));
 		#endregion
+
+		private static void OnChildSizeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var container = (TouchScrollerContainer)d;
+			if (container.Scroller != null) container.Scroller.ChildSize = (Size)e.NewValue;
+		}
 
 		static TouchScrollerContainer()
 		{
@@ -24,6 +30,7 @@ namespace BelreRio
 			Style = FindResource("BelreRioTouchScrollerKey") as Style;
 
 			Scroller = new TouchScroller();
+			Scroller.ChildSize = ChildSize;
 			// Adding the scroller comes back through OnVisualChildrenChanged, where being a
 			// TouchScroller keeps it in this grid.
 			Children.Add(Scroller);
