@@ -187,7 +187,7 @@ namespace BelreRio
                     adjustViewThread.SetApartmentState(ApartmentState.STA);
                     adjustViewThread.Start();
                 }
-                else if (adjustViewThread.ThreadState == ThreadState.Suspended)
+                else if ((adjustViewThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
                 {
                     adjustViewThread.Resume();
                 }
@@ -688,9 +688,8 @@ namespace BelreRio
 			// if a child disappears, we need to make sure our current element exists
 			if (SelectedItem >= InternalChildren.Count)
 			{
-				// After a child is removed the index moves back one; a larger shrink can still
-				// leave it out of range.
-				_selectedItem--;
+				// After children are removed the index moves back to the last remaining child.
+				_selectedItem = InternalChildren.Count - 1;
 			}
 			if (SelectedItem == -1)
 			{
