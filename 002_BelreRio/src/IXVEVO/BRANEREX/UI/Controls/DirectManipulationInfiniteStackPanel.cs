@@ -283,6 +283,11 @@ namespace ixvevo.BRANEREX.UI.Controls
                                     CompositionTarget.Rendering -= CompositionTarget_RenderingHandler;
                                 }
                             }
+                            else
+                            {
+                                _handlerAssigned = false;
+                                CompositionTarget.Rendering -= CompositionTarget_RenderingHandler;
+                            }
                             break;
                         }
                     case Orientation.Vertical:
@@ -298,6 +303,11 @@ namespace ixvevo.BRANEREX.UI.Controls
                                     _handlerAssigned = false;
                                     CompositionTarget.Rendering -= CompositionTarget_RenderingHandler;
                                 }
+                            }
+                            else
+                            {
+                                _handlerAssigned = false;
+                                CompositionTarget.Rendering -= CompositionTarget_RenderingHandler;
                             }
 
                             break;
@@ -337,7 +347,7 @@ namespace ixvevo.BRANEREX.UI.Controls
            {
                case Orientation.Horizontal:
                     {
-                        _centerPoint = availableSize.Width * 0.5;
+                        _centerPoint = (double.IsInfinity(availableSize.Width) ? _w : availableSize.Width) * 0.5;
                         _offsetCenterPoint = _centerPoint - (_w * 0.5);
 
                         // Wrapping turns on only when the children overflow the panel. The wrap
@@ -356,7 +366,7 @@ namespace ixvevo.BRANEREX.UI.Controls
                     }
                 case Orientation.Vertical:
                     {
-                        _centerPoint = availableSize.Height * 0.5;
+                        _centerPoint = (double.IsInfinity(availableSize.Height) ? _h : availableSize.Height) * 0.5;
                         _offsetCenterPoint = _centerPoint - (_h * 0.5);
 
                          if (InternalChildren.Count * _h > availableSize.Height)
@@ -438,7 +448,7 @@ namespace ixvevo.BRANEREX.UI.Controls
             {
                 vIndex++;
 
-                if (currentIndex == InternalChildren.Count - 1)
+                if (currentIndex >= InternalChildren.Count - 1)
                     currentIndex = 0;
                 else
                     currentIndex++;
