@@ -121,6 +121,7 @@ namespace ixvevo.BRANEREX.UI.Controls
             // CompositionTarget.Rendering.
             CompositionTarget_RenderingHandler = new EventHandler(CompositionTarget_Rendering);
             this.Loaded += new RoutedEventHandler(DirectManipulationListSelector_Loaded);
+            this.Unloaded += (s, e) => ReleaseTargetRendering();
         }
 
         void DirectManipulationListSelector_Loaded(object sender, RoutedEventArgs e)
@@ -219,8 +220,9 @@ namespace ixvevo.BRANEREX.UI.Controls
             }
             _startPosition = Mouse.GetPosition(this);
             _moved = false;
-            // Each press adds the handler once, and the release removes it, so one press never
-            // leaves more than one subscription.
+            // Each press removes any earlier subscription before adding the handler once, so a
+            // release missed outside the control never leaves more than one subscription.
+            CompositionTarget.Rendering -= CompositionTarget_RenderingHandler;
             CompositionTarget.Rendering += CompositionTarget_RenderingHandler;
         }
 
