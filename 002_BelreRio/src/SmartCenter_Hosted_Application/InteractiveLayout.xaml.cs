@@ -278,12 +278,8 @@ namespace SmartCenter_Hosted_Application
             if (uc_EventsList.DateCurrentLoadedMonth.Date.CompareTo(datStartDate.Date) != 0 
                 || objCommonFunctions.ApplicationCulture != CultureInfo.CurrentCulture)
             {
-                if (objCommonFunctions.ApplicationCulture != CultureInfo.CurrentCulture)
-                {
-                    // Only a culture change needs the header rebuilt; a new month on the same day
-                    // does not change the text.
-                    InsertTodayDate();
-                }
+                // A culture change or a new month needs the header rebuilt.
+                InsertTodayDate();
 
                 if (uc_Month != null)
                 {
