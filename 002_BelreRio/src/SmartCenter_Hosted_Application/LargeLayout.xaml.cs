@@ -1364,6 +1364,7 @@ namespace SmartCenter_Hosted_Application {
                 if (mutexExisted)
                 {
                     mutexGoogleCalendarSync.WaitOne();
+                    mutexGoogleCalendarSync.ReleaseMutex();
                 }
                 else
                 {
