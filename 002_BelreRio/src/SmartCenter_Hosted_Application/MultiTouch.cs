@@ -336,7 +336,11 @@ namespace SmartCenter_Hosted_Application
         /// <param name="scale"></param>
         public void ScaleObject(UIElement SelectedElement, double scale)
         {
-            (SelectedElement.RenderTransform as TransformGroup).Children[0] = new ScaleTransform(1.0, 3.0);
+            TransformGroup group = SelectedElement.RenderTransform as TransformGroup;
+            if (group != null && group.Children.Count > 0)
+            {
+                group.Children[0] = new ScaleTransform(scale, scale);
+            }
         }
         /// <summary>
         /// Function to find the distance between two points
