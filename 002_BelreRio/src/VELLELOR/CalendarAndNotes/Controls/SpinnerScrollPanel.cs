@@ -50,9 +50,9 @@ namespace VELLELOR.CalendarAndNotes.Controls
                 // ScrollTop 100 this gives (100 + 150) / 50 = 5.
                 int index = (int)Math.Round((this.ScrollTop + this.ItemHeight * 3) / this.ItemHeight);
                 // Negative results are shifted up by whole turns of the list until they are
-                // non-negative, so -2 with 5 children becomes 3. The value -1 is left alone and is
-                // used as "no selection".
-                while (index < 0 && index != -1)
+                // non-negative, so -2 with 5 children becomes 3. An empty panel, or -1 set as "no
+                // selection", is left alone.
+                while (index < 0 && this.Children.Count > 0 && (int)GetValue(SelectedIndexProperty) != -1)
                 {
                     index += this.Children.Count;
                 }
