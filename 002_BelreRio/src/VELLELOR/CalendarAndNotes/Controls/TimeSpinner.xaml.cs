@@ -277,16 +277,16 @@ namespace VELLELOR.CalendarAndNotes.Controls
                         Spinner.DomainValues = GetHours();
                     }
 
-                    // The index counts four entries per hour, which matches the list when
-                    // MinuteIncrement is Fifteen. For example, 13:40 gives 13*4 + round(40/15) =
-                    // 52 + 3 = 55. Minutes of 53 or more round up into the next hour, so 23:55
-                    // gives 96 and wraps to the first entry.
-                    var selectedIndex = Time.Hour*4 +
+                    // The index counts 60/MinuteIncrement entries per hour, which matches the list.
+                    // For example, with Fifteen, 13:40 gives 13*4 + round(40/15) = 52 + 3 = 55.
+                    // Minutes that round up to a full hour move into the next hour, so with
+                    // Fifteen 23:55 gives 96 and wraps to the first entry.
+                    var selectedIndex = Time.Hour*(60/(int) MinuteIncrement) +
                                         Convert.ToInt32(
-                                            Math.Round(Convert.ToDouble(Convert.ToDouble(Time.Minute)/15)));
-                    // With Fifteen, the full list has 24*4 = 96 entries, so 95 is the last valid
-                    // index.
-                    if (selectedIndex > 95)
+                                            Math.Round(Convert.ToDouble(Convert.ToDouble(Time.Minute)/(int) MinuteIncrement)));
+                    // The full list has 24*(60/MinuteIncrement) entries, so one less is the last
+                    // valid index.
+                    if (selectedIndex > 24*(60/(int) MinuteIncrement) - 1)
                     {
                         Spinner.SelectedIndex = 0;
                     }
@@ -313,11 +313,11 @@ namespace VELLELOR.CalendarAndNotes.Controls
                         hour += 24;
                     }
 
-                    var selectedIndex = hour*4 +
+                    var selectedIndex = hour*(60/(int) MinuteIncrement) +
                                         Convert.ToInt32(
-                                            Math.Round(Convert.ToDouble(Convert.ToDouble(Time.Minute)/15)));
+                                            Math.Round(Convert.ToDouble(Convert.ToDouble(Time.Minute)/(int) MinuteIncrement)));
 
-                    if (selectedIndex > 95)
+                    if (selectedIndex > 24*(60/(int) MinuteIncrement) - 1)
                     {
                         Spinner.SelectedIndex = 0;
                     }
@@ -388,11 +388,11 @@ namespace VELLELOR.CalendarAndNotes.Controls
                     if (MilitaryTime)
                     {
                         // The AM block comes before the PM block in the list, so in both modes the
-                        // list runs from midnight to 23:xx in order. index/4 is then the 0–23
-                        // hour, and index%4 picks the quarter. For example, 55 gives 13 and 3*15 =
-                        // 45.
-                        hh = iValue/4;
-                        mm = iValue%4*(int) MinuteIncrement;
+                        // list runs from midnight to 23:xx in order. index/(60/MinuteIncrement) is
+                        // then the 0–23 hour, and the remainder picks the step. For example, with
+                        // Fifteen, 55 gives 13 and 3*15 = 45.
+                        hh = iValue/(60/(int) MinuteIncrement);
+                        mm = iValue%(60/(int) MinuteIncrement)*(int) MinuteIncrement;
                         if (mm > 60)
                         {
                             mm = iValue;
@@ -400,8 +400,8 @@ namespace VELLELOR.CalendarAndNotes.Controls
                     }
                     else
                     {
-                        hh = iValue/4;
-                        mm = iValue%4*(int) MinuteIncrement;
+                        hh = iValue/(60/(int) MinuteIncrement);
+                        mm = iValue%(60/(int) MinuteIncrement)*(int) MinuteIncrement;
                         if (mm > 60)
                         {
                             mm = iValue;
