@@ -82,10 +82,9 @@ namespace BelreRio.Classes
             {
                 foreach (EventObject tempEvent in EventList)
                 {
-                    // Only the date part is compared, so an event that ends at 00:00 on the next
-                    // day is not counted here; it is left out of both filters unless it is
-                    // all-day.
-                    bool tempBool = (tempEvent.Date_To.Date.CompareTo(tempEvent.Date_From.Date) != 0);
+                    // An event that ends at exactly 00:00 on the next day is still counted as
+                    // single-day here, matching the multi-day filter.
+                    bool tempBool = (tempEvent.Date_To.Date.CompareTo(tempEvent.Date_From.Date) != 0) && !(tempEvent.Date_To.Date.Subtract(tempEvent.Date_From.Date).Days == 1 && tempEvent.Date_To.ToString("HHmm") == "0000");
                     if (!tempEvent.IsAllDay && !tempBool)
                     {
                         _eventList.Add(tempEvent);                       
