@@ -36,8 +36,8 @@ namespace BelreRio.Classes
             printStatus = true;
             try
             {
-                // Any exception other than PrintServerException is swallowed, which can leave
-                // quePrinter null. PrintView then throws inside its own catch and does nothing.
+                // Any exception other than PrintServerException is logged and clears printStatus,
+                // which can leave quePrinter null. PrintView then throws inside its own catch and does nothing.
                 locPrinter = new LocalPrintServer();
 
                 //Default print que
@@ -72,7 +72,13 @@ namespace BelreRio.Classes
                 if (locPrinter != null)
                     locPrinter.Dispose();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                this.printStatus = false;
+                if (locPrinter != null)
+                    locPrinter.Dispose();
+            }
         }
 
         /// <summary>
@@ -208,7 +214,11 @@ namespace BelreRio.Classes
                 }
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ExceptionLogger.AppendToLog(ex);
+                this.printStatus = false;
+            }
             finally
             {
                 // Runs even after a failure: the caller's list is emptied, and the print server is
