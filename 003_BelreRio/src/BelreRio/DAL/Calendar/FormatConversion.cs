@@ -758,11 +758,10 @@ namespace BelreRio.DAL.Calendar
                     }
 
 
-                    // objWhen is only filled for non-recurring entries. For recurring ones it is
-                    // still a default When, so the weekday and month day come from its default
-                    // start time.
-                    lfEvent.ByWeekDay = GetWeekDayFullName(objWhen.StartTime.DayOfWeek.ToString());
-                    lfEvent.ByMonthDay = objWhen.StartTime.Day;
+                    // The weekday and month day come from the event start, which is set for both
+                    // recurring and non-recurring entries.
+                    lfEvent.ByWeekDay = GetWeekDayFullName(lfEvent.Date_From.DayOfWeek.ToString());
+                    lfEvent.ByMonthDay = lfEvent.Date_From.Day;
                     #endregion
 
                     #region Visibility
@@ -1026,14 +1025,13 @@ namespace BelreRio.DAL.Calendar
                             {
                             if(participant.Attendee_Status!=null)
                             {
-                            strInviteeString = strInviteeString + participant.Email;
-
-                            // A ";" follows each participant except the last two, so the last two
-                            // addresses are joined with no separator.
-                            if (i < eveEntry.Participants.Count - 2)
+                            // A ";" separates each added participant from the one before it.
+                            if (!string.IsNullOrEmpty(strInviteeString))
                             {
                                 strInviteeString = strInviteeString + ";";
                             }
+
+                            strInviteeString = strInviteeString + participant.Email;
                             }
                             }
                         }
@@ -1216,10 +1214,10 @@ namespace BelreRio.DAL.Calendar
             // local zone.
             if (objTimeZone.IsDaylightSavingTime(eveObject.Date_From))
             {
-                sbRec.Append("BEGIN:DAYLIGHT\r\nTZOFFSETFROM:" + (tsUtcOffset.ToString().Replace(System.Globalization.DateTimeFormatInfo.CurrentInfo.TimeSeparator, string.Empty)) + "\r\nTZOFFSETTO:" + (tsUtcOffsetFromTime.ToString().Replace(System.Globalization.DateTimeFormatInfo.CurrentInfo.TimeSeparator, string.Empty)) + "\r\nTZNAME:" + strTZNAME + "\r\nDTSTART:19700405T020000\r\nRRULE:FREQ=YEARLY;BYMONTH=4;BYDAY=1SU\r\nEND:DAYLIGHT\r\n");
+                sbRec.Append("BEGIN:DAYLIGHT\r\nTZOFFSETFROM:" + FormatTzOffset(tsUtcOffset) + "\r\nTZOFFSETTO:" + FormatTzOffset(tsUtcOffsetFromTime) + "\r\nTZNAME:" + strTZNAME + "\r\nDTSTART:19700405T020000\r\nRRULE:FREQ=YEARLY;BYMONTH=4;BYDAY=1SU\r\nEND:DAYLIGHT\r\n");
             }
 
-            sbRec.Append("BEGIN:STANDARD\r\nTZOFFSETFROM:" + (tsUtcOffsetFromTime.ToString().Replace(System.Globalization.DateTimeFormatInfo.CurrentInfo.TimeSeparator, string.Empty)) + "\r\nTZOFFSETTO:" + (tsUtcOffset.ToString().Replace(System.Globalization.DateTimeFormatInfo.CurrentInfo.TimeSeparator, string.Empty)) + "\r\nTZNAME:" + strTZNAME + "\r\n");
+            sbRec.Append("BEGIN:STANDARD\r\nTZOFFSETFROM:" + FormatTzOffset(tsUtcOffsetFromTime) + "\r\nTZOFFSETTO:" + FormatTzOffset(tsUtcOffset) + "\r\nTZNAME:" + strTZNAME + "\r\n");
             if (objTimeZone.IsDaylightSavingTime(eveObject.Date_From))
             {
                 sbRec.Append("DTSTART:19701025T020000\r\nRRULE:FREQ=YEARLY;BYMONTH=10;BYDAY=-1SU\r\n");
@@ -1232,6 +1230,11 @@ namespace BelreRio.DAL.Calendar
             }
             sbRec.Append("END:STANDARD\r\nEND:VTIMEZONE");
             return sbRec.ToString();
+        }
+
+        private string FormatTzOffset(TimeSpan Offset)
+        {
+            return (Offset < TimeSpan.Zero ? string.Empty : "+") + Offset.ToString().Replace(":", string.Empty);
         }
 
         /// <summary>
@@ -2994,7 +2997,13 @@ namespace BelreRio.DAL.Calendar
                         sbEvent.Append(Environment.NewLine);
                     }
 
-                    if (objEvent.Reminder.ToLower() != "none")
+                    string strAlarmTrigger = ConvertToWCalReminder(objEvent.Reminder);
+                    if (strAlarmTrigger == null && ConvertToReminderMinutes(objEvent.Reminder) >= 0)
+                    {
+                        strAlarmTrigger = "PT" + ConvertToReminderMinutes(objEvent.Reminder) + "M";
+                    }
+
+                    if (objEvent.Reminder.ToLower() != "none" && strAlarmTrigger != null)
                     {
                         sbEvent.Append("BEGIN:VALARM");
                         sbEvent.Append(Environment.NewLine);
@@ -3006,9 +3015,9 @@ namespace BelreRio.DAL.Calendar
                         sbEvent.Append(Environment.NewLine);
 
                         // The trigger gets a leading minus so the alarm fires before the start.
-                        // For reminder names with no iCalendar form, ConvertToWCalReminder returns
-                        // null and the line becomes just "TRIGGER:-".
-                        sbEvent.Append("TRIGGER:-" + ConvertToWCalReminder(objEvent.Reminder));
+                        // Reminder names that ConvertToWCalReminder does not list are written in
+                        // minutes, for example PT10M.
+                        sbEvent.Append("TRIGGER:-" + strAlarmTrigger);
                         sbEvent.Append(Environment.NewLine);
 
                         // An empty AlarmId falls back to the event id, matching the fallback used
@@ -3279,7 +3288,7 @@ namespace BelreRio.DAL.Calendar
                         {
                             strSummary = strSecondValue;
                         }
-                        else if (strFirstValue.Contains("UID"))
+                        else if (strFirstValue.Contains("UID") && !strFirstValue.Contains("X-WR-ALARMUID"))
                         {
                             strUid = strSecondValue;
                         }
@@ -3407,10 +3416,13 @@ namespace BelreRio.DAL.Calendar
                 else if (strDuration != string.Empty)
                 {
                     // DURATION is only used when there is no DTEND. It is mapped through the
-                    // reminder tables, so only the durations those tables know give a non-zero
-                    // length. Any other value gives -64 minutes (the None code), and the end lands
-                    // before the start.
+                    // reminder tables, and any other value is read as an XML duration, or as a
+                    // number of weeks for the iCalendar week form such as P3W.
                     intMinutesToAdd = ConvertToReminderMinutes(GetEventReminder(strDuration).ToString());
+                    if (GetEventReminder(strDuration) == EventObject.ReminderBefore.None)
+                    {
+                        intMinutesToAdd = strDuration.Trim().EndsWith("W") ? Convert.ToInt32(strDuration.Trim().Trim('P', 'W')) * 10080 : Convert.ToInt32(XmlConvert.ToTimeSpan(strDuration.Trim()).TotalMinutes);
+                    }
 
                     dtEnd = dtFrom.AddMinutes(intMinutesToAdd).ToString();
                     strTimeEnd = dtFrom.AddMinutes(intMinutesToAdd).ToString("HH:mm");
