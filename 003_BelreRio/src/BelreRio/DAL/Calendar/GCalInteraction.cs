@@ -162,6 +162,13 @@ namespace BelreRio.DAL.Calendar
 
                 CalendarEntry createdCalendar = this.objCommonDataFunction.calservToken.Insert(postUri, calendarEntry) as CalendarEntry;
 
+                if (createdCalendar != null)
+                {
+                    CommonDataFunctions.strAppCalId = createdCalendar.Id.AbsoluteUri.ToString().Substring((createdCalendar.Id.AbsoluteUri.ToString().LastIndexOf('/') + 1));
+
+                    CommonDataFunctions.strAppCalUri = createdCalendar.Id.AbsoluteUri.ToString();
+                }
+
                 // Creating the calendar records the creation time as the Google last-updated date
                 // and flags the next sync as the first one.
                 UpdateGoogleLastUpdatedDate(DateTime.Now, "Google");
@@ -231,7 +238,7 @@ namespace BelreRio.DAL.Calendar
         public void GetCalendarUri(object Calendar)
         {
             // An existing calendar leaves the stored id and Uri in place. Otherwise a new calendar
-            // is created; its id is not stored by this method.
+            // is created, and CreateCalendar stores its id and Uri.
             if (DoesCalendarExist())
                 return;
 
@@ -977,10 +984,11 @@ namespace BelreRio.DAL.Calendar
                 {
                     if (lstEntries[i] != null)
                     {
-                        // The converted objects are not stored anywhere, so the sync flag set here
-                        // does not reach the application's data.
+                        // The sync flag is cleared on the inserted event itself and saved to the
+                        // application's data.
                         EventObject ev = objFormatConversion.ConvertToEventObject(lstEntries[i] as EventEntry);
-                        ev.SyncToGCalNeeded = false;
+                        lstEvents[i].SyncToGCalNeeded = false;
+                        this.objAppInteraction.UpdateEventSyncFlags(lstEvents[i]);
                     }
                 }
             }
