@@ -188,7 +188,7 @@ namespace BelreRio.DAL.Calendar
                         // END:VTODO marker itself stays in the text. Each pass removes one
                         // BEGIN:VTODO, which ensures the loop ends.
                         todoStart = WCalString.IndexOf("BEGIN:VTODO");
-                        todoEnd = WCalString.IndexOf("END:VTODO");
+                        todoEnd = WCalString.IndexOf("END:VTODO", todoStart);
                         calString = WCalString.Substring(0, todoStart);
                         calString = calString + WCalString.Substring(todoEnd);
                         WCalString = calString;
@@ -369,15 +369,13 @@ namespace BelreRio.DAL.Calendar
                         {
                             return false;
                         }
-                        // Marks every event in the list, not just the current one, on each pass.
-                        // After the first pass all events already show as synced, even if a later
-                        // event then fails.
-                        foreach (EventObject objEventToMark in lstEvents)
-                        {
-                            objEventToMark.SyncToAppCalNeeded = false;
-                            objEventToMark.SyncToGCalNeeded = true;
-                            objEventToMark.SyncToWinCalNeeded = false;
-                        }
+                    }
+                    // Events are marked as synced only once every event has been found and converted.
+                    foreach (EventObject objEventToMark in lstEvents)
+                    {
+                        objEventToMark.SyncToAppCalNeeded = false;
+                        objEventToMark.SyncToGCalNeeded = true;
+                        objEventToMark.SyncToWinCalNeeded = false;
                     }
                     updatedFeed += "END:VCALENDAR";
                     File.Delete(BelreRio.CommonControls.Common.FilePath);
