@@ -883,6 +883,7 @@ namespace BelreRio.DAL.Common
             FileStream fs2 = null;
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
             string doctemp = string.Empty;
+            Exception readError = null;
 
             try
             {
@@ -912,10 +913,18 @@ namespace BelreRio.DAL.Common
                         srreader.Close();
                         srreader.Dispose();
                     }
-                    catch (Exception)
+                    catch (Exception ex2)
                     {
                         LorvoVan.Common.ExceptionLogger.AppendToLog("Failure in opening the file");
+                        if (!(ex2 is FileNotFoundException) && !(ex2 is DirectoryNotFoundException))
+                        {
+                            readError = ex2;
+                        }
                     }
+                }
+                else
+                {
+                    readError = ex1;
                 }
             }
             finally
@@ -925,6 +934,11 @@ namespace BelreRio.DAL.Common
                     fs.Close();
                     fs.Dispose();
                 }
+            }
+
+            if (readError != null)
+            {
+                throw new IOException("Unable to read file " + XMLFileName, readError);
             }
 
             if (string.IsNullOrEmpty(doctemp))
@@ -2105,7 +2119,7 @@ namespace BelreRio.DAL.Common
 
             DateTime dtTemp = new DateTime(date.Year, date.Month, date.Day, time.Hour, time.Minute, time.Second, time.Millisecond);
             string strFormattedDate = dtTemp.ToString();
-            return strFormattedDate.Insert(10, "T");
+            return strFormattedDate.Insert(dtTemp.ToShortDateString().Length, "T");
         }
 
         /// <summary>
@@ -2158,7 +2172,7 @@ namespace BelreRio.DAL.Common
                 XmlElement xmlTimeZone;
                 if (timeZoneType == TimeZoneType.Remote)
                 {
-                    xmlTimeZone = (XmlElement)xmlDoc.SelectSingleNode("/DataRoot[TZID='" + timeZone + "']");
+                    xmlTimeZone = (XmlElement)xmlDoc.SelectSingleNode("/DataRoot/TZID[value='" + timeZone + "']");
                 }
                 else if (timeZoneType == TimeZoneType.RemoteOffset || timeZoneType == TimeZoneType.LocalOffset)
                 {
