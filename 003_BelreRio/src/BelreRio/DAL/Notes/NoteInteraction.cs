@@ -209,7 +209,7 @@ namespace BelreRio.DAL.Notes
                             {
                                 break;
                             }
-                            else
+                            else if (objRetNote != null)
                             {
                                 lstNoteRet.Add(objRetNote);
                                 iCountItems++;
@@ -259,12 +259,12 @@ namespace BelreRio.DAL.Notes
                         node.SetAttribute("NoteUpdationDate", this.common.ConvertDateToString(objNote.NoteUpdatedDate));
                         if (this.common.CheckTagExists("AuthorName", objParentNote))
                         {
-                            objParentNote.GetFirstElementByTagName("AuthorName").InnerXml = objNote.AuthorName;
+                            objParentNote.GetFirstElementByTagName("AuthorName").InnerText = objNote.AuthorName;
                         }
                         else
                         {
                             XmlNode objAuthor = doc.CreateElement("AuthorName");
-                            objAuthor.InnerXml = objNote.AuthorName;
+                            objAuthor.InnerText = objNote.AuthorName;
                             node.AppendChild(objAuthor);
                         }
 
@@ -284,23 +284,23 @@ namespace BelreRio.DAL.Notes
 
                         if (this.common.CheckTagExists("NoteTextColor", objParentNote))
                         {
-                            objParentNote.GetFirstElementByTagName("NoteTextColor").InnerXml = objNote.NoteTextColor;
+                            objParentNote.GetFirstElementByTagName("NoteTextColor").InnerText = objNote.NoteTextColor;
                         }
                         else
                         {
                             XmlNode objColor = doc.CreateElement("NoteTextColor");
-                            objColor.InnerXml = objNote.NoteTextColor;
+                            objColor.InnerText = objNote.NoteTextColor;
                             node.AppendChild(objColor);
                         }
 
                         if (this.common.CheckTagExists("NoteFont", objParentNote))
                         {
-                            objParentNote.GetFirstElementByTagName("NoteFont").InnerXml = objNote.NoteFont;
+                            objParentNote.GetFirstElementByTagName("NoteFont").InnerText = objNote.NoteFont;
                         }
                         else
                         {
                             XmlNode objFont = doc.CreateElement("NoteFont");
-                            objFont.InnerXml = objNote.NoteFont;
+                            objFont.InnerText = objNote.NoteFont;
                             node.AppendChild(objFont);
                         }
 
@@ -405,9 +405,9 @@ namespace BelreRio.DAL.Notes
 
                         if (this.common.CheckTagExists("AudioDuration", objParentNote))
                         {
-                            // A zero duration is written as an empty element. GetNoteById parses
-                            // this element with TimeSpan.Parse, so the stored text has to stay in
-                            // that format.
+                            // A zero duration is written as an empty element, which GetNoteById
+                            // reads as zero. Other text it parses with TimeSpan.Parse, so the
+                            // stored text has to stay in that format.
                             objParentNote.GetFirstElementByTagName("AudioDuration").InnerXml = objNote.AudioDuration == TimeSpan.Zero ? string.Empty : Convert.ToString(objNote.AudioDuration);
                         }
                         else
@@ -529,10 +529,10 @@ namespace BelreRio.DAL.Notes
                         // A null background color becomes an empty element here.
                         Note.InnerXml = "<NoteScaleY>" + objNote.ScaleY.ToString(new System.Globalization.CultureInfo("en-US")) + "</NoteScaleY>" +
                                         "<NoteScaleX>" + objNote.ScaleX.ToString(new System.Globalization.CultureInfo("en-US")) + "</NoteScaleX>" +
-                                        "<AuthorName>" + objNote.AuthorName + "</AuthorName>" +
+                                        "<AuthorName>" + System.Security.SecurityElement.Escape(objNote.AuthorName) + "</AuthorName>" +
                                         "<NoteText>" + CommonDataFunctions.ModifyString(objNote.NoteText) + "</NoteText>" +
-                                        "<NoteTextColor>" + objNote.NoteTextColor + "</NoteTextColor>" +
-                                        "<NoteFont>" + objNote.NoteFont + "</NoteFont>" +
+                                        "<NoteTextColor>" + System.Security.SecurityElement.Escape(objNote.NoteTextColor) + "</NoteTextColor>" +
+                                        "<NoteFont>" + System.Security.SecurityElement.Escape(objNote.NoteFont) + "</NoteFont>" +
                                         "<NoteBackgroundColor>" + objNote.NoteBGColor + "</NoteBackgroundColor>" +
                                         "<NoteCreatedByUser>" + objNote.NoteCreatedByUser.ToString() + "</NoteCreatedByUser>" +
                                         "<NoteLastEditedBy>" + objNote.NoteLastEditedByUser.ToString() + "</NoteLastEditedBy>" +
@@ -843,11 +843,11 @@ namespace BelreRio.DAL.Notes
                             objNote.NoteUpdatedDate = System.DateTime.Now;
                         }
 
-                        // When the element is missing, the duration is zero. Otherwise its text is
-                        // handed straight to TimeSpan.Parse, and any exception ends in the catch
-                        // block, which returns null for the whole note.
-                        objNote.AudioDuration = this.common.CheckTagExists("AudioDuration", objParentNote) ? objParentNote.GetFirstElementByTagName("AudioDuration").InnerText != null ? TimeSpan.Parse(objParentNote.GetFirstElementByTagName("AudioDuration").InnerText) : TimeSpan.Zero : TimeSpan.Zero;
-                        objNote.VideoDuration = this.common.CheckTagExists("VideoDuration", objParentNote) ? objParentNote.GetFirstElementByTagName("VideoDuration").InnerText != null ? TimeSpan.Parse(objParentNote.GetFirstElementByTagName("VideoDuration").InnerText) : TimeSpan.Zero : TimeSpan.Zero;
+                        // When the element is missing or empty, the duration is zero. Otherwise its
+                        // text is handed straight to TimeSpan.Parse, and any exception ends in the
+                        // catch block, which returns null for the whole note.
+                        objNote.AudioDuration = this.common.CheckTagExists("AudioDuration", objParentNote) ? objParentNote.GetFirstElementByTagName("AudioDuration").InnerText != null && objParentNote.GetFirstElementByTagName("AudioDuration").InnerText != string.Empty ? TimeSpan.Parse(objParentNote.GetFirstElementByTagName("AudioDuration").InnerText) : TimeSpan.Zero : TimeSpan.Zero;
+                        objNote.VideoDuration = this.common.CheckTagExists("VideoDuration", objParentNote) ? objParentNote.GetFirstElementByTagName("VideoDuration").InnerText != null && objParentNote.GetFirstElementByTagName("VideoDuration").InnerText != string.Empty ? TimeSpan.Parse(objParentNote.GetFirstElementByTagName("VideoDuration").InnerText) : TimeSpan.Zero : TimeSpan.Zero;
 
                         // A missing font or pen color falls back to the defaults held in
                         // UserClass.
