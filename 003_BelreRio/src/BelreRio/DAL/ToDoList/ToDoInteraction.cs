@@ -593,12 +593,12 @@ namespace BelreRio.DAL.ToDoList
                         // If the given tag already exists, set the new value, else create a new tag and attach
                         if (common.CheckTagExists("Title", xmlList))
                         {
-                            xmlList.GetFirstElementByTagName("Title").InnerXml = (ToDoList.Title == null ? String.Empty : ToDoList.Title);
+                            xmlList.GetFirstElementByTagName("Title").InnerText = (ToDoList.Title == null ? String.Empty : ToDoList.Title);
                         }
                         else
                         {
                             XmlNode newPosX = xmlDoc.CreateElement("Title");
-                            newPosX.InnerXml = ToDoList.Title;
+                            newPosX.InnerText = (ToDoList.Title == null ? String.Empty : ToDoList.Title);
                             root.AppendChild(newPosX);
                         }
 
@@ -690,7 +690,7 @@ namespace BelreRio.DAL.ToDoList
                         newNode.SetAttribute("Y", ToDoList.PositionY.ToString(new CultureInfo("en-US")));
                         newNode.SetAttribute("ListCreationDate", common.ConvertDateToString(ToDoList.ListCreatedDate));
                         newNode.SetAttribute("ListUpdationDate", common.ConvertDateToString(ToDoList.ListUpdatedDate));
-                        newNode.InnerXml = "<Title>" + ToDoList.Title + "</Title>" +
+                        newNode.InnerXml = "<Title>" + System.Security.SecurityElement.Escape(ToDoList.Title) + "</Title>" +
                                         "<Author>" + ToDoList.Author + "</Author>" +
                                         "<LastUpdatedBy>" + ToDoList.ListLastEditedByUser + "</LastUpdatedBy>" +
                                         "<IsTrashed>" + ToDoList.IsTrashed + "</IsTrashed>" +
