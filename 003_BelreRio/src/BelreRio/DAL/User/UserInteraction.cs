@@ -33,6 +33,15 @@ namespace BelreRio.DAL.User
             }
         }
 
+        /// <summary>
+        /// Reads a True/False attribute; a missing or empty one reads as false.
+        /// </summary>
+        private static bool ReadBoolAttribute(XmlElement elem, string name)
+        {
+            string value = elem.GetAttribute(name);
+            return !string.IsNullOrEmpty(value) && Convert.ToBoolean(value);
+        }
+
 
         #region ProviderSettings
 
@@ -237,14 +246,14 @@ namespace BelreRio.DAL.User
                     // A null icon is stored as an empty element, which GetUserDetails reads back
                     // as a null Icon.
                     string UserIcon = (objUser.Icon == null ? string.Empty : objUser.Icon.ToString());
-                    // Values are joined into InnerXml without escaping. A name or e-mail holding
-                    // "<" or "&" makes the InnerXml assignment throw, and the user is not added.
+                    // Values are joined into InnerXml; the name and e-mail are escaped first so
+                    // that they stay plain text.
                     xltUser.InnerXml = "<IsSelected>" + objUser.IsSelected.ToString() + "</IsSelected>" +
-                                        "<UserName>" + objUser.Name + "</UserName>" +
+                                        "<UserName>" + System.Security.SecurityElement.Escape(objUser.Name) + "</UserName>" +
                                         "<UserpenBrushColor>" + objUser.PenBrushColor + "</UserpenBrushColor>" +
                                         "<UserPenSize>" + objUser.PenSize + "</UserPenSize>" +
                                         "<UserNoteBackgroundColor>" + objUser.NoteBackground + "</UserNoteBackgroundColor>" +
-                                        "<UserEmail>" + objUser.Email + "</UserEmail>" +
+                                        "<UserEmail>" + System.Security.SecurityElement.Escape(objUser.Email) + "</UserEmail>" +
                                         "<DefaultWebCam>" + objUser.DefaultWebCam + "</DefaultWebCam>" +
                                         "<IsFamily>" + objUser.IsFamily.ToString() + "</IsFamily>" +
                                         "<UserIconImage>" + UserIcon + "</UserIconImage>";
@@ -374,8 +383,8 @@ namespace BelreRio.DAL.User
                                         objUser.CalendarProvider = common.CheckTagExists("Provider", eExEmail) ? eExEmail.GetFirstElementByTagName("Provider").InnerText != null && eExEmail.GetFirstElementByTagName("Provider").InnerText != string.Empty ? eExEmail.GetFirstElementByTagName("Provider").InnerText : string.Empty : string.Empty;
                                         objUser.CalendarPort = common.CheckTagExists("Port", eExEmail) ? eExEmail.GetFirstElementByTagName("Port").InnerText != null && eExEmail.GetFirstElementByTagName("Port").InnerText != string.Empty ? eExEmail.GetFirstElementByTagName("Port").InnerText : string.Empty : string.Empty;
 
-                                        objUser.IsCalEmailSettingEnable = Convert.ToBoolean(elemEmail.GetAttribute("isCalSettingEnable"));
-                                        objUser.IsCalSSLEnable = Convert.ToBoolean(elemEmail.GetAttribute("isCalSSLEnable"));
+                                        objUser.IsCalEmailSettingEnable = ReadBoolAttribute(elemEmail, "isCalSettingEnable");
+                                        objUser.IsCalSSLEnable = ReadBoolAttribute(elemEmail, "isCalSSLEnable");
                                         if (!string.IsNullOrEmpty(objUser.CalendarUserPassword))
                                         {
                                             objUser.CalendarUserPassword = CommonDataFunctions.UnprotectData(objUser.CalendarUserPassword);
@@ -393,9 +402,9 @@ namespace BelreRio.DAL.User
                                         objUser.Provider = common.CheckTagExists("Provider", eExEmail) ? eExEmail.GetFirstElementByTagName("Provider").InnerText != null && eExEmail.GetFirstElementByTagName("Provider").InnerText != string.Empty ? eExEmail.GetFirstElementByTagName("Provider").InnerText : string.Empty : string.Empty;
                                         objUser.Port = common.CheckTagExists("Port", eExEmail) ? eExEmail.GetFirstElementByTagName("Port").InnerText != null && eExEmail.GetFirstElementByTagName("Port").InnerText != string.Empty ? eExEmail.GetFirstElementByTagName("Port").InnerText : string.Empty : string.Empty;
 
-                                        objUser.IsSameAsCalendarSetting = Convert.ToBoolean(elemEmail.GetAttribute("isSameAsCalendar"));
-                                        objUser.IsNotesEmailSettingEnable = Convert.ToBoolean(elemEmail.GetAttribute("isEmailSettingEnable"));
-                                        objUser.IsSSLEnable = Convert.ToBoolean(elemEmail.GetAttribute("isSSLEnable"));
+                                        objUser.IsSameAsCalendarSetting = ReadBoolAttribute(elemEmail, "isSameAsCalendar");
+                                        objUser.IsNotesEmailSettingEnable = ReadBoolAttribute(elemEmail, "isEmailSettingEnable");
+                                        objUser.IsSSLEnable = ReadBoolAttribute(elemEmail, "isSSLEnable");
 
                                         if (!string.IsNullOrEmpty(objUser.Password))
                                         {
@@ -485,11 +494,11 @@ namespace BelreRio.DAL.User
                     if (userElement != null)
                     {
                         if (common.CheckTagExists("UserName", eExUserElement))
-                            eExUserElement.GetFirstElementByTagName("UserName").InnerXml = User.Name;
+                            eExUserElement.GetFirstElementByTagName("UserName").InnerText = User.Name;
                         else
                         {
                             XmlNode node = doc.CreateElement("UserName");
-                            node.InnerXml = User.Name;
+                            node.InnerText = User.Name;
                             userElement.AppendChild(node);
                         }
 
@@ -1063,8 +1072,8 @@ namespace BelreRio.DAL.User
                                     // An existing CalendarSettings block must contain Calendar,
                                     // CalendarUserName and CalendarPassword, or this lookup throws
                                     // and the save is abandoned.
-                                    eExUserelement.GetFirstElementByTagName("Calendar").InnerXml = strInternetCalendar;
-                                    eExUserelement.GetFirstElementByTagName("CalendarUserName").InnerXml = strInternetCalUserName;
+                                    eExUserelement.GetFirstElementByTagName("Calendar").InnerText = strInternetCalendar;
+                                    eExUserelement.GetFirstElementByTagName("CalendarUserName").InnerText = strInternetCalUserName;
                                     eExUserelement.GetFirstElementByTagName("CalendarPassword").InnerXml = strInternetCalPassword;
                                 }
                             }
@@ -1079,9 +1088,9 @@ namespace BelreRio.DAL.User
                                 attr1.Value = boolSettingsChanged.ToString();
                                 calsetting.SetAttributeNode(attr1);
 
-                                // This is built with unescaped InnerXml, so markup characters in
-                                // any value make the whole save fail.
-                                calsetting.InnerXml = "<Calendar>" + strInternetCalendar + "</Calendar><CalendarUserName>" + strInternetCalUserName + "</CalendarUserName><CalendarPassword>" + strInternetCalPassword + "</CalendarPassword>";
+                                // This is built as InnerXml; the calendar and user name are
+                                // escaped so that they stay plain text.
+                                calsetting.InnerXml = "<Calendar>" + System.Security.SecurityElement.Escape(strInternetCalendar) + "</Calendar><CalendarUserName>" + System.Security.SecurityElement.Escape(strInternetCalUserName) + "</CalendarUserName><CalendarPassword>" + strInternetCalPassword + "</CalendarPassword>";
                                 userelement.AppendChild(calsetting);
                             }
 
