@@ -226,9 +226,8 @@ namespace BelreRio.Objects
         /// </summary>
         public Color EventTextColor
         {
-            // The getter always returns YellowGreen and ignores the stored value, so two events
-            // always compare equal on text color in Equals, whatever was set.
-            get { return Colors.YellowGreen; }
+            // The getter returns the stored value, so Equals compares the text colors that were set.
+            get { return _eventtextcolor; }
             set { _eventtextcolor = value; }
         }
 
@@ -573,10 +572,12 @@ namespace BelreRio.Objects
         public bool Equals(EventObject other)
         {
             bool retVal = false;
-            // Title, Description and Reminder are compared with instance Equals, so a null on this
-            // side throws NullReferenceException. A null other also throws, and there is no
+            // Title, Description and Reminder are compared with the static string.Equals, so null
+            // values compare without throwing. A null other returns false, and there is no
             // reference-equality shortcut.
-            if (this.Title.Equals(other.Title) && this.Description.Equals(other.Description))
+            if (other == null)
+                return retVal;
+            if (string.Equals(this.Title, other.Title) && string.Equals(this.Description, other.Description))
             {
                 // The checks run from cheapest to most specific and stop at the first mismatch.
                 // Id, the sync flags, assigned users and Recurrence are never compared, so two
@@ -588,15 +589,14 @@ namespace BelreRio.Objects
                     {
                         // Reminder is compared as a string with ordinal, case-sensitive rules, so
                         // "5" and "05" differ.
-                        if (this.EventTypeId.Equals(other.EventTypeId) && this.Repeat.Equals(other.Repeat) && this.Reminder.Equals(other.Reminder))
+                        if (this.EventTypeId.Equals(other.EventTypeId) && this.Repeat.Equals(other.Repeat) && string.Equals(this.Reminder, other.Reminder))
                         {
                             if (this.IsAllDay.Equals(other.IsAllDay) && this.UserEmailList.Equals(other.UserEmailList) && this.UserEmailListWithAttachment.Equals(other.UserEmailListWithAttachment))
                             {
                                 Color clr = this.EventColor;
                                 if (clr.Equals(other.EventColor))
                                 {
-                                    // Always true in practice, since the EventTextColor getter
-                                    // returns a constant.
+                                    // Compares the stored text colors.
                                     if (this.EventTextColor.Equals(other.EventTextColor))
                                     {
                                         retVal = true;
