@@ -417,10 +417,9 @@ namespace LorvoVan.BLL
                                 if (vActualDateFrom.Date < DateFrom.Date)
                                 {
                                     MaxDate = DateFrom;
-                                    // Subtract(...).Days only keeps whole days, e.g. 10:00 to
-                                    // 09:00 the next day gives 0, so the occurrence ends on the
-                                    // same day.
-                                    MaxDateEnd = DateFrom.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    // The length counts calendar days, e.g. 10:00 to 09:00 the
+                                    // next day gives 1, so the occurrence ends on the next day.
+                                    MaxDateEnd = DateFrom.AddDays(vActualDateTo.Date.Subtract(vActualDateFrom.Date).Days);
                                 }
                                 if (vActualDateFrom.Date > DateFrom.Date && vActualDateFrom.Month == DateTo.Month)
                                 {
@@ -525,9 +524,9 @@ namespace LorvoVan.BLL
                                 if (vActualDateFrom.Date < DateFrom.Date)
                                 {
                                     // DateCount is the number of days in the range whose
-                                    // day-of-month equals the event's start day. It is only set
-                                    // when the event began before the range start; otherwise it
-                                    // stays 0 and no occurrences are made.
+                                    // day-of-month equals the event's start day. Here the event
+                                    // began before the range start, so counting starts there.
+                                    CurrentDate = DateFrom;
                                     while (CurrentDate.Date <= DateTo.Date)
                                     {
                                         if (cal.GetDayOfMonth(CurrentDate) == obj.Date_From.Day)
@@ -542,20 +541,20 @@ namespace LorvoVan.BLL
                                     MaxDate = CurrentDate;
                                     MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
                                 }
-                                if (vActualDateFrom.Date > DateFrom.Date && vActualDateFrom.Month == DateTo.Month)
+                                if (vActualDateFrom.Date >= DateFrom.Date)
                                 {
-                                    CurrentDate = DateTo;
-                                    while (cal.GetDayOfMonth(CurrentDate) != cal.GetDayOfMonth(vActualDateFrom))
+                                    // An event that starts inside the range is repeated on the
+                                    // matching days after its own start.
+                                    CurrentDate = vActualDateFrom.Date.AddDays(1);
+                                    while (CurrentDate.Date <= DateTo.Date)
                                     {
-                                        CurrentDate = CurrentDate.AddDays(-1);
-                                        if (CurrentDate.Month == vActualDateFrom.Month)
-                                            break;
+                                        if (cal.GetDayOfMonth(CurrentDate) == obj.Date_From.Day)
+                                            DateCount++;
+                                        CurrentDate = CurrentDate.AddDays(1);
                                     }
-                                    if (CurrentDate.Date <= DateTo.Date && CurrentDate.Month != vActualDateFrom.Month)
-                                    {
-                                        MaxDate = CurrentDate;
-                                        MaxDateEnd = MaxDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
-                                    }
+                                    for (CurrentDate = vActualDateFrom.Date.AddDays(1); cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day; CurrentDate = CurrentDate.AddDays(1)) ;
+                                    MaxDate = CurrentDate;
+                                    MaxDateEnd = MaxDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
                                 }
                                 for (int TMP = 0; TMP < DateCount; TMP++)
                                 {
@@ -570,9 +569,9 @@ namespace LorvoVan.BLL
                                     vEvt.IsAllDay = obj.IsAllDay;
                                     vEvt.Title = obj.Title;
                                     vEvt.Repeat = obj.Repeat;
-                                    // After the first occurrence, MaxDate moves to the last
-                                    // matching day counting back from the range end.
-                                    for (CurrentDate = DateTo; cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day; CurrentDate = CurrentDate.AddDays(-1)) ;
+                                    // After each occurrence, MaxDate moves to the next matching
+                                    // day after it.
+                                    for (CurrentDate = MaxDate.Date.AddDays(1); cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day; CurrentDate = CurrentDate.AddDays(1)) ;
                                     MaxDate = CurrentDate;
                                     MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
                                     list.Add(vEvt);
@@ -591,12 +590,13 @@ namespace LorvoVan.BLL
                                 {
                                     CurrentDate = DateFrom;
                                     // In a matching range the one occurrence falls on the first
-                                    // day from the range start whose day-of-month is the event's
-                                    // start day.
-                                    while (cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day)
+                                    // day from the range start in the event's month whose
+                                    // day-of-month is the event's start day, if not past the end.
+                                    while (cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day || CurrentDate.Month != vActualDateFrom.Month)
                                         CurrentDate = CurrentDate.AddDays(1);
                                     MaxDate = CurrentDate;
                                     MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    if (CurrentDate.Date <= DateTo.Date)
                                     {
                                         EventObject vEvt = new EventObject();
                                         vEvt.Date_From = Convert.ToDateTime(MaxDate.ToString("yyyy-MM-dd") + " " + vActualDateFrom.ToString("H:mm"));
