@@ -697,13 +697,14 @@ namespace BelreRio.Controls
 			{
 				if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern.ToString().Contains("tt"))
 				{
-					// Each key is checked against the designator text, so typing any letter found
-					// in the PM designator snaps the time to noon, the latest start allowed.
-					if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator.Contains(e.Key.ToString()))
+					// Each key is checked against the designator text, so typing a letter found in
+					// the PM designator snaps the time to noon, the latest start allowed. A letter
+					// shared with AM does so only when the text shows PM.
+					if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator.Contains(e.Key.ToString()) && (!System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator.Contains(e.Key.ToString()) || _tbxStartTime.Text.Contains(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator)))
 					{
 						_tbxStartTime.Text = "12:00 " + System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator;
 					}
-					if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator.Contains(e.Key.ToString()))
+					else if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator.Contains(e.Key.ToString()))
 					{
 						Regex digitRegex = new Regex("^(([0-9]{1,2})([:][0-9]{1,2}))");
 						// This pattern also matches empty strings, so the replace strips every
