@@ -55,10 +55,11 @@ namespace BelreRio.Controls
         {
             try
             {
-                // Controls are filled before the handlers are attached, so the radio-button
-                // changes made in FillDetails run without the Checked handlers on first load.
+                // FillDetails runs again once the handlers are attached, so its radio-button
+                // changes raise the Checked handlers on first load.
                 InitializeControls();
                 SetHandlers(true);
+                FillDetails();
             }
             catch (Exception ex)
             {
