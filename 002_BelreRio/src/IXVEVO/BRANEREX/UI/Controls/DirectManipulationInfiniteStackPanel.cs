@@ -469,7 +469,7 @@ namespace ixvevo.BRANEREX.UI.Controls
             {
                 vIndex++;
 
-                if (currentIndex == InternalChildren.Count - 1)
+                if (currentIndex >= InternalChildren.Count - 1)
                     currentIndex = 0;
                 else
                     currentIndex++;
@@ -682,7 +682,7 @@ namespace ixvevo.BRANEREX.UI.Controls
             // the shorter way round when the distance passes the wrap point. The old index is then
             // restored, so the per-frame stepping walks SelectedIndex to the new value slot by
             // slot.
-            if (panel._wrapIndex > -1 && oldValue != -1 && oldValue != newValue && !panel._internal)
+            if (panel._wrapIndex > -1 && oldValue != -1 && oldValue < panel.InternalChildren.Count && oldValue != newValue && !panel._internal)
             {
                 var offsetIndex = panel.ComputeVritualIndex(oldValue, newValue);
 
