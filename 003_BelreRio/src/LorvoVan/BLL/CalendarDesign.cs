@@ -476,7 +476,7 @@ namespace LorvoVan.BLL
                                     while ((int)cal.GetDayOfWeek(CurrentDate) != (int)obj.ByWeekDay)
                                         CurrentDate = CurrentDate.AddDays(1);
                                     MaxDate = CurrentDate;
-                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Date.Subtract(vActualDateFrom.Date).Days);
                                 }
                                 else
                                 {
@@ -539,7 +539,7 @@ namespace LorvoVan.BLL
                                     while (cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day)
                                         CurrentDate = CurrentDate.AddDays(1);
                                     MaxDate = CurrentDate;
-                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Date.Subtract(vActualDateFrom.Date).Days);
                                 }
                                 if (vActualDateFrom.Date >= DateFrom.Date)
                                 {
@@ -554,7 +554,7 @@ namespace LorvoVan.BLL
                                     }
                                     for (CurrentDate = vActualDateFrom.Date.AddDays(1); cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day; CurrentDate = CurrentDate.AddDays(1)) ;
                                     MaxDate = CurrentDate;
-                                    MaxDateEnd = MaxDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    MaxDateEnd = MaxDate.AddDays(vActualDateTo.Date.Subtract(vActualDateFrom.Date).Days);
                                 }
                                 for (int TMP = 0; TMP < DateCount; TMP++)
                                 {
@@ -573,7 +573,7 @@ namespace LorvoVan.BLL
                                     // day after it.
                                     for (CurrentDate = MaxDate.Date.AddDays(1); cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day; CurrentDate = CurrentDate.AddDays(1)) ;
                                     MaxDate = CurrentDate;
-                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Date.Subtract(vActualDateFrom.Date).Days);
                                     list.Add(vEvt);
                                 }
                             }
@@ -595,7 +595,7 @@ namespace LorvoVan.BLL
                                     while (cal.GetDayOfMonth(CurrentDate) != obj.Date_From.Day || CurrentDate.Month != vActualDateFrom.Month)
                                         CurrentDate = CurrentDate.AddDays(1);
                                     MaxDate = CurrentDate;
-                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Subtract(vActualDateFrom).Days);
+                                    MaxDateEnd = CurrentDate.AddDays(vActualDateTo.Date.Subtract(vActualDateFrom.Date).Days);
                                     if (CurrentDate.Date <= DateTo.Date)
                                     {
                                         EventObject vEvt = new EventObject();
