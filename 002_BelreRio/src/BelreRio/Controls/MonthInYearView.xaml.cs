@@ -255,7 +255,7 @@ namespace BelreRio.Controls
 
                 System.Globalization.Calendar cal = CultureInfo.CurrentCulture.Calendar;
                 int firstDayOfweek = Convert.ToInt32(CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek);
-                int daysInMonth = cal.GetDaysInMonth(cal.GetYear(_dateMonthYear), cal.GetMonth(_dateMonthYear));
+                int daysInMonth = DateTime.DaysInMonth(_dateMonthYear.Year, _dateMonthYear.Month);
                 // Column of day 1, counted from the culture's first weekday. Example: the culture
                 // starts on Monday (1) and the month starts on a Wednesday. One day earlier is a
                 // Tuesday (2), so cells 1 and 2 stay empty and day 1 lands in lbitem3.
@@ -368,7 +368,7 @@ namespace BelreRio.Controls
                 // Standard Calendar objects for building dates
                 System.Globalization.Calendar cal = CultureInfo.CurrentCulture.Calendar;
                 int firstDayOfweek = Convert.ToInt32(CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek);
-                int daysInMonth = cal.GetDaysInMonth(cal.GetYear(_dateMonthYear), cal.GetMonth(_dateMonthYear));
+                int daysInMonth = DateTime.DaysInMonth(_dateMonthYear.Year, _dateMonthYear.Month);
                 // Same column offset as in UpdateCurrentMonthStyles. Example: with Sunday first
                 // (0) and the 1st on a Friday (5), five leading cells are blank and day 1 lands in
                 // lbitem6.
