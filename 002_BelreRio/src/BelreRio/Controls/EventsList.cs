@@ -154,7 +154,7 @@ namespace BelreRio.Controls
                 DateCurrentLoadedEventsInList = DateCurrentLoadedMonth;
                 // dateTo starts as the last day of the loaded month, for example 29 February in a
                 // leap year.
-                DateTime dateTo = new DateTime(DateCurrentLoadedMonth.Year, DateCurrentLoadedMonth.Month, CultureInfo.CurrentCulture.Calendar.GetDaysInMonth(DateCurrentLoadedMonth.Year, DateCurrentLoadedMonth.Month));
+                DateTime dateTo = new DateTime(DateCurrentLoadedMonth.Year, DateCurrentLoadedMonth.Month, DateTime.DaysInMonth(DateCurrentLoadedMonth.Year, DateCurrentLoadedMonth.Month));
                 if (DateCurrentLoadedMonth.Year == System.DateTime.Now.Year)
                 {
                     if (DateCurrentLoadedMonth.Month == System.DateTime.Now.Month)
