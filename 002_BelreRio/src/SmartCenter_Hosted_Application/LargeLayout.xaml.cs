@@ -3545,7 +3545,7 @@ namespace SmartCenter_Hosted_Application {
                     mTh.Start(new DateTime(Year, Month, 1));
                     // The navigation date keeps its day of month, cut to the month's length; e.g.
                     // day 31 with February 2023 gives 28 February.
-                    int monthTotalDays = System.Globalization.CultureInfo.CurrentCulture.Calendar.GetDaysInMonth(Year, Month);
+                    int monthTotalDays = DateTime.DaysInMonth(Year, Month);
                     int currentDate = BelreRio.CommonControls.Common.CurrentNavDate.Day;
                     if (currentDate > monthTotalDays)
                     {
