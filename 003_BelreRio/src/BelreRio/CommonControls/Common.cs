@@ -729,7 +729,7 @@ namespace BelreRio.CommonControls
                         int currentDay = CurrentNavDate.Day;
                         int newMonth = newScrolledDate.Month;
                         int newYear = newScrolledDate.Year;
-                        int t3 = CultureInfo.CurrentCulture.Calendar.GetDaysInMonth(newYear, newMonth);
+                        int t3 = DateTime.DaysInMonth(newYear, newMonth);
 
                         // The day of month is clamped to the target month's length. For example,
                         // 31 January scrolled to February 2023 gives 28 February.
@@ -746,7 +746,7 @@ namespace BelreRio.CommonControls
                         int y = newScrolledDate.Year;
                         // Keeps the current month and day and takes only the new year. 29 February
                         // moved to a non-leap year becomes 28 February.
-                        int p = CultureInfo.CurrentCulture.Calendar.GetDaysInMonth(y, m);
+                        int p = DateTime.DaysInMonth(y, m);
 
                         if (t <= p)
                             CurrentNavDate = new DateTime(y, m, t);
