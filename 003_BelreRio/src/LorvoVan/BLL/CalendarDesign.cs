@@ -21,10 +21,10 @@ namespace LorvoVan.BLL
     {
         private CommonDataFunctions objCommonDataFunctions = CommonDataFunctions.Instance;
         /// <summary>
-        /// Calendar of the culture current when the instance is created; GetMonthView uses it to
-        /// count the days in a month.
+        /// Gregorian calendar, the one DateTime counts in; GetMonthView uses it to count the
+        /// days in a month.
         /// </summary>
-        private Calendar cal = CultureInfo.CurrentCulture.Calendar;
+        private Calendar cal = CultureInfo.InvariantCulture.Calendar;
         private AppInteraction objAppInteraction = AppInteraction.Instance;
 
         public enum CalendarViews
@@ -232,8 +232,8 @@ namespace LorvoVan.BLL
 
                 DateTime DateFrom = new DateTime(Date.Year, Date.Month, 1);
 
-                // The last day comes from the culture calendar's day count, e.g. 29 for February
-                // 2024 and 28 for February 2023.
+                // The last day is the month's day count, e.g. 29 for February 2024 and 28 for
+                // February 2023.
                 DateTime DateTo = new DateTime(Date.Year, Date.Month, cal.GetDaysInMonth(Date.Year, Date.Month));
 
                 DateGroup = GetRangeView(DateFrom, DateTo, count);
@@ -399,7 +399,7 @@ namespace LorvoVan.BLL
                     {
                         case "daily":
                             {
-                                Calendar cal = CultureInfo.CurrentCulture.Calendar;
+                                Calendar cal = CultureInfo.InvariantCulture.Calendar;
 
                                 DateTime CurrentDate = DateFrom;
                                 MaxDate = DateTo.AddDays(1);
@@ -507,7 +507,7 @@ namespace LorvoVan.BLL
                             break;
                         case "monthly":
                             {
-                                Calendar cal = CultureInfo.CurrentCulture.Calendar;
+                                Calendar cal = CultureInfo.InvariantCulture.Calendar;
                                 DateTime CurrentDate = DateFrom;
                                 int DateCount = 0;
                                 // An event that starts after the range ends has no occurrences,
@@ -580,7 +580,7 @@ namespace LorvoVan.BLL
                             break;
                         case "yearly":
                             {
-                                Calendar cal = CultureInfo.CurrentCulture.Calendar;
+                                Calendar cal = CultureInfo.InvariantCulture.Calendar;
                                 DateTime CurrentDate = DateFrom;
                                 // Moves to the first 1st-of-month on or after the range start; the
                                 // condition below needs that month to be the event's month.
