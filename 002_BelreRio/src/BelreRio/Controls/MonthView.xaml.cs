@@ -215,7 +215,7 @@ namespace BelreRio.Controls
                 if (!hasLoaded)
                 {
 
-                    System.Globalization.Calendar objCal = CultureInfo.CurrentCulture.Calendar;
+                    System.Globalization.Calendar objCal = CultureInfo.InvariantCulture.Calendar;
 
                     /*If the Main Grid is null.*/
                     if (_grdMain == null)
@@ -274,9 +274,7 @@ namespace BelreRio.Controls
                         y = objCal.GetYear(_dateMonthYear);
                     }
 
-                    // This compares the Gregorian DateTime.Month with the culture calendar's month
-                    // count. For the last month, the next pane wraps to month 1 of the following
-                    // year.
+                    // For the last month, the next pane wraps to month 1 of the following year.
                     if (_dateMonthYear.Month == objCal.GetMonthsInYear(objCal.GetYear(_dateMonthYear)))
                     {
                         m1 = 1;
@@ -298,7 +296,7 @@ namespace BelreRio.Controls
                     }
                     if (current == null)
                     {
-                        current = new CurrentMonthView(_dateMonthYear.Month, DateTimeFormatInfo.CurrentInfo.Calendar.GetYear(_dateMonthYear));
+                        current = new CurrentMonthView(_dateMonthYear.Month, _dateMonthYear.Year);
                         current.IsInteractiveLayout = IsInteractiveLayout;
                         current.Margin = new Thickness(0, 0, 10, 0);
                         spnlTemp.Children.Add(current);
