@@ -520,8 +520,8 @@ namespace BelreRio.Controls
         {
             try
             {
-                // The selector resets its range to today when it loads; it is set to the event's
-                // range here, after that.
+                // The selector keeps the range of its last use when it loads; it is set to the
+                // event's range here, after that.
                 DateSelector._StartDate = DateSelector._currentStartDate = EventStartTime.Date;
                 DateSelector._EndDate = DateSelector._currentEndDate = EventEndTime.Date;
                 DateTime dateShown = _isStartDateSelecting ? EventStartTime : EventEndTime;
