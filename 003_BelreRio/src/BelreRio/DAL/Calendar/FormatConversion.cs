@@ -1077,10 +1077,10 @@ namespace BelreRio.DAL.Calendar
                         noOfDays = 7;
                         break;
                     case EventObject.Repetition.MONTHLY:
-                        noOfDays = CultureInfo.CurrentCulture.Calendar.GetDaysInMonth(Year, Month);
+                        noOfDays = CultureInfo.InvariantCulture.Calendar.GetDaysInMonth(Year, Month);
                         break;
                     case EventObject.Repetition.YEARLY:
-                        noOfDays = CultureInfo.CurrentCulture.Calendar.GetDaysInYear(Year);
+                        noOfDays = CultureInfo.InvariantCulture.Calendar.GetDaysInYear(Year);
                         break;
                 }
             }
@@ -3509,10 +3509,10 @@ namespace BelreRio.DAL.Calendar
                         noOfDays = 7;
                         break;
                     case EventObject.Repetition.MONTHLY:
-                        noOfDays = CultureInfo.CurrentCulture.Calendar.GetDaysInMonth(eveObj.Date_From.Year, eveObj.Date_From.Month);
+                        noOfDays = CultureInfo.InvariantCulture.Calendar.GetDaysInMonth(eveObj.Date_From.Year, eveObj.Date_From.Month);
                         break;
                     case EventObject.Repetition.YEARLY:
-                        noOfDays = CultureInfo.CurrentCulture.Calendar.GetDaysInYear(eveObj.Date_From.Year);
+                        noOfDays = CultureInfo.InvariantCulture.Calendar.GetDaysInYear(eveObj.Date_From.Year);
                         break;
                 }
 
