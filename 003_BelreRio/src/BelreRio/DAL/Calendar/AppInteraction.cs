@@ -398,9 +398,9 @@ namespace BelreRio.DAL.Calendar
                                     }
                                 }
 
-                                if (DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val).Date < StartDate.Date)
+                                if (newEvent.Date_From.AddMonths(val).Date < StartDate.Date)
                                 {
-                                    if (DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val).AddDays((eventTo.Date.Subtract(eventFrom.Date)).Days).Date < StartDate.Date)
+                                    if (newEvent.Date_From.AddMonths(val).AddDays((eventTo.Date.Subtract(eventFrom.Date)).Days).Date < StartDate.Date)
                                     {
                                         val++;
                                     }
@@ -420,7 +420,7 @@ namespace BelreRio.DAL.Calendar
 
                                 if (val <= 0) val = 1;
 
-                                dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val);
+                                dateFrom = newEvent.Date_From.AddMonths(val);
                                 dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
 
                                 if ((dateFrom.Month == dateTo.Month) && (!newEvent.IsAllDay))
@@ -430,7 +430,7 @@ namespace BelreRio.DAL.Calendar
                                         val = Math.Abs((newEvent.Date_From.Month - StartDate.Month) + 12 * (newEvent.Date_From.Year - StartDate.Year));
 
                                         if (val <= 0) val = 1;
-                                        dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val);
+                                        dateFrom = newEvent.Date_From.AddMonths(val);
                                         dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
                                     }
 
@@ -449,7 +449,7 @@ namespace BelreRio.DAL.Calendar
                                 if ((dateTo <= StartDate.Date && eventFrom != eventTo))
                                 {
                                     val++;
-                                    dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(eventFrom, val);
+                                    dateFrom = eventFrom.AddMonths(val);
                                     dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (eventTo.Date).Subtract((eventFrom.Date)).Days);
 
                                 }
@@ -494,13 +494,13 @@ namespace BelreRio.DAL.Calendar
 
                                 if (val <= 0)
                                     val = 1;
-                                dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(newEvent.Date_From, val);
+                                dateFrom = newEvent.Date_From.AddYears(val);
                                 dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
 
-                                if ((DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(eventFrom, val).Date < StartDate.Date && dateTo <= StartDate.Date))
+                                if ((eventFrom.AddYears(val).Date < StartDate.Date && dateTo <= StartDate.Date))
                                 {
                                     val++;
-                                    dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(eventFrom, val);
+                                    dateFrom = eventFrom.AddYears(val);
                                     dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (eventTo.Date.Subtract((eventFrom).Date)).Days);
                                 }
 
@@ -590,7 +590,7 @@ namespace BelreRio.DAL.Calendar
                                     }
                                     break;
                                 case EventObject.Repetition.MONTHLY:
-                                    dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(eventFrom, val);
+                                    dateFrom = eventFrom.AddMonths(val);
                                     dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
 
                                     elex.GetFirstElementByTagName("EventDateFrom").InnerText = dateFrom.ToString("yyyy-MM-dd") + " " + newEvent.Time_From;
@@ -599,7 +599,7 @@ namespace BelreRio.DAL.Calendar
                                     break;
 
                                 case EventObject.Repetition.YEARLY:
-                                    dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(eventFrom, val);
+                                    dateFrom = eventFrom.AddYears(val);
                                     dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
                                     elex.GetFirstElementByTagName("EventDateFrom").InnerText = dateFrom.ToString("yyyy-MM-dd") + " " + newEvent.Time_From;
                                     elex.GetFirstElementByTagName("EventDateTo").InnerText = dateTo.ToString("yyyy-MM-dd") + " " + newEvent.Time_To;
@@ -848,9 +848,9 @@ namespace BelreRio.DAL.Calendar
                                         val = Math.Abs((newEvent.Date_From.Month - StartDate.Month) + 12 * (newEvent.Date_From.Year - StartDate.Year));
                                     }
                                 }
-                                if (DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val).Date < StartDate.Date)
+                                if (newEvent.Date_From.AddMonths(val).Date < StartDate.Date)
                                 {
-                                    if (DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val).AddDays((eventTo.Date.Subtract(eventFrom.Date)).Days).Date < StartDate.Date)
+                                    if (newEvent.Date_From.AddMonths(val).AddDays((eventTo.Date.Subtract(eventFrom.Date)).Days).Date < StartDate.Date)
                                     {
                                         val++;
                                     }
@@ -869,7 +869,7 @@ namespace BelreRio.DAL.Calendar
                                 }
                                 if (val <= 0) val = 1;
 
-                                dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val);
+                                dateFrom = newEvent.Date_From.AddMonths(val);
                                 dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
 
                                 if ((dateFrom.Month == dateTo.Month) && (!newEvent.IsAllDay))
@@ -879,7 +879,7 @@ namespace BelreRio.DAL.Calendar
                                         val = Math.Abs((newEvent.Date_From.Month - StartDate.Month) + 12 * (newEvent.Date_From.Year - StartDate.Year));
 
                                         if (val <= 0) val = 1;
-                                        dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(newEvent.Date_From, val);
+                                        dateFrom = newEvent.Date_From.AddMonths(val);
                                         dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
 
                                     }
@@ -896,7 +896,7 @@ namespace BelreRio.DAL.Calendar
                                 if ((dateTo <= StartDate && eventFrom != eventTo))
                                 {
                                     val++;
-                                    dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddMonths(eventFrom, val);
+                                    dateFrom = eventFrom.AddMonths(val);
                                     dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (eventTo.Date).Subtract((eventFrom.Date)).Days);
 
                                 }
@@ -940,12 +940,12 @@ namespace BelreRio.DAL.Calendar
 
                                 if (val <= 0)
                                     val = 1;
-                                dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(newEvent.Date_From, val);
+                                dateFrom = newEvent.Date_From.AddYears(val);
                                 dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (newEvent.Date_To.Date).Subtract(newEvent.Date_From.Date).Days);
-                                if ((DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(eventFrom, val).Date < StartDate.Date && dateTo <= StartDate.Date))
+                                if ((eventFrom.AddYears(val).Date < StartDate.Date && dateTo <= StartDate.Date))
                                 {
                                     val++;
-                                    dateFrom = DateTimeFormatInfo.CurrentInfo.Calendar.AddYears(eventFrom, val);
+                                    dateFrom = eventFrom.AddYears(val);
                                     dateTo = DateTimeFormatInfo.CurrentInfo.Calendar.AddDays(dateFrom, (eventTo.Date.Subtract((eventFrom).Date)).Days);
                                 }
 
