@@ -796,7 +796,7 @@ namespace BelreRio.DAL.User
                         if (isWriteRequired)
                         {
                             XmlNode emailaddress = doc.CreateElement("Email");
-                            emailaddress.InnerXml = strEmail;
+                            emailaddress.InnerText = strEmail;
                             userelement.AppendChild(emailaddress);
                         }
                     }
@@ -807,9 +807,7 @@ namespace BelreRio.DAL.User
                         XmlAttribute attr = doc.CreateAttribute("Id");
                         attr.Value = UserId.ToString();
                         userelement.SetAttributeNode(attr);
-                        // The address goes in unescaped, so markup characters make this throw
-                        // before anything is saved.
-                        userelement.InnerXml = "<Email>" + strEmail + "</Email>";
+                        userelement.InnerXml = "<Email>" + System.Security.SecurityElement.Escape(strEmail) + "</Email>";
                         root.AppendChild(userelement);
                     }
 
@@ -901,7 +899,7 @@ namespace BelreRio.DAL.User
                                             // hold Provider, UserName, Password and Port; if any
                                             // is missing, that lookup throws and nothing is saved.
                                             eExemail.GetFirstElementByTagName("Provider").InnerXml = strProvider;
-                                            eExemail.GetFirstElementByTagName("UserName").InnerXml = strUserName;
+                                            eExemail.GetFirstElementByTagName("UserName").InnerText = strUserName;
                                             eExemail.GetFirstElementByTagName("Password").InnerXml = strPassword;
                                             eExemail.GetFirstElementByTagName("Port").InnerXml = strPort;
                                             break;
@@ -919,7 +917,7 @@ namespace BelreRio.DAL.User
                                         {
                                             strPassword = CommonDataFunctions.ProtectData(strPassword);
                                         }
-                                        childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + strUserName + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
+                                        childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + System.Security.SecurityElement.Escape(strUserName) + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
                                         emailsetting.AppendChild(childNode);
                                         // emailsetting is already under userelement, so appending
                                         // it again moves it to the end of the user's children
@@ -940,7 +938,7 @@ namespace BelreRio.DAL.User
                                 {
                                     strPassword = CommonDataFunctions.ProtectData(strPassword);
                                 }
-                                childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + strUserName + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
+                                childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + System.Security.SecurityElement.Escape(strUserName) + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
                                 emailsetting.AppendChild(childNode);
                                 userelement.AppendChild(emailsetting);
                             }
@@ -1004,7 +1002,7 @@ namespace BelreRio.DAL.User
                                                 strPassword = CommonDataFunctions.ProtectData(strPassword);
                                             }
                                             eExemail.GetFirstElementByTagName("Provider").InnerXml = strProvider;
-                                            eExemail.GetFirstElementByTagName("UserName").InnerXml = strUserName;
+                                            eExemail.GetFirstElementByTagName("UserName").InnerText = strUserName;
                                             eExemail.GetFirstElementByTagName("Password").InnerXml = strPassword;
                                             eExemail.GetFirstElementByTagName("Port").InnerXml = strPort;
                                             break;
@@ -1024,7 +1022,7 @@ namespace BelreRio.DAL.User
                                         attr.Value = boolIsSSLEnable.ToString();
                                         childNode.SetAttributeNode(attr);
 
-                                        childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + strUserName + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
+                                        childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + System.Security.SecurityElement.Escape(strUserName) + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
                                         emailsetting.AppendChild(childNode);
                                         // Re-appending the existing EmailSettings moves it to the
                                         // end of the user's children.
@@ -1046,7 +1044,7 @@ namespace BelreRio.DAL.User
                                 attr.Value = boolIsSSLEnable.ToString();
                                 childNode.SetAttributeNode(attr);
 
-                                childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + strUserName + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
+                                childNode.InnerXml = "<Provider>" + strProvider + "</Provider><UserName>" + System.Security.SecurityElement.Escape(strUserName) + "</UserName><Password>" + strPassword + "</Password><Port>" + strPort + "</Port>";
                                 emailsetting.AppendChild(childNode);
                                 userelement.AppendChild(emailsetting);
                             }
