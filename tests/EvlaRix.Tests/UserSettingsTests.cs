@@ -41,6 +41,12 @@ namespace EvlaRix.Tests
             Assert.False(users.DeleteEmailAddress("ann@example.com", 1001));
             Assert.Equal(new List<string> { "bob@example.com" }, users.GetEmailAddresses(1001));
             Assert.Null(users.GetEmailAddresses(1002));
+
+            // An address with an ampersand is stored as typed, for a known user and a new one.
+            Assert.True(users.SaveEmailaddress("tom&ann@example.com", 1001));
+            Assert.True(users.SaveEmailaddress("tom&ann@example.com", 1002));
+            Assert.Equal(new List<string> { "bob@example.com", "tom&ann@example.com" }, users.GetEmailAddresses(1001));
+            Assert.Equal(new List<string> { "tom&ann@example.com" }, users.GetEmailAddresses(1002));
         }
 
         [Fact]
@@ -83,6 +89,22 @@ namespace EvlaRix.Tests
             Assert.Equal("cal@example.com", calendar["CalendarUserName"].InnerText);
             Assert.Equal("calpw", CommonDataFunctions.UnprotectData(calendar["CalendarPassword"].InnerText));
             Assert.Equal("False", calendar.GetAttribute("isSettingsChanged"));
+
+            // A feed address with a query and a login with an ampersand are stored as typed, over
+            // the blocks above and in the blocks made for a user that has none.
+            string feed = "https://calendar.example.com/feed?user=ann&key=1";
+            foreach (string file in new[] { Users, "<DataRoot><User Id=\"1001\"><IsSelected>True</IsSelected></User></DataRoot>" })
+            {
+                DataFolderFixture.Write(CommonDataFunctions.UsersFile, file);
+                Assert.True(users.SaveUserEmailSettings(false, "tom&ann@example.com", "notespw", "smtp.example.com", "25"));
+                Assert.True(users.SaveCalendarSettings(feed, "tom&ann@example.com", "calpw", false, "tom&ann@example.com", "mailpw", "smtp.gmail.com", "587", false, true));
+
+                user = User();
+                Assert.Equal(feed, user.SelectSingleNode("CalendarSettings/Calendar").InnerText);
+                Assert.Equal("tom&ann@example.com", user.SelectSingleNode("CalendarSettings/CalendarUserName").InnerText);
+                Assert.Equal("tom&ann@example.com", user.SelectSingleNode("EmailSettings/EmailSettingsForCalendar/UserName").InnerText);
+                Assert.Equal("tom&ann@example.com", user.SelectSingleNode("EmailSettings/EmailSettingsForNotes/UserName").InnerText);
+            }
         }
 
         [Fact]
