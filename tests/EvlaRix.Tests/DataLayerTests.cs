@@ -216,6 +216,7 @@ namespace EvlaRix.Tests
             TimeZoneDetails details = new TimeZoneDetails().getTimeZoneDetails("TimeZoneName", "Pacific/Honolulu");
             Assert.Equal("Hawaii Standard Time", details.TimeZone);
             Assert.Equal("-100000", details.ZoneOffset);
+            Assert.Equal("Pacific/Honolulu", CommonDataFunctions.Instance.LoadTimeZoneName("Pacific/Honolulu", CommonDataFunctions.TimeZoneType.Remote));
 
             Assert.Equal("US/Samoa", CommonDataFunctions.Instance.LoadTimeZoneName("-110000", CommonDataFunctions.TimeZoneType.LocalOffset));
             Assert.Null(new TimeZoneDetails().getTimeZoneDetails("TimeZone", "Nowhere Time").TimeZone);

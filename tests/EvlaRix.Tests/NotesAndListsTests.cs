@@ -35,6 +35,11 @@ namespace EvlaRix.Tests
             NoteClass notes = new NoteClass();
 
             Assert.Equal(6, notes.GetNewNoteID());
+            // While another program holds the file, no id is given, rather than a first one.
+            using (File.Open(DataFolderFixture.Map(CommonDataFunctions.NotesFile), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.Equal(-1, notes.GetNewNoteID());
+            }
             Assert.Equal(1, notes.GetNotesCountForLastDay());
 
             Assert.True(notes.DeletedNote(5));
