@@ -2875,10 +2875,8 @@ namespace BelreRio.DAL.Calendar
             {
                 try
                 {
-                    // These two names are crossed: strTimeTo holds the start time and strTimeFrom
-                    // holds the end time, and the calls below use them in that crossed form.
-                    string strTimeTo = objEvent.Time_From;
-                    string strTimeFrom = objEvent.Time_To;
+                    string strTimeFrom = objEvent.Time_From;
+                    string strTimeTo = objEvent.Time_To;
                     string strDateFrom = objEvent.Date_From.Date.ToString();
                     string strDateTo = objEvent.Date_To.Date.ToString();
 
@@ -2944,7 +2942,7 @@ namespace BelreRio.DAL.Calendar
                     }
                     else
                     {
-                        sbEvent.Append("DTSTART:" + Return_T_Date(strDateFrom, strTimeTo));
+                        sbEvent.Append("DTSTART:" + Return_T_Date(strDateFrom, strTimeFrom));
                         sbEvent.Append(Environment.NewLine);
 
                         TimeSpan tsDaysDiff = objEvent.Date_To.Subtract(objEvent.Date_From);
@@ -2960,7 +2958,7 @@ namespace BelreRio.DAL.Calendar
                         }
                         else
                         {
-                            sbEvent.Append("DTEND:" + Return_T_Date(strDateTo, strTimeFrom));
+                            sbEvent.Append("DTEND:" + Return_T_Date(strDateTo, strTimeTo));
                             sbEvent.Append(Environment.NewLine);
                         }
                     }
