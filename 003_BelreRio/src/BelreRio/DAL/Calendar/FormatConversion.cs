@@ -698,7 +698,7 @@ namespace BelreRio.DAL.Calendar
 
                         if (eveEntry.Times[0] != null)
                         {
-                            objWhen = (eveEntry.Times[0] as When);
+                            objWhen = eveEntry.Times[0];
                             lfEvent.Date_From = objWhen.StartTime;
                             lfEvent.Time_From = lfEvent.Date_From.ToShortTimeString();
 
