@@ -3447,7 +3447,7 @@ namespace BelreRio.DAL.Calendar
                 }
                 else
                 {
-                    eveObj.Published = Convert.ToDateTime(DateTime.Now);
+                    eveObj.Published = DateTime.Now;
                 }
                 if (strUpdate != string.Empty)
                 {
