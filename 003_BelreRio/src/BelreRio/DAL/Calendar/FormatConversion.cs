@@ -2420,14 +2420,12 @@ namespace BelreRio.DAL.Calendar
             // The culture's time separator is swapped for ':' before parsing with the current
             // culture. For example, "05.03.2009 14.30" under a "." separator becomes "05:03:2009
             // 14:30", which also changes the date separators.
-            DateTime dtTime = Convert.ToDateTime(Date.Replace(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator, ":"));
-            return dtTime;
+            return Convert.ToDateTime(Date.Replace(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator, ":"));
         }
 
         public static DateTime ConvertDateToEnglishCulture(string Date)
         {         
-            DateTime dtTime = Convert.ToDateTime(Date.Replace(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator, ":"));
-            return dtTime;
+            return Convert.ToDateTime(Date.Replace(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator, ":"));
         }
 
         public EventObject.EventUIShapes ConvertToEventUIShapes(string Shape)
