@@ -367,11 +367,11 @@ namespace LorvoVan.BLL
                 // loads each one in full by its Id attribute.
                 XmlDocument xDoc = objCommonDataFunctions.LoadXMLFile(CommonDataFunctions.EventsFile);
 
-                XmlNodeList xPatientList = xDoc.SelectNodes("/DataRoot/Event[Repeat != 'NONE']");
+                XmlNodeList recurringNodeList = xDoc.SelectNodes("/DataRoot/Event[Repeat != 'NONE']");
 
-                for (int i = 0; i < xPatientList.Count; i++)
+                for (int i = 0; i < recurringNodeList.Count; i++)
                 {
-                    XmlElement el1 = xPatientList.Item(i) as XmlElement;
+                    XmlElement el1 = recurringNodeList.Item(i) as XmlElement;
 
                     string id = el1.GetAttribute("Id").ToString();
 
