@@ -371,9 +371,9 @@ namespace LorvoVan.BLL
 
                 for (int i = 0; i < recurringNodeList.Count; i++)
                 {
-                    XmlElement el1 = recurringNodeList.Item(i) as XmlElement;
+                    XmlElement eventElement = recurringNodeList.Item(i) as XmlElement;
 
-                    string id = el1.GetAttribute("Id").ToString();
+                    string id = eventElement.GetAttribute("Id").ToString();
 
                     EventObject obj = new EventObject();
 
