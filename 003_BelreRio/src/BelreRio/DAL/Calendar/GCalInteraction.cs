@@ -463,26 +463,26 @@ namespace BelreRio.DAL.Calendar
                 {
                     strUri = strUri + "?updated-min=" + DateFrom.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else if (DateFrom.CompareTo(DateTime.MinValue) == 0 && DateTo.CompareTo(DateTime.MinValue) != 0)
                 {
                     strUri = strUri + "?updated-max=" + DateTo.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else if (DateFrom.CompareTo(DateTime.MinValue) == 0 && DateTo.CompareTo(DateTime.MinValue) == 0)
                 {
                     // With no bounds given, the last 14 days up to today are searched.
                     strUri = strUri + "?updated-min=" + DateTime.Now.AddDays(-14).ToString("yyyy-MM-dd") +"&updated-max="+DateTime.Now.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else if (DateFrom.CompareTo(DateTime.MinValue) != 0 && DateTo.CompareTo(DateTime.MinValue) != 0)
                 {
                     strUri = strUri + "?updated-min=" + DateFrom.ToString("yyyy-MM-dd") + "&updated-max=" + DateTo.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else
                 {
@@ -636,7 +636,7 @@ namespace BelreRio.DAL.Calendar
                         objQuery.Uri = new Uri(strInvidualUri);                                
                         try
                         {
-                            EventFeed objFeed = this.objCommonDataFunction.calservToken.Query(objQuery) as EventFeed;
+                            EventFeed objFeed = this.objCommonDataFunction.calservToken.Query(objQuery);
 
                             if (objFeed != null)
                             {
@@ -749,26 +749,26 @@ namespace BelreRio.DAL.Calendar
                 {
                     strUri = strUri + "?updated-min=" + DateFrom.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else if (DateFrom.CompareTo(DateTime.MinValue) == 0 && DateTo.CompareTo(DateTime.MinValue) != 0)
                 {
                     strUri = strUri + "?updated-max=" + DateTo.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else if (DateFrom.CompareTo(DateTime.MinValue) == 0 && DateTo.CompareTo(DateTime.MinValue) == 0)
                 {
                     // With no bounds given, changes from the last two years are fetched.
                     strUri = strUri + "?updated-min=" + DateTime.Now.AddYears(-2).ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else if (DateFrom.CompareTo(DateTime.MinValue) != 0 && DateTo.CompareTo(DateTime.MinValue) != 0)
                 {
                     strUri = strUri + "?updated-min=" + DateFrom.ToString("yyyy-MM-dd") + "&updated-max=" + DateTo.ToString("yyyy-MM-dd");
                     query.Uri = new Uri(strUri);
-                    feed = objCommonDataFunction.calservToken.Query(query) as EventFeed;
+                    feed = objCommonDataFunction.calservToken.Query(query);
                 }
                 else
                 {
