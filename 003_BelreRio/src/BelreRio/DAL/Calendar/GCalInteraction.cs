@@ -654,14 +654,14 @@ namespace BelreRio.DAL.Calendar
 
                 if (lstNewEventTemp != null && lstNewEventTemp.Count > 0)
                 {
-                    lstEntries = objFormatConversion.ConvertToEventEntryList(lstNewEventTemp, "Insert") as List<EventEntry>;
+                    lstEntries = objFormatConversion.ConvertToEventEntryList(lstNewEventTemp, "Insert");
 
                     LorvoVan.Common.ExceptionLogger.AppendToLog("New Events to be posted" + lstEntries.Count.ToString());
                 }
 
                 if (lstUpdatedEventTemp != null && lstUpdatedEventTemp.Count > 0)
                 {
-                    lstUpdatedEntries = objFormatConversion.ConvertToEventEntryList(lstUpdatedEventTemp, "Update") as List<EventEntry>;
+                    lstUpdatedEntries = objFormatConversion.ConvertToEventEntryList(lstUpdatedEventTemp, "Update");
 
                     LorvoVan.Common.ExceptionLogger.AppendToLog("Updated Events to be posted" + lstUpdatedEntries.Count.ToString());
                 }
