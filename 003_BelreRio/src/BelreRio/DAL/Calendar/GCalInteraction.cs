@@ -391,8 +391,7 @@ namespace BelreRio.DAL.Calendar
         {
             try
             {
-                EventObject objEvent = new EventObject();
-                return objEvent;
+                return new EventObject();
             }
             catch
             {
@@ -716,8 +715,7 @@ namespace BelreRio.DAL.Calendar
         {
             try
             {
-                AtomFeed atomResult = objFormatConversion.CreateFeedBatch(eventEntry, Operation);
-                return atomResult;
+                return objFormatConversion.CreateFeedBatch(eventEntry, Operation);
             }
             catch (Exception EMessage)
             {
