@@ -1685,8 +1685,8 @@ namespace BelreRio.DAL.Calendar
                         + "<EventTimeFrom>" + SecurityElement.Escape(objEvent.Time_From.Replace(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator.ToString(), ":")) + "</EventTimeFrom>"
                         + "<EventCreatedByUser>" + SecurityElement.Escape(objEvent.Auther) + "</EventCreatedByUser>"
                         + "<AssignTo>" + SecurityElement.Escape(objEvent.AssignTo[0].Id) + "</AssignTo>"
-                        + "<Shape>" + ((EventObject.EventUIShapes)objEvent.EventUIShape).ToString() + "</Shape>"
-                        + "<EventUITypes>" + ((EventObject.EventUITypes)objEvent.EventUIType).ToString() + "</EventUITypes>"
+                        + "<Shape>" + objEvent.EventUIShape.ToString() + "</Shape>"
+                        + "<EventUITypes>" + objEvent.EventUIType.ToString() + "</EventUITypes>"
                         + "<Location>" + SecurityElement.Escape(objEvent.Where) + "</Location>"
                         + "<IsReadOnly>" + objEvent.IsReadOnly.ToString() + "</IsReadOnly>"
                         + "<IsRecurring>" + objEvent.IsRecurring.ToString() + "</IsRecurring>"
@@ -1700,8 +1700,8 @@ namespace BelreRio.DAL.Calendar
                         + "<Opacity>" + SecurityElement.Escape(objEvent.Opacity) + "</Opacity>"
                         + "<TimeZoneName>" + SecurityElement.Escape(objEvent.TimeZoneName) + "</TimeZoneName>"
                         + "<ByMonthDay>" + objEvent.ByMonthDay.ToString() + "</ByMonthDay>"
-                        + "<StartDay>" + ((EventObject.WeekDays)objEvent.ByWeekDay).ToString() + "</StartDay>"
-                        + "<Repeat>" + ((EventObject.Repetition)objEvent.Repeat).ToString() + "</Repeat>"
+                        + "<StartDay>" + objEvent.ByWeekDay.ToString() + "</StartDay>"
+                        + "<Repeat>" + objEvent.Repeat.ToString() + "</Repeat>"
                         + "<AlarmId>" + objEvent.AlarmId.ToString() + "</AlarmId>";
 
                     XmlNode eventType = doc.CreateElement("EventType");
@@ -2117,16 +2117,16 @@ namespace BelreRio.DAL.Calendar
                             }
                         }
 
-                        if (common.ValidateEventObjectProperty(((EventObject.EventUIShapes)objEvent.EventUIShape).ToString()))
+                        if (common.ValidateEventObjectProperty(objEvent.EventUIShape.ToString()))
                         {
                             if (common.CheckTagExists("Shape", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("Shape").InnerXml = ((EventObject.EventUIShapes)objEvent.EventUIShape).ToString();
+                                tempXel.GetFirstElementByTagName("Shape").InnerXml = objEvent.EventUIShape.ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("Shape");
-                                tempNode.InnerXml = ((EventObject.EventUIShapes)objEvent.EventUIShape).ToString();
+                                tempNode.InnerXml = objEvent.EventUIShape.ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
@@ -2393,29 +2393,29 @@ namespace BelreRio.DAL.Calendar
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
-                        if (common.ValidateEventObjectProperty(((EventObject.WeekDays)objEvent.ByWeekDay).ToString()))
+                        if (common.ValidateEventObjectProperty(objEvent.ByWeekDay.ToString()))
                         {
                             if (common.CheckTagExists("StartDay", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("StartDay").InnerXml = ((EventObject.WeekDays)objEvent.ByWeekDay).ToString();
+                                tempXel.GetFirstElementByTagName("StartDay").InnerXml = objEvent.ByWeekDay.ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("StartDay");
-                                tempNode.InnerXml = ((EventObject.WeekDays)objEvent.ByWeekDay).ToString();
+                                tempNode.InnerXml = objEvent.ByWeekDay.ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
-                        if (((EventObject.Repetition)objEvent.Repeat).ToString() != string.Empty && ((EventObject.Repetition)objEvent.Repeat).ToString() != null && ((EventObject.Repetition)objEvent.Repeat).ToString() != "")
+                        if (objEvent.Repeat.ToString() != string.Empty && objEvent.Repeat.ToString() != null && objEvent.Repeat.ToString() != "")
                         {
                             if (common.CheckTagExists("Repeat", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("Repeat").InnerXml = ((EventObject.Repetition)objEvent.Repeat).ToString();
+                                tempXel.GetFirstElementByTagName("Repeat").InnerXml = objEvent.Repeat.ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("Repeat");
-                                tempNode.InnerXml = ((EventObject.Repetition)objEvent.Repeat).ToString();
+                                tempNode.InnerXml = objEvent.Repeat.ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
@@ -2433,16 +2433,16 @@ namespace BelreRio.DAL.Calendar
                             }
                         }
 
-                        if (common.ValidateEventObjectProperty(((EventObject.EventUITypes)objEvent.EventUIType).ToString()))
+                        if (common.ValidateEventObjectProperty(objEvent.EventUIType.ToString()))
                         {
                             if (common.CheckTagExists("EventUITypes", tempXel))
                             {
-                                tempXel.GetFirstElementByTagName("EventUITypes").InnerXml = ((EventObject.EventUITypes)objEvent.EventUIType).ToString();
+                                tempXel.GetFirstElementByTagName("EventUITypes").InnerXml = objEvent.EventUIType.ToString();
                             }
                             else
                             {
                                 XmlNode tempNode = xdocEvent.CreateElement("EventUITypes");
-                                tempNode.InnerXml = ((EventObject.EventUITypes)objEvent.EventUIType).ToString();
+                                tempNode.InnerXml = objEvent.EventUIType.ToString();
                                 objGEvent.AppendChild(tempNode);
                             }
                         }
