@@ -536,7 +536,7 @@ namespace BelreRio.DAL.Calendar
                         DateTime startDateLoop = StartDate;
                         val += decr;
 
-                        while (((DateTime)dateFrom).Date <= EndDate.Date)
+                        while (dateFrom.Date <= EndDate.Date)
                         {
                             XmlNode recNode = el;
 
