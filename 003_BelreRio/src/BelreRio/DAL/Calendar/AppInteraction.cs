@@ -3228,8 +3228,7 @@ namespace BelreRio.DAL.Calendar
             try
             {
                 string strNewId = DateTime.Now.ToString("yyyyMMddHHmmss");
-                long lngId = Convert.ToInt64(strNewId);
-                return lngId;
+                return Convert.ToInt64(strNewId);
             }
             catch (Exception ex)
             {
