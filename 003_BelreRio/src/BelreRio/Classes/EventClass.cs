@@ -470,7 +470,7 @@ namespace BelreRio.Classes
                 string strTimeDefaultTo = string.Empty;
                 // Keeps only the minutes past the last quarter hour. Example: 10:37 gives 7, so
                 // the start rounds down to 10:30.
-                int tempMinute = Convert.ToInt32(StartDateTime.Minute);
+                int tempMinute = StartDateTime.Minute;
                 tempMinute = tempMinute - ((tempMinute / 15) * 15);
                 // DateTime.ToString() never returns an empty string, so the first branch is always
                 // taken and the DateTime.Now fallbacks are never used.
