@@ -145,8 +145,7 @@ namespace BelreRio.Classes
             intRecordsNotUpdated = 0;
             try
             {
-               bool IsSuccess = objAppInteraction.WriteToXML(Events, out intRecordsNotUpdated);
-                return IsSuccess;
+                return objAppInteraction.WriteToXML(Events, out intRecordsNotUpdated);
             }
             catch (Exception ex)
             {
@@ -166,8 +165,7 @@ namespace BelreRio.Classes
 
             try
             {
-                bool IsSuccess = objAppInteraction.InsertDeletedEvent(objEvent);
-                return IsSuccess;
+                return objAppInteraction.InsertDeletedEvent(objEvent);
             }
             catch (Exception ex)
             {
@@ -184,8 +182,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objAppInteraction.InsertEvent(objEvent, null);
-                return IsSuccess;
+                return objAppInteraction.InsertEvent(objEvent, null);
             }
             catch (Exception ex)
             {
@@ -201,8 +198,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objAppInteraction.DeleteEvent(objEvent);
-                return IsSuccess;
+                return objAppInteraction.DeleteEvent(objEvent);
             }
             catch (Exception ex)
             {
