@@ -729,14 +729,14 @@ namespace BelreRio.CommonControls
                         int currentDay = CurrentNavDate.Day;
                         int newMonth = newScrolledDate.Month;
                         int newYear = newScrolledDate.Year;
-                        int t3 = DateTime.DaysInMonth(newYear, newMonth);
+                        int daysInMonth = DateTime.DaysInMonth(newYear, newMonth);
 
                         // The day of month is clamped to the target month's length. For example,
                         // 31 January scrolled to February 2023 gives 28 February.
-                        if (currentDay <= t3)
+                        if (currentDay <= daysInMonth)
                             CurrentNavDate = new DateTime(newYear, newMonth, currentDay);
                         else
-                            CurrentNavDate = new DateTime(newYear, newMonth, t3);
+                            CurrentNavDate = new DateTime(newYear, newMonth, daysInMonth);
                         break;
 
                     case "Year":
