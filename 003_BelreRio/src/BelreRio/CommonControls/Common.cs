@@ -772,7 +772,7 @@ namespace BelreRio.CommonControls
             DateTime tmp = TimeToRoundOff;
             try
             {
-                int minutesToChange = Convert.ToInt32(TimeToRoundOff.Minute);
+                int minutesToChange = TimeToRoundOff.Minute;
                 // Rounds down to the previous multiple of roundOffValue minutes. For example,
                 // 10:37 with 15 gives 37 - (37/15)*15 = 7, so the result is 10:30. Seconds and
                 // milliseconds are left as they are. A roundOffValue of zero throws
