@@ -172,8 +172,7 @@ namespace LorvoVan.BLL
 
             try
             {
-                bool CreateSuccess = objWCalInteraction.InsertEvents(lstEvents, WCalFeed);
-                return CreateSuccess;
+                return objWCalInteraction.InsertEvents(lstEvents, WCalFeed);
             }
 
             catch (Exception ex)
@@ -191,8 +190,7 @@ namespace LorvoVan.BLL
 
             try
             {
-                bool CreateSuccess = objWCalInteraction.UpdateEvents(lstEvents, WCalFeed);
-                return CreateSuccess;
+                return objWCalInteraction.UpdateEvents(lstEvents, WCalFeed);
             }
             catch (Exception ex)
             {
@@ -205,8 +203,7 @@ namespace LorvoVan.BLL
         {
             try
             {
-                bool CreateSuccess= objWCalInteraction.DeleteEvent(lstEvents,WCalFeed);
-                return CreateSuccess;
+                return objWCalInteraction.DeleteEvent(lstEvents,WCalFeed);
             }
             catch (Exception ex)
             {
