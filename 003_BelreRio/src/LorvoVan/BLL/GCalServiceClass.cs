@@ -278,8 +278,7 @@ namespace LorvoVan.BLL
             int notFoundUserIDEvents = 0; //Indicates EventObject List Entries that are not processed to the Data Layer
             try
             {
-                bool isInsertCompleted = objAppInteraction.WriteToXML(lstEvents, out notFoundUserIDEvents);
-                return isInsertCompleted;
+                return objAppInteraction.WriteToXML(lstEvents, out notFoundUserIDEvents);
             }
             catch (Exception ex)
             {
