@@ -132,8 +132,7 @@ namespace LorvoVan.BLL
         {
             try
             {
-                bool res = objUser.UpdateProviderSetting(Id, IsSynchEnable);
-                return res;
+                return objUser.UpdateProviderSetting(Id, IsSynchEnable);
             }
             catch (Exception ex)
             {
