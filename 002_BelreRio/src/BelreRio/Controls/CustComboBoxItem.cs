@@ -6,16 +6,12 @@ namespace BelreRio.Controls
 {
     public class CustComboBoxItem : ComboBoxItem
     {
-        /// <summary>
-        /// The field is named EnglishValue but registers the property under the name DefaultValue,
-        /// so bindings must use DefaultValue.
-        /// </summary>
-        public static readonly DependencyProperty EnglishValue = DependencyProperty.Register("DefaultValue", typeof(string), typeof(CustComboBoxItem));
+        public static readonly DependencyProperty DefaultValueProperty = DependencyProperty.Register("DefaultValue", typeof(string), typeof(CustComboBoxItem));
 
         public string DefaultValue
         {
-            get { return (string)GetValue(EnglishValue); }
-            set { SetValue(EnglishValue, value); }
+            get { return (string)GetValue(DefaultValueProperty); }
+            set { SetValue(DefaultValueProperty, value); }
         }
 
         /// <summary>
