@@ -9,11 +9,11 @@ namespace BelreRio.Controls
         {
             get
             {
-                return (bool)GetValue(IsDefaultItem);
+                return (bool)GetValue(IsDefaultProperty);
             }
             set
             {
-                SetValue(IsDefaultItem, value);
+                SetValue(IsDefaultProperty, value);
             }
         }
 
@@ -65,11 +65,7 @@ namespace BelreRio.Controls
             }
         }
 
-        /// <summary>
-        /// The field is named IsDefaultItem but registers the property under the name "IsDefault",
-        /// which is the name XAML bindings must use.
-        /// </summary>
-        public static readonly DependencyProperty IsDefaultItem =
+        public static readonly DependencyProperty IsDefaultProperty =
             DependencyProperty.Register("IsDefault", typeof(bool), typeof(EventTypeItem));
 
         public static readonly DependencyProperty ItemIdProperty =
