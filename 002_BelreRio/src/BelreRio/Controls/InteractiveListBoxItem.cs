@@ -35,11 +35,7 @@ namespace BelreRio.Controls
         public static readonly DependencyProperty TitleProperty =
             DependencyProperty.Register("Title", typeof(string), typeof(InteractiveListBoxItem));
 
-        /// <summary>
-        /// The registered name is "EventDate", not "Date", so that it matches the CLR wrapper
-        /// below. Bindings and XAML find the property by that name, so keep the two in sync.
-        /// </summary>
-        public static readonly DependencyProperty DateProperty =
+        public static readonly DependencyProperty EventDateProperty =
             DependencyProperty.Register("EventDate", typeof(DateTime), typeof(InteractiveListBoxItem));
 
         public static readonly DependencyProperty MedianProperty =
@@ -94,8 +90,8 @@ namespace BelreRio.Controls
 
         public DateTime EventDate
         {
-            get { return (DateTime)GetValue(DateProperty); }
-            set { SetValue(DateProperty, value); }
+            get { return (DateTime)GetValue(EventDateProperty); }
+            set { SetValue(EventDateProperty, value); }
         }
 
         public Color BackgroundColor
