@@ -107,7 +107,7 @@ namespace SmartCenter_Hosted_Application {
         /// Backing delegate for CallMediumViewRefresh. Invoked directly whenever the medium view
         /// needs reloading.
         /// </summary>
-        private RefreshMediumView bi;
+        private RefreshMediumView _callMediumViewRefresh;
         private BelreRio.Objects.UserObject objUser = null;
         private BelreRio.Classes.UserClass objUserClass = null;
         private Thread SyncNowThread;
@@ -140,19 +140,20 @@ namespace SmartCenter_Hosted_Application {
         /// </summary>
         public event RefreshMediumView CallMediumViewRefresh
         {
-            // Lock-free subscribe. The combined delegate is stored only if bi still holds the
-            // value it was built from. If another thread changed bi in between, CompareExchange
-            // returns that newer value and the loop rebuilds from it, so no subscription is lost.
+            // Lock-free subscribe. The combined delegate is stored only if _callMediumViewRefresh still
+            // holds the value it was built from. If another thread changed _callMediumViewRefresh in
+            // between, CompareExchange returns that newer value and the loop rebuilds from it, so no
+            // subscription is lost.
             add
             {
                 RefreshMediumView oldHandler;                
-                RefreshMediumView temp = bi;
+                RefreshMediumView temp = _callMediumViewRefresh;
 
                 do
                 {
                     oldHandler = temp;
                     RefreshMediumView newHandler = (RefreshMediumView)Delegate.Combine(oldHandler, value);
-                    temp = Interlocked.CompareExchange<RefreshMediumView>(ref bi, newHandler, oldHandler);
+                    temp = Interlocked.CompareExchange<RefreshMediumView>(ref _callMediumViewRefresh, newHandler, oldHandler);
                 } while (temp != oldHandler);
             }
             // Same compare-and-retry loop as add, so a concurrent add or remove is never
@@ -160,14 +161,14 @@ namespace SmartCenter_Hosted_Application {
             remove
             {
                 RefreshMediumView oldHandler;
-                RefreshMediumView temp = bi;
+                RefreshMediumView temp = _callMediumViewRefresh;
 
                 do
                 {
                     oldHandler = temp;
                     RefreshMediumView newHandler = (RefreshMediumView)
                     Delegate.Remove(oldHandler, value);
-                    temp = Interlocked.CompareExchange<RefreshMediumView>(ref bi, newHandler, oldHandler);
+                    temp = Interlocked.CompareExchange<RefreshMediumView>(ref _callMediumViewRefresh, newHandler, oldHandler);
                 } while (temp != oldHandler);
             }
         }
@@ -964,8 +965,8 @@ namespace SmartCenter_Hosted_Application {
 
         private void uc_Event_n_Weather_OnRefreshMediumView() {
             // Only fires if a medium view has subscribed to CallMediumViewRefresh.
-            if (bi != null) {
-                bi.Invoke();
+            if (_callMediumViewRefresh != null) {
+                _callMediumViewRefresh.Invoke();
             }
         }
 
@@ -1259,9 +1260,9 @@ namespace SmartCenter_Hosted_Application {
             // notify the medium view at once.
             Thread tRefreshDayView = new Thread(RefreshView);
             tRefreshDayView.Start();
-            if (bi != null)
+            if (_callMediumViewRefresh != null)
             {
-                bi.Invoke();
+                _callMediumViewRefresh.Invoke();
             }
 
 
@@ -1663,9 +1664,9 @@ namespace SmartCenter_Hosted_Application {
                     uc_Event_n_Weather.Show = true;
                     uc_Event_n_Weather.Focus();
                 }
-                if (bi != null)
+                if (_callMediumViewRefresh != null)
                 {
-                    bi.Invoke();
+                    _callMediumViewRefresh.Invoke();
                 }
             }
             catch (Exception ex)
