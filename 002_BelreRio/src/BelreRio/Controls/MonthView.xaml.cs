@@ -255,41 +255,41 @@ namespace BelreRio.Controls
                     }
 
                     // These starting values are always overwritten by the branches below.
-                    int m = 1;
-                    int m1 = 12;
-                    int y = 2000;
-                    int y1 = 2001;
+                    int previousMonth = 1;
+                    int nextMonth = 12;
+                    int previousYear = 2000;
+                    int nextYear = 2001;
 
                     // For the first month, the previous pane is the last month of the year before.
                     // GetMonthsInYear gives that month's number, so for a 12-month year it is
                     // month 12 of year - 1.
                     if (objCal.GetMonth(_dateMonthYear) == 1)
                     {
-                        m = objCal.GetMonthsInYear(objCal.GetYear(_dateMonthYear) - 1);
-                        y = objCal.GetYear(_dateMonthYear) - 1;
+                        previousMonth = objCal.GetMonthsInYear(objCal.GetYear(_dateMonthYear) - 1);
+                        previousYear = objCal.GetYear(_dateMonthYear) - 1;
                     }
                     else
                     {
-                        m = objCal.GetMonth(_dateMonthYear) - 1;
-                        y = objCal.GetYear(_dateMonthYear);
+                        previousMonth = objCal.GetMonth(_dateMonthYear) - 1;
+                        previousYear = objCal.GetYear(_dateMonthYear);
                     }
 
                     // For the last month, the next pane wraps to month 1 of the following year.
                     if (_dateMonthYear.Month == objCal.GetMonthsInYear(objCal.GetYear(_dateMonthYear)))
                     {
-                        m1 = 1;
-                        y1 = objCal.GetYear(_dateMonthYear) + 1;
+                        nextMonth = 1;
+                        nextYear = objCal.GetYear(_dateMonthYear) + 1;
                     }
                     else
                     {
-                        m1 = objCal.GetMonth(_dateMonthYear) + 1;
-                        y1 = objCal.GetYear(_dateMonthYear);
+                        nextMonth = objCal.GetMonth(_dateMonthYear) + 1;
+                        nextYear = objCal.GetYear(_dateMonthYear);
                     }
 
                     /*Creating CurrentMonthView for the previous, current and next month*/
                     if (previous == null)
                     {
-                        previous = new CurrentMonthView(m, y);
+                        previous = new CurrentMonthView(previousMonth, previousYear);
                         previous.IsInteractiveLayout = IsInteractiveLayout;
                         previous.Margin = new Thickness(0, 0, 10, 0);
                         spnlTemp.Scroller.Children.Add(previous);
@@ -304,7 +304,7 @@ namespace BelreRio.Controls
                     }
                     if (next == null)
                     {
-                        next = new CurrentMonthView(m1, y1);
+                        next = new CurrentMonthView(nextMonth, nextYear);
                         next.IsInteractiveLayout = IsInteractiveLayout;
                         next.Margin = new Thickness(0, 0, 10, 0);
                         spnlTemp.Children.Add(next);
