@@ -1767,7 +1767,7 @@ namespace BelreRio.Controls
                         RowDefinition rdCurrentCell = _grdSDayEventContainer.RowDefinitions[CurrentCell];
                         Point pt = Mouse.GetPosition(_objEventUIElement);
                         // A click below the row's height counts as a click in the next row.
-                        if (pt.Y > Convert.ToDouble(rdCurrentCell.ActualHeight))
+                        if (pt.Y > rdCurrentCell.ActualHeight)
                         {
                             CurrentCell++;
                         }
