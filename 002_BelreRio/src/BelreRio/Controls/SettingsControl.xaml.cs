@@ -2578,7 +2578,7 @@ namespace BelreRio.Controls
                 {
                     // The calendar account is always checked against the Gmail host on googlePort,
                     // here 587.
-                    boolStatus = ((SendMail)objSendMailClass).AuthenicateUser("smtp.gmail.com", Convert.ToInt32(googlePort), strCalEmail, _pbxCalPassword.Text);
+                    boolStatus = objSendMailClass.AuthenicateUser("smtp.gmail.com", Convert.ToInt32(googlePort), strCalEmail, _pbxCalPassword.Text);
                 }
 
                 _uc_ErrorControl.Visibility = Visibility.Visible;
@@ -2669,7 +2669,7 @@ namespace BelreRio.Controls
                         // Convert.ToInt32 throws for a non-numeric or out-of-range port. The outer
                         // catch only logs it, so in that case neither the status flags nor the
                         // Done button are updated.
-                        boolStatus = ((SendMail)objSendMailClass).AuthenicateUser(_txtSMTP.Text, Convert.ToInt32(_txtPort.Text), _txtEmailUsernameAdvance.Text, _pbxEmailPasswordAdvance.Text);
+                        boolStatus = objSendMailClass.AuthenicateUser(_txtSMTP.Text, Convert.ToInt32(_txtPort.Text), _txtEmailUsernameAdvance.Text, _pbxEmailPasswordAdvance.Text);
                         _btnDoneAdvance.IsEnabled = boolStatus;
                     }
                     else
@@ -2677,7 +2677,7 @@ namespace BelreRio.Controls
                         // The main panel always authenticates against the Gmail host, whatever
                         // host was chosen in the advanced panel. Only the port comes from the text
                         // box.
-                        boolStatus = ((SendMail)objSendMailClass).AuthenicateUser("smtp.gmail.com", Convert.ToInt32(_txtEmailPort.Text), _txtEmailUserName.Text, _pbxEmailPassword.Text);
+                        boolStatus = objSendMailClass.AuthenicateUser("smtp.gmail.com", Convert.ToInt32(_txtEmailPort.Text), _txtEmailUserName.Text, _pbxEmailPassword.Text);
                     }
 
                 }
