@@ -408,7 +408,7 @@ namespace BelreRio
                     _currentLoc = e.GetPosition(this);
 
                     // MouseScrollPosition is written here but not read elsewhere in this class.
-                    MouseScrollPosition = e.GetPosition((UIElement)InternalChildren[SelectedItem]);
+                    MouseScrollPosition = e.GetPosition(InternalChildren[SelectedItem]);
                     Point currentElement = (Point)InternalChildren[SelectedItem].GetValue(ChildLocationProperty);
                     if (_previousLoc.Value.Y < _currentLoc.Value.Y)
                     {
@@ -494,7 +494,7 @@ namespace BelreRio
                         // only from a mouse event.
                         _currentLoc = Mouse.GetPosition(this);
 
-                        MouseScrollPosition = Mouse.GetPosition((UIElement)InternalChildren[SelectedItem]);
+                        MouseScrollPosition = Mouse.GetPosition(InternalChildren[SelectedItem]);
                         Point currentElement = (Point)InternalChildren[SelectedItem].GetValue(ChildLocationProperty);
                         if (_previousLoc.Value.Y < _currentLoc.Value.Y)
                         {
