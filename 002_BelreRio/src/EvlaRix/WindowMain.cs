@@ -135,7 +135,7 @@ namespace EvlaRix
                                 // the out parameters:
                                 String[] owner = new String[1];
                                 // Invoke the method and populate the owner array with the userName
-                                mo.InvokeMethod("GetOwner", (object[])owner);
+                                mo.InvokeMethod("GetOwner", owner);
                                 string OwnerToString = owner[0];
                                 // Check that the current process user is you?
                                 if (OwnerToString == Environment.UserName)
@@ -370,7 +370,7 @@ namespace EvlaRix
             var ListBoxSelectedStrokeGradient = new LinearGradientBrush(ListBoxSelectedStrokeGradientStops, new Point(0.5, -0.065), new Point(0.5, 1.097));
             NoirResources.Add("NoirListBoxSelectedStrokeGradient", ListBoxSelectedStrokeGradient);
 
-            var ListBoxSelectedBackgroundGradientStart1 = new GradientStop((Color)ListBoxBackgroundGradientStart, 0.0);
+            var ListBoxSelectedBackgroundGradientStart1 = new GradientStop(ListBoxBackgroundGradientStart, 0.0);
             var ListBoxSelectedBackgroundGradientEnd1 = new GradientStop(ListBoxBackgroundGradientEnd, 1.0);
             var ListBoxSelectedBackgroundGradientStops = new GradientStopCollection();
             ListBoxSelectedBackgroundGradientStops.Add(ListBoxSelectedBackgroundGradientStart1);
@@ -724,7 +724,7 @@ namespace EvlaRix
         {
             try
             {
-                Point eStylusPosition = e.GetPosition(this as IInputElement);
+                Point eStylusPosition = e.GetPosition(this);
                 if (Touch1ID == e.StylusDevice.Id)
                 {
                     Touch1 = eStylusPosition;
@@ -762,7 +762,7 @@ namespace EvlaRix
             Point eStylusPosition;
             try
             {
-                eStylusPosition = e.GetPosition(this as IInputElement);
+                eStylusPosition = e.GetPosition(this);
                 if (Touch1ID == 0)
                 {
                     Touch1ID = e.StylusDevice.Id;
