@@ -667,8 +667,8 @@ namespace BelreRio.Controls
                 {
                     itemPosition = ((lbxAllEvents.Items.Count - intTotalHeadingCount) * itemSize) + (intTotalHeadingCount * itemHeadingSize);
                     ///* New listbox item for displaying the name of the day */
-                    InteractiveListBoxItem newItem = new InteractiveListBoxItem(true, false, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(EventsPerDate.EventDate.DayOfWeek).ToString(), string.Empty, EventsPerDate.EventDate, string.Empty, Colors.Transparent, Colors.White, itemPosition);
-                    newItem.Content = (string)System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(EventsPerDate.EventDate.DayOfWeek).ToString();
+                    InteractiveListBoxItem newItem = new InteractiveListBoxItem(true, false, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(EventsPerDate.EventDate.DayOfWeek), string.Empty, EventsPerDate.EventDate, string.Empty, Colors.Transparent, Colors.White, itemPosition);
+                    newItem.Content = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(EventsPerDate.EventDate.DayOfWeek);
                     SolidColorBrush myBrush = new SolidColorBrush(Colors.Transparent);
                     newItem.Background = myBrush;
                     newItem.Tag = EventsPerDate.EventDate.Date.ToShortDateString();
