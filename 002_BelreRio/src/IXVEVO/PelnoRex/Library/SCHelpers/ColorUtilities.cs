@@ -43,18 +43,18 @@ namespace IXVEVO.PelnoRex.Library.SCHelpers
         /// <returns>Color object</returns>
         public static Color FromHSL(HSLColor hsl)
         {
-            float H = (float)0.0;
-            float S = (float)0.0;
-            float L = (float)0.0;
+            float H = 0f;
+            float S = 0f;
+            float L = 0f;
             byte red = 0x00;
             byte green = 0x00;
             byte blue = 0x00;
             byte alpha = hsl.A;
             // The byte components are mapped back to degrees and 0 to 1 fractions before the
             // standard HSL to RGB steps.
-            H = ((float)hsl.H / (float)255) * (float)360;
-            S = (float)hsl.S / (float)255;
-            L = (float)hsl.L / (float)255;
+            H = ((float)hsl.H / 255f) * 360f;
+            S = (float)hsl.S / 255f;
+            L = (float)hsl.L / 255f;
             // Since every input is a byte, this range check cannot fail with the current scaling;
             // a failure would return transparent black.
             if ((0 > alpha || 255 < alpha) || (0 > H || 360 < H) || (0 > S || 1 < S) || (0 > L || 1 < L))
@@ -66,7 +66,7 @@ namespace IXVEVO.PelnoRex.Library.SCHelpers
             // 255.
             if (0 == S)
             {
-                return Color.FromArgb(alpha, Convert.ToByte(L * (float)255), Convert.ToByte(L * (float)255), Convert.ToByte(L * (float)255));
+                return Color.FromArgb(alpha, Convert.ToByte(L * 255f), Convert.ToByte(L * 255f), Convert.ToByte(L * 255f));
             }
             else
             {
@@ -111,9 +111,9 @@ namespace IXVEVO.PelnoRex.Library.SCHelpers
                     t = p - H * (q - p);
                 }
 
-                red = Convert.ToByte(q * (float)255);
-                green = Convert.ToByte(t * (float)255);
-                blue = Convert.ToByte(p * (float)255);
+                red = Convert.ToByte(q * 255f);
+                green = Convert.ToByte(t * 255f);
+                blue = Convert.ToByte(p * 255f);
 
                 // The red, green and blue locals hold the largest, middle and smallest channels;
                 // each sector puts them in a different RGB order.
