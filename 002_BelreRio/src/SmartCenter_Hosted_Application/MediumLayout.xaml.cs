@@ -336,12 +336,12 @@ namespace SmartCenter_Hosted_Application
                         else if (evnt.Date_From.ToShortDateString() == DateTime.Now.AddDays(1).ToShortDateString())
                         {
                             strDateHeading = this.FindResource("Common_tblInactiveHeading").ToString();
-                            strPreviousDate = Convert.ToDateTime(evnt.Date_From).ToShortDateString();
+                            strPreviousDate = evnt.Date_From.ToShortDateString();
                         }
                         else
                         {
-                            strDateHeading = Convert.ToDateTime(evnt.Date_From).ToShortDateString();
-                            strPreviousDate = Convert.ToDateTime(evnt.Date_From).ToShortDateString();
+                            strDateHeading = evnt.Date_From.ToShortDateString();
+                            strPreviousDate = evnt.Date_From.ToShortDateString();
                         }                        
 
                         // Events past the fourth are not shown. Each one only sets the "see all"
