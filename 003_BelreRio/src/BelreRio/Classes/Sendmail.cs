@@ -361,10 +361,10 @@ namespace BelreRio.Classes
             {
                 // Only the first resolved address is tried; a host that resolves to no addresses
                 // throws here and is reported as a generic failure.
-                System.Net.IPHostEntry hterm = System.Net.Dns.Resolve(provider);
-                System.Net.IPEndPoint endiaxtcp2 = new System.Net.IPEndPoint(hterm.AddressList[0], port);
-                System.Net.Sockets.Socket socktcp2 = new System.Net.Sockets.Socket(endiaxtcp2.AddressFamily, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
-                socktcp2.Connect(endiaxtcp2);
+                System.Net.IPHostEntry hostEntry = System.Net.Dns.Resolve(provider);
+                System.Net.IPEndPoint endPoint = new System.Net.IPEndPoint(hostEntry.AddressList[0], port);
+                System.Net.Sockets.Socket socket = new System.Net.Sockets.Socket(endPoint.AddressFamily, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
+                socket.Connect(endPoint);
 
                 string url = "https://www.google.com/accounts/ClientLogin";
 
