@@ -34,7 +34,7 @@ namespace BelreRio.Classes
             UserInteraction userInteraction = UserInteraction.Instance;
             // User id 1001 is fixed here, so the static preferences always start from this record
             // whatever SetActiveUserDetails later picks.
-            user = userInteraction.GetUserDetails(1001);
+            user = userInteraction.GetUserDetails(CommonDataFunctions.familyID);
             if (user != null)
             {
                 _NoteBackground = user.NoteBackground;                
