@@ -49,8 +49,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objUserInteraction.AddUser(objUser);
-                return IsSuccess;
+                return objUserInteraction.AddUser(objUser);
             }
             catch (Exception ex)
             {
@@ -97,8 +96,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objUserInteraction.UpdateUserDetails(User);                
-                return IsSuccess;
+                return objUserInteraction.UpdateUserDetails(User);
             }
             catch (Exception ex)
             {
@@ -329,8 +327,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objToDoInteraction.SaveListLocationSize(objList);
-                return IsSuccess;
+                return objToDoInteraction.SaveListLocationSize(objList);
             }
             catch (Exception ex)
             {
@@ -362,8 +359,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objToDoInteraction.SaveList(_currentList);
-                return IsSuccess;
+                return objToDoInteraction.SaveList(_currentList);
             }
             catch (Exception ex)
             {
@@ -382,8 +378,7 @@ namespace BelreRio.Classes
             // to the callee and the state of CurrentList.
             try
             {
-                bool IsSuccess = objToDoInteraction.SaveList(_currentList);
-                return IsSuccess;
+                return objToDoInteraction.SaveList(_currentList);
             }
             catch (Exception ex)
             {
@@ -399,8 +394,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objToDoInteraction.DeleteList(List);
-                return IsSuccess;
+                return objToDoInteraction.DeleteList(List);
             }
             catch (Exception ex)
             {
@@ -517,8 +511,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objToDoInteraction.SaveItem(ToDoItem, listId);
-                return IsSuccess;
+                return objToDoInteraction.SaveItem(ToDoItem, listId);
             }
             catch (Exception ex)
             {
@@ -549,8 +542,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool IsSuccess = objToDoInteraction.DeleteItem(Item, listId);
-                return IsSuccess;
+                return objToDoInteraction.DeleteItem(Item, listId);
             }
             catch (Exception ex)
             {
