@@ -619,7 +619,7 @@ namespace BelreRio.DAL.User
                     {
                         // When this branch runs, user 1001 must exist: if it is missing, the cast
                         // yields null, the next call throws, and nothing is deleted.
-                        XmlElement defaultUser = (XmlElement)root.SelectSingleNode("/DataRoot/User[@Id='" + 1001 + "']");
+                        XmlElement defaultUser = (XmlElement)root.SelectSingleNode("/DataRoot/User[@Id='" + CommonDataFunctions.familyID + "']");
                         defaultUser["IsSelected"].InnerText = bool.TrueString;
                     }
                     root.RemoveChild(user);
