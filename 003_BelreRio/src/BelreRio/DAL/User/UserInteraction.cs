@@ -519,8 +519,7 @@ namespace BelreRio.DAL.User
 
                     // The document loaded above is never saved on this path, because AddUser loads
                     // and saves the file on its own.
-                    bool status = AddUser(User);
-                    return status;
+                    return AddUser(User);
                 }
                 return false;
             }
