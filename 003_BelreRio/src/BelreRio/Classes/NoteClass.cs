@@ -180,8 +180,7 @@ namespace BelreRio.Classes
             try
             {
                 // Saves whatever CurrentNote holds, so CurrentNote must be set first.
-                bool isNoteSaved = objNoteInteraction.SaveNote(_currentNote);
-                return isNoteSaved;
+                return objNoteInteraction.SaveNote(_currentNote);
             }
             catch (Exception ex)
             {
@@ -203,8 +202,7 @@ namespace BelreRio.Classes
                 // not deleted.
                 if (NoteID > 0)
                 {
-                    bool statusDelete = objNoteInteraction.DeleteNote(NoteID);
-                    return statusDelete;
+                    return objNoteInteraction.DeleteNote(NoteID);
                 }
                 else
                     return false;
@@ -243,8 +241,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool statusDelete = objNoteInteraction.DeleteAllTrashNotes();
-                return statusDelete;
+                return objNoteInteraction.DeleteAllTrashNotes();
             }
             catch (Exception ex)
             {
@@ -262,8 +259,7 @@ namespace BelreRio.Classes
         {
             try
             {
-                bool statusSaved = objNoteInteraction.SaveNotesLocationSize(objNote);
-                return statusSaved;
+                return objNoteInteraction.SaveNotesLocationSize(objNote);
             }
             catch (Exception ex)
             {
