@@ -481,8 +481,7 @@ namespace BelreRio.DAL.Common
         /// <returns>Source of the image.</returns>
         public static ImageSource GetImageSource(string relPath)
         {
-            ImageSource imsource = new BitmapImage(new Uri("pack://application:,,,/Images/" + relPath));
-            return imsource;
+            return new BitmapImage(new Uri("pack://application:,,,/Images/" + relPath));
         }
 
         /// <summary>
@@ -1770,8 +1769,7 @@ namespace BelreRio.DAL.Common
                     xpath.AddSort(SortExpression, SortOrder, XmlCaseOrder.None, "", DataType);
                 }
 
-                XPathNodeIterator SortedIterator = navigator.Select(xpath);
-                return SortedIterator;
+                return navigator.Select(xpath);
             }
             catch (Exception ex)
             {
@@ -2042,8 +2040,7 @@ namespace BelreRio.DAL.Common
         /// <returns>Returns Converted DateTime value.</returns>
         public static DateTime ConvertToDate(string Date)
         {
-            DateTime dtConvertedValue = DateTime.Parse(Date, new System.Globalization.CultureInfo("en-US"));
-            return dtConvertedValue;
+            return DateTime.Parse(Date, new System.Globalization.CultureInfo("en-US"));
         }
 
         /// <summary>
@@ -2053,8 +2050,7 @@ namespace BelreRio.DAL.Common
         /// <returns>Returns converted string value.</returns>
         public string ConvertDateToString(DateTime Date)
         {
-            string strConvertedValue = Date.ToString(_strDateFormat);
-            return strConvertedValue;
+            return Date.ToString(_strDateFormat);
         }
 
         /// <summary>
