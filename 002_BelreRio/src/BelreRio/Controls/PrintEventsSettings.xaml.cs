@@ -131,8 +131,6 @@ namespace BelreRio.Controls
 					// hosted directly in a Grid that contains grdPrintSettingsBackgroundFader.
 					_grdPrintSettingsBackgroundFader = (Parent as Grid).FindName("grdPrintSettingsBackgroundFader") as Grid;
 				}
-
-				FillDetails();
 			}
 			catch (Exception ex)
 			{

@@ -55,8 +55,8 @@ namespace BelreRio.Controls
         {
             try
             {
-                // FillDetails runs again once the handlers are attached, so its radio-button
-                // changes raise the Checked handlers on first load.
+                // FillDetails runs once the handlers are attached, so its radio-button changes
+                // raise the Checked handlers on first load.
                 InitializeControls();
                 SetHandlers(true);
                 FillDetails();
@@ -93,11 +93,10 @@ namespace BelreRio.Controls
                 if (_grdPrintSettingsBackgroundFader == null)
                 {
                     // The panel must sit directly in a Grid that has a
-                    // grdPrintSettingsBackgroundFader element. Otherwise the lookup throws, it is
-                    // logged, and FillDetails is skipped.
+                    // grdPrintSettingsBackgroundFader element. Otherwise the lookup throws and it is
+                    // logged.
                     _grdPrintSettingsBackgroundFader = ((this.Parent as Grid).FindName("grdPrintSettingsBackgroundFader")) as Grid;
                 }
-                FillDetails();
             }
             catch (Exception ex)
             {
