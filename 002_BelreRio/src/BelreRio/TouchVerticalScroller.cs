@@ -155,11 +155,11 @@ namespace BelreRio
         /// Animation loop on a background thread: it runs one CheckScrolling step on the UI thread,
         /// pauses 50 ms, then blocks until some code sets eventAdjustVisuals. Each step that still
         /// has motion sets the event again, so a glide keeps going on its own and stops when a step
-        /// leaves the event unset.
+        /// leaves the event unset. The loop ends once adjustViewThread no longer holds this thread.
         /// </summary>
         private void AdjustVisuals()
         {
-            while (true)
+            while (adjustViewThread == Thread.CurrentThread)
             {
                 // Invoke is synchronous, so a step finishes before the pause starts, and children
                 // are only touched on the dispatcher thread.
@@ -178,18 +178,14 @@ namespace BelreRio
                 // in the tree does not react to input.
                 SetHandles(true);
 
-                // Only one animation thread is made per instance; reloading resumes the suspended
-                // thread instead of starting another.
+                // One animation thread runs while the panel is loaded; Unloaded ends it, and
+                // reloading starts a new one.
                 if (adjustViewThread == null)
                 {
                     adjustViewThread = new Thread(AdjustVisuals);
                     adjustViewThread.IsBackground = true;
                     adjustViewThread.SetApartmentState(ApartmentState.STA);
                     adjustViewThread.Start();
-                }
-                else if ((adjustViewThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
-                {
-                    adjustViewThread.Resume();
                 }
 
                 // A transparent background lets the empty parts of the panel get hit tests, so a
@@ -213,8 +209,10 @@ namespace BelreRio
         private void TouchVerticalScroller_Unloaded(object sender, RoutedEventArgs e)
         {
             SetHandles(false);
-            // Suspends the loop while the panel is not in the tree; Loaded resumes it.
-            adjustViewThread.Suspend();
+            // Ends the loop while the panel is not in the tree, waking it so that it sees the
+            // cleared field; Loaded starts a new one.
+            adjustViewThread = null;
+            eventAdjustVisuals.Set();
         }
 
         /// <summary>
