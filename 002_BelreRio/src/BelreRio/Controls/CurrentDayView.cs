@@ -151,11 +151,17 @@ namespace BelreRio.Controls
                         _EventInEditMode.UpdateLayout();
                     }
                     EventInEditMode.UpdateLayout();
-                    // The title box is looked up in the event's template each time, and its
-                    // handlers are attached on every assignment.
+                    // The title box is looked up in the event's template each time. Its handlers
+                    // are removed before they are attached, so assigning the same event again
+                    // leaves each handler attached once.
                     txtInlineTitle = EventInEditMode.Template.FindName("txtInlineTitle", EventInEditMode) as TextBox;
                     if (txtInlineTitle != null)
                     {
+                        txtInlineTitle.MouseDown -= new MouseButtonEventHandler(txtInlineTitle_MouseDown);
+                        txtInlineTitle.PreviewMouseDown -= new MouseButtonEventHandler(txtInlineTitle_PreviewMouseDown);
+                        txtInlineTitle.PreviewMouseUp -= new MouseButtonEventHandler(txtInlineTitle_PreviewMouseUp);
+                        txtInlineTitle.TextChanged -= new TextChangedEventHandler(txtInlineTitle_TextChanged);
+                        txtInlineTitle.KeyDown -= new KeyEventHandler(txtInlineTitle_KeyDown);
                         txtInlineTitle.MouseDown += new MouseButtonEventHandler(txtInlineTitle_MouseDown);
                         txtInlineTitle.PreviewMouseDown += new MouseButtonEventHandler(txtInlineTitle_PreviewMouseDown);
                         txtInlineTitle.PreviewMouseUp += new MouseButtonEventHandler(txtInlineTitle_PreviewMouseUp);
