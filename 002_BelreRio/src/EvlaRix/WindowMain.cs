@@ -1256,7 +1256,7 @@ namespace EvlaRix
 
                     if (mediumLayout != null)
                     {
-                        mediumLayout.ShowHideWeatherInfo();
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(mediumLayout.ShowHideWeatherInfo));
                     }
                 }
             }
@@ -1281,7 +1281,7 @@ namespace EvlaRix
 
                     if (mediumLayout != null)
                     {
-                        mediumLayout.ShowHideWeatherInfo();
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(mediumLayout.ShowHideWeatherInfo));
                     }
                 }
             }
@@ -1306,7 +1306,7 @@ namespace EvlaRix
 
                     if (mediumLayout != null)
                     {
-                        mediumLayout.ShowHideWeatherInfo();
+                        this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(mediumLayout.ShowHideWeatherInfo));
                     }
                 }
             }
