@@ -123,10 +123,12 @@ namespace BelreRio.Classes
             try
             {
                 List<EventObject> _eventList = new List<EventObject>();
-                // The date range and status filter are ignored; an empty string is always passed
-                // through.
                 _eventList = objAppInteraction.GetAppFilteredEventsOnRange("");
-                return _eventList;
+                // As in the Google provider: new events are those published within the range,
+                // updated ones those updated within it, and NewUpdated takes both.
+                return _eventList.FindAll(ev =>
+                    ((StatusFilter == StatusFilter.NewEvents || StatusFilter == StatusFilter.NewUpdated) && ev.Published >= datetimeDateFrom && ev.Published <= datetimeDateTill)
+                    || ((StatusFilter == StatusFilter.UpdatedEvents || StatusFilter == StatusFilter.NewUpdated) && ev.Updated >= datetimeDateFrom && ev.Updated <= datetimeDateTill));
             }
             catch (Exception ex)
             {
